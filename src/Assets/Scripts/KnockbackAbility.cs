@@ -1,0 +1,6 @@
+using System;
+using UnityEngine;
+
+[System.Serializable]
+public class KnockbackAbility : MonoBehaviour {
+}

@@ -1,0 +1,7 @@
+using System;
+using UnityEngine;
+using Random=UnityEngine.Random;
+
+[System.Serializable]
+public class MiniMinionAbility : MonoBehaviour {
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+using System;
+[Serializable]
+[SerializeAll]
+public class TextItem : Item {
+	private String _text = "";
+
+	public TextItem(){
+		_icon = IconIndex.Text;
+		_name = "Text Item";
+		_rarity = RarityType.Common;
+		_text = "Debug Item";
+		this.DetermineValue();
+	}
+
+	public TextItem(String name, String text){
+		_icon = IconIndex.Text;
+		_name = name;
+		_text = text;
+		_rarity = RarityType.Common;
+		this.DetermineValue();
+	}
+
+	public override String ToolTip(){
+		var ST = _name;
+		ST += "\n----------\n";
+		ST += _text;
+		ST += "\n----------\n";
+		ST += String.Concat("Sell Value: ", _value, " bitcreds");
+		return ST;
+	}
+
+	public override void Main(){}
+}
