@@ -68,7 +68,7 @@ public class LaserLinkController : LinkController
 	[RPC]
 	protected override void SetupHack(float hackLength, int hackerViewID, Vector3 hitPoint,float range,int targetBuildingViewID)
 	{
-		TargetBuilding=PhotonViewHelper.GetBuildingManager(targetBuildingViewID);
+		TargetBuilding=PhotonViewHelper.GetBuildingManager(targetBuildingViewID) as BuildingManager;
 		
 		_hackLength=hackLength;
 		hacker=PhotonViewHelper.GetPlayer(hackerViewID);
@@ -106,7 +106,7 @@ public class LaserLinkController : LinkController
 		_hackLength=Mathf.Max(TargetBuilding.getMinHackTime(),_hackLength);
 	}
 	
-	protected override void DealDamage()
+	protected virtual void DealDamage()
 	{
 		//Only need to do collision on master client, as it'll be more accurate (and will work against non-master clients)
 		if(!photonView.isMine)
@@ -141,7 +141,7 @@ public class LaserLinkController : LinkController
 		}
 	}
 	
-	protected override void DealDamage(Transform target, Vector3 hitPoint)
+	protected virtual void DealDamage(Transform target, Vector3 hitPoint)
 	{
 		SoundManager.Play(audio,InFlightSound,Random.Range(0.2f, 0.5f));
 		DamagePacket dp=new DamagePacket(StartingIcebreaker.getDPSFinal()*0.2f, PhotonViewHelper.GetViewID(hacker));
@@ -151,7 +151,7 @@ public class LaserLinkController : LinkController
 	}
 
 	//Any collider in the scene
-	protected override bool isFriendly(Transform other)
+	protected virtual bool isFriendly(Transform other)
 	{
 		if(other)
 		{

@@ -57,7 +57,7 @@ public class EndBuildingManager : BuildingManager
         SetupAchievementTrigger();
     }
 
-    public override void SpawnRooftopLootCube()
+    public virtual void SpawnRooftopLootCube()
     {
         var position1 = new Vector3(transform.position.x, _boundingBox.size.y + 1,
             transform.position.z);
@@ -70,7 +70,7 @@ public class EndBuildingManager : BuildingManager
         holo.transform.parent = transform;
     }
 
-    public override void SetupAchievementTrigger()
+    public virtual void SetupAchievementTrigger()
     {
         var child = transform.FindChild("AchievementTrigger");
         child.position = new Vector3(this.transform.position.x, _boundingBox.size.y + 1,

@@ -36,7 +36,7 @@ public class OnFire : Buff
 		_particle.transform.parent = base.transform;
 	}
 
-	public override void DealDamage()
+	public virtual void DealDamage()
 	{
 		if (!(bool)(UnityEngine.Object)base.transform.parent)
 			return;

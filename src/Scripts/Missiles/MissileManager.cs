@@ -26,7 +26,7 @@ public class MissileManager : LaserManager
 	}
 	
 	[RPC]
-	protected override void Explode()
+	protected virtual void Explode()
 	{
 		SoundManager.PlayClipAtPoint(PrefabContainer.instance.getExplosionSound(),transform.position);
 	

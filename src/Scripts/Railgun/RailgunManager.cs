@@ -114,7 +114,7 @@ public class RailgunManager : LaserManager
 		PhotonNetwork.Destroy(gameObject);
 	}
 	
-	public override void SetFadeLevel(float fade)
+	public virtual void SetFadeLevel(float fade)
 	{
 		var color = renderer1.material.GetColor("_TintColor");
 		color.a = fade;

@@ -9,7 +9,7 @@ public class SlowingLasgunLaser : LasgunLaser
 	}
 	
 	//Do normal damage, but also apply a slowing buff to the target.
-	protected override void DealDamage(Transform target)
+	protected override void DealDamage(Transform target, Vector3 hitPoint)
 	{
 		DamagePacket packet = _lasgun.getDamageFinal();
 	

@@ -81,4 +81,8 @@ public class PlayerSaveManager : MonoBehaviour{
 		if (instance == null) Debug.Log("Could not locate a PlayerSaveManager object. \n" + 
 		                "You must have exactly one PlayerSaveManager in the scene.");										
 	}
+
+	public void SaveGame() { throw new NotImplementedException("Start issue"); }
+	public void SaveGameNoReset() { throw new NotImplementedException("Start issue"); }
+	public void LoadGame() { throw new NotImplementedException("Start issue"); }
 }

@@ -18,7 +18,7 @@ public class ShieldManager : Photon.MonoBehaviour
 
     private int _regenDelay = 2;
 
-    public override void Update()
+    public virtual void Update()
     {
         RegenShield();
     }
@@ -38,7 +38,7 @@ public class ShieldManager : Photon.MonoBehaviour
         }
     }
 
-    public override DamagePacket DamageShield(DamagePacket packet)
+    public virtual DamagePacket DamageShield(DamagePacket packet)
     {
         return ((packet.Damage < 0 || !photonView.isMine)
             ? packet
@@ -61,7 +61,7 @@ public class ShieldManager : Photon.MonoBehaviour
         return packet;
     }
 
-    public override void AddShield(int value)
+    public virtual void AddShield(int value)
     {
         if (photonView.isMine)
         {
@@ -71,7 +71,7 @@ public class ShieldManager : Photon.MonoBehaviour
         }
     }
 
-    public override void RemoveShield(int value)
+    public virtual void RemoveShield(int value)
     {
         if (photonView.isMine)
         {
@@ -81,27 +81,27 @@ public class ShieldManager : Photon.MonoBehaviour
         }
     }
 
-    public override int getMaxShield()
+    public virtual int getMaxShield()
     {
         return _maxShield;
     }
 
-    public override void setMaxShield(int value)
+    public virtual void setMaxShield(int value)
     {
         _maxShield = value;
     }
 
-    public override float getCurrentShield()
+    public virtual float getCurrentShield()
     {
         return _currentShield;
     }
 
-    public override void setRegenAmount(int value)
+    public virtual void setRegenAmount(int value)
     {
         _regenAmount = value;
     }
 
-    public override void setRegenDelay(int value)
+    public virtual void setRegenDelay(int value)
     {
         _regenDelay = value;
     }

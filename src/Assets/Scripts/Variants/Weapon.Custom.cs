@@ -118,7 +118,7 @@ public class Lasgun : Weapon {
 		_cooldown = _damageScale;
 		_accuracy = 100;
 		_pitch = Random.Range(1.5f, 2f);
-		_range = 15.0f;
+		_range = 15;
 		_itemLevel = 1;
 		_name = "Lasgun";
 		_projectileType = PayloadIndex.LasgunLaser;
@@ -139,7 +139,7 @@ public class Lasgun : Weapon {
 		_itemLevel = itemLevel;
 		_pitch = Random.Range(1.5f, 2f);
 		switch(rarity){
-			case RarityType.Common : _range = 15.0f; break;
+			case RarityType.Common : _range = 15; break;
 			case RarityType.Uncommon : _range = 18; break;
 			case RarityType.Rare : _range = 21; break;
 			case RarityType.Epic : _range = 23; break;
@@ -469,7 +469,7 @@ public class Frostbiter : Lasgun {
 		this.DetermineValue();
 	}
 	
-	public override String GetSpecialPropertiesTooltip(){
+	protected override String GetSpecialPropertiesTooltip(){
 		return "Slows Targets\n";
 	}
 	

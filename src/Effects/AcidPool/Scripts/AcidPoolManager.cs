@@ -5,7 +5,7 @@ public class AcidPoolManager : Effect {
 	
 	Transform Quad;
 	
-	public override void Awake()
+	public virtual void Awake()
 	{
 		Quad = transform.FindChild("Quad");
 	
@@ -19,7 +19,7 @@ public class AcidPoolManager : Effect {
 		transform.parent = GameObject.Find ("Temporary Objects").transform;
 	}
 	
-	protected override void TryDamage()
+	protected virtual void TryDamage()
 	{
 		if (!photonView.isMine) return; // I don't trust the network sensors to work on private worlds currently, so this work is done by the master
 		
@@ -37,7 +37,7 @@ public class AcidPoolManager : Effect {
 		}
 	}
 	
-	public override void SetColor(Color value)
+	public virtual void SetColor(Color value)
 	{
 		_color = value;
 		Quad.renderer.material.SetColor("_TintColor", _color);

@@ -51,7 +51,7 @@ public partial class EMPManager : Effect
 		SoundManager.Play(audio, PrefabContainer.instance.getEMPSound());
 	}
 	
-	public override void Update ()
+	public virtual void Update ()
 	{
 		_radius += RADIUS_INCREASE_RATE * Time.deltaTime;
 		
@@ -63,7 +63,7 @@ public partial class EMPManager : Effect
 			CheckCollision();
 	}
 	
-	public override void OnDrawGizmosSelected()
+	public virtual void OnDrawGizmosSelected()
     {
 		Gizmos.color = Color.red;
 		Gizmos.DrawWireSphere(transform.position, _radius);
@@ -134,7 +134,7 @@ public partial class EMPManager : Effect
 		}
 	}
 
-	public override void Setup(float effectStrength, float ramConsumed, Transform orig)
+	public virtual void Setup(float effectStrength, float ramConsumed, Transform orig)
 	{
 		_damage = new DamagePacket(effectStrength, PhotonViewHelper.GetViewID(orig)); // Damage is credited to whoever fired this
 		Originator = orig;

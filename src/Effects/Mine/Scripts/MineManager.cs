@@ -27,7 +27,7 @@ public class MineManager : Effect
 	public GameObject ExplosionParticle;
 	
 	// Instance methods
-	public override void Awake () {
+	public virtual void Awake () {
 		Cube = transform.FindChild("Cube");
 		Sphere = transform.FindChild("Sphere");
 		Sphere.active = false;
@@ -51,12 +51,12 @@ public class MineManager : Effect
 		}
 	}
 	
-	public override void FixedUpdate()
+	public virtual void FixedUpdate()
 	{
 		UpdateSphere();
 	}
 	
-	public override void CheckTrigger() {
+	public virtual void CheckTrigger() {
 		if (!photonView.isMine) return;
 		if (Time.time < _armTime) return;
 		
@@ -75,13 +75,13 @@ public class MineManager : Effect
 		}
 	}
 	
-	protected override IEnumerator WaitThenExplode()
+	protected virtual IEnumerator WaitThenExplode()
     {	
    		yield return new WaitForSeconds(_duration);
    		Explode ();
     }
 	
-	public override void SetTriggerRadius(float radius)
+	public virtual void SetTriggerRadius(float radius)
 	{
 		_triggerRadius = radius;
 	}
@@ -113,7 +113,7 @@ public class MineManager : Effect
 	}
 
 	// Called after instantiation with stat info.
-	public override void SetupMine(DamagePacket damage, Color col, float duration, int ram)
+	public virtual void SetupMine(DamagePacket damage, Color col, float duration, int ram)
 	{
 		_haveSetup = true;
 		
@@ -151,7 +151,7 @@ public class MineManager : Effect
 		if (Cube) Cube.renderer.material.color = _color;
 	}
 	
-	protected override void UpdateSphere()
+	protected virtual void UpdateSphere()
 	{
 		if (Time.time < _armTime) return;
 		
@@ -170,7 +170,7 @@ public class MineManager : Effect
 		Sphere.renderer.material.mainTextureScale = offset;
 	}
 	
-	public override void Explode()
+	public virtual void Explode()
 	{
 		if (_haveExploded || !photonView.isMine) return;
 		_haveExploded = true;
@@ -228,7 +228,7 @@ public class MineManager : Effect
 		PhotonNetwork.Destroy(gameObject); // Destroying photon objects from non-master clients just results in an error.		
 	}
 
-	protected override void TryKnockback(Collider other)
+	protected virtual void TryKnockback(Collider other)
 	{
 		Vector3 direction = other.transform.position - transform.position;
 		direction.Normalize();
@@ -248,7 +248,7 @@ public class MineManager : Effect
 	}
 	
 	// Display graphics in the scene view.
-	public override void OnDrawGizmos ()
+	public virtual void OnDrawGizmos ()
 	{
 		if (DrawGizmos) Gizmos.DrawSphere (transform.position, _triggerRadius);
 	}

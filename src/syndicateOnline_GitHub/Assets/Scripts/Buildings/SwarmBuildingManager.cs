@@ -79,7 +79,7 @@ public class SwarmBuildingManager : BuildingManager {
 		base.Die();
 	}
 	
-	protected override void ColorTween () {
+	protected virtual void ColorTween () {
 		if(!GameStateMachine.instance || GameStateMachine.instance.getstate() != GameState.Running)
 			return;
 		

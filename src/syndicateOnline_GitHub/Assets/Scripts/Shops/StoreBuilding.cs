@@ -30,7 +30,7 @@ public class StoreBuilding : BuildingManager {
 		}
 	}
 	
-	public override Item[] getInventory() {
+	public virtual Item[] getInventory() {
 		return StoreInventory;
 	}
 	
@@ -74,7 +74,7 @@ public class StoreBuilding : BuildingManager {
 		}
 	}
 	
-	public override bool AddItem (Item item) {
+	public virtual bool AddItem (Item item) {
 		for (int i = 0; i < MAX_STORE_ITEMS; i++) {
 			if(StoreInventory[i] == null) {
 				StoreInventory[i] = item;
@@ -86,7 +86,7 @@ public class StoreBuilding : BuildingManager {
 		return false;
 	}
 	
-	public override bool AddItem (Item item, ItemPosition ItemLastPosition) {
+	public virtual bool AddItem (Item item, ItemPosition ItemLastPosition) {
 		if(ItemLastPosition.Origin == ItemOrigin.Store &&
 			ItemLastPosition.Store == this &&
 			StoreInventory[ItemLastPosition.Index] == null) {
@@ -97,7 +97,7 @@ public class StoreBuilding : BuildingManager {
 		return false;
 	}
 	
-	public override Item PickUpItem (int index) {
+	public virtual Item PickUpItem (int index) {
 		if(StoreInventory[index] == null) {
 			return null;
 		}
@@ -107,11 +107,11 @@ public class StoreBuilding : BuildingManager {
 		return item;
 	}
 	
-	public override void RemoveItemAtIndex (int index) {
+	public virtual void RemoveItemAtIndex (int index) {
 		StoreInventory[index] = null;
 	}
 	
-	public override void OpenStore() {
+	public virtual void OpenStore() {
 		if(State == BuildingState.BeingHacked)
 			return;
 		
@@ -119,7 +119,7 @@ public class StoreBuilding : BuildingManager {
 		GameStateMachine.instance.setstate_shopping();
 	}
 	
-	protected override void RandomNameAndType() {
+	protected virtual void RandomNameAndType() {
 		string[] firstWords = new string[]{
 			"Johnny's",
 			"Finnish",

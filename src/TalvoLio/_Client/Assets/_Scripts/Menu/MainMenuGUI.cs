@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Boo.Lang.Runtime;
 using UnityScript.Lang;
+using Array = System.Array;
 
 [System.Serializable]
 public class MainMenuGUI : Photon.MonoBehaviour

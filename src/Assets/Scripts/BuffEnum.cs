@@ -1,0 +1,8 @@
+public enum BuffEnum
+{
+	OnFire,
+	Frozen,
+	Slowing,
+	Sprinting,
+	Stunned
+}

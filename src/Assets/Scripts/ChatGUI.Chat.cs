@@ -1,0 +1,4 @@
+public partial class ChatGUI
+{
+	private void Chat() { throw new System.NotImplementedException("Social issue"); }
+}

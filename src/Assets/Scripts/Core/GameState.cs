@@ -1,0 +1,19 @@
+public enum GameState
+{
+	Loading,
+	Running,
+	Paused,
+	EscapeMenu,
+	Inventory,
+	Shopping,
+	Leveling,
+	Achievements,
+	Options,
+	About,
+	Readme,
+	Info,
+	Chat,
+	PlayerList,
+	GameOver,
+	GameWon
+}

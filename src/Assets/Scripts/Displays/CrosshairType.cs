@@ -1,0 +1,8 @@
+public enum CrosshairType
+{
+	Normal,
+	Enemy,
+	Hack,
+	Store,
+	Info
+}

@@ -1,0 +1,21 @@
+public enum IconIndex
+{
+	Laser,
+	Fireball,
+	Frostbolt,
+	Missile,
+	PlasmaBall,
+	Railgun,
+	RainbowShot,
+	Lasgun,
+	Icebreaker,
+	Lasbreaker,
+	EMP,
+	Mine,
+	Heal,
+	Jump,
+	Sprint,
+	Scope,
+	Mod,
+	Text
+}

@@ -1,0 +1,12 @@
+public enum RarityType
+{
+	Common,
+	Uncommon,
+	Rare,
+	Epic,
+	Unique,
+	Any,
+	UncommonOrBetter,
+	RareOrBetter,
+	EpicOrBetter
+}

@@ -1,0 +1,5 @@
+public enum LinkIndex
+{
+	Icebreaker,
+	Laserbreaker
+}

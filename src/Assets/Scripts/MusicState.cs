@@ -1,0 +1,10 @@
+public enum MusicState
+{
+	Menu,
+	JackingIn,
+	Standard,
+	Hacking,
+	OutOfRange,
+	Shark,
+	GameOver
+}

@@ -1,0 +1,7 @@
+public enum ParticleIndex
+{
+	Fire,
+	Ice,
+	Slowed,
+	Stunned
+}

@@ -1,0 +1,5 @@
+public enum LaserSoundIndex
+{
+	Laser,
+	Railgun
+}

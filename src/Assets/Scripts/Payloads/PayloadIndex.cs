@@ -1,0 +1,13 @@
+public enum PayloadIndex
+{
+	Laser,
+	Fireball,
+	Frostbolt,
+	Missile,
+	PlasmaBall,
+	Railgun,
+	RainbowShot,
+	Slowbolt,
+	LasgunLaser,
+	Hammer
+}

@@ -1,0 +1,7 @@
+public enum BuildingState
+{
+	Idle,
+	BeingHacked,
+	EndingHack,
+	Dead
+}

@@ -1,0 +1,10 @@
+public enum Meaning
+{
+	space,
+	weapons,
+	country,
+	tech,
+	biology,
+	bank,
+	nothing
+}

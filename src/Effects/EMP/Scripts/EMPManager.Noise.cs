@@ -1,0 +1,4 @@
+public partial class EMPManager
+{
+	private void CalcNoise() { throw new System.NotImplementedException("Combat issue"); }
+}

@@ -1,0 +1,14 @@
+public enum MainMenuGameState
+{
+	Main,
+	CharacterSelect,
+	NewCharacter,
+	DeleteSave,
+	EnterPassword,
+	SinglePlayerOptions,
+	Multiplayer,
+	Options,
+	Mods,
+	Achievements,
+	About
+}

@@ -1,0 +1,4 @@
+public partial class TerrainManager
+{
+	private void SpawnPlayer() { throw new System.NotImplementedException("Start issue"); }
+}

@@ -1,0 +1,11 @@
+// Stand-in for UnityEngine.Ray.
+namespace UnityEngine
+{
+	public struct Ray
+	{
+		Vector3 o, d;
+		public Ray(Vector3 origin, Vector3 direction) { o = origin; d = direction.normalized; }
+		public Vector3 origin { get { return o; } set { o = value; } }
+		public Vector3 direction { get { return d; } set { d = value.normalized; } }
+	}
+}

@@ -1,0 +1,10 @@
+// Stands in for UnityEngine.Gizmos: editor drawing, which draws nothing here.
+namespace UnityEngine
+{
+	public static class Gizmos
+	{
+		public static Color color;
+		public static void DrawSphere(Vector3 center, float radius) { }
+		public static void DrawWireSphere(Vector3 center, float radius) { }
+	}
+}
