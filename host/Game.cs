@@ -12,6 +12,9 @@ namespace Host
 		public Game()
 		{
 			EngineLoop.Reset();
+			PhotonNetwork.Reset();
+			Time.timeScale = 1f;
+			Time.fixedDeltaTime = 0.02f;
 			Scenes.Register();
 			Application.LoadLevel("MainMenu");
 			EngineLoop.Frame();

@@ -1,5 +1,5 @@
 // The prefabs: registered under the names the code loads them by (Resources.Load, PhotonNetwork.Instantiate), or held
-// by the scenes' fields. Projectiles, links, effects, enemies and floating text come with the issues that spawn them.
+// by the scenes' fields. Projectiles, links, effects and enemies come with the issues that spawn them.
 using System;
 using UnityEngine;
 
@@ -7,12 +7,13 @@ namespace Host
 {
 	public static partial class Scenes
 	{
-		static GameObject hologram, glowglobe, shootingStar, playerSave;
+		static GameObject hologram, floatingText, glowglobe, shootingStar, playerSave;
 		static GameObject[] menuPrefabs;
 
 		static void RegisterPrefabs()
 		{
 			hologram = Prefab(Obj("Hologram", typeof(Renderer)));
+			floatingText = Prefab(Obj("FloatingText", typeof(GUIText), typeof(FloatingText)));
 			glowglobe = Prefab(Obj("GlowGlobe", typeof(Renderer)));
 			shootingStar = Prefab(Obj("ShootingStar", typeof(Renderer), typeof(ParticleSystem)));
 			playerSave = Prefab(Obj("PlayerSaveManager", typeof(PlayerSaveManager)));

@@ -1,6 +1,7 @@
 // The scenes and prefabs that Unity's editor held: built here from the game's own classes.
 // Art and sound are blank placeholders; the inspector values are those the scripts need to run.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Host
@@ -12,6 +13,9 @@ namespace Host
 			RegisterPrefabs();
 			EngineLoop.RegisterScene("MainMenu", MainMenu);
 			EngineLoop.RegisterScene("main", MainLevel);
+			RegisterHacking();
+			RegisterCombat();
+			RegisterEnemies();
 		}
 
 		static GameObject Obj(string name, params Type[] comps)
@@ -55,9 +59,19 @@ namespace Host
 		static GameObject AchievementManagerObject()
 		{
 			var a = Add<AchievementManager>(new GameObject("AchievementManager"));
-			a.AchievementNames = Enum.GetNames(typeof(AchievementIndex));
-			a.AchievementDescriptions = Array.ConvertAll(a.AchievementNames, n => "Achievement " + n);
-			a.AchievementIcons = Texs(a.AchievementNames.Length);
+			var l = new List<string> { "Jacking In|Join a network game", "Script Kiddie|Hack a server" };
+			foreach (var d in new[] { 50, 100, 250, 400, 750, 1000, 2000, 3000, 4000, 5000 })
+				l.Add("Hack Difficulty " + d + "|Hack a server of difficulty " + d + " or more");
+			l.AddRange(new[] { "Pipelining|Run five hacks at once", "Unique|Pick up a unique item", "PayPal|Spend 100000 credits at once",
+				"Millionaire|Hold a million credits", "Flatline|Finish a hack with less than 5% health", "Edgerunner|Finish a hack out of range",
+				"Punchthrough|Hit seven enemies with one railgun shot", "Shocking|Hit 25 targets with one EMP", "Boosh|Hit ten enemies with one mine",
+				"Iced Ice Baby|Freeze an enemy", "Impossible|Reach a DPS over 9000", "Spam|Hack a swarm server", "Smash The State|Hack a store",
+				"Total Dominance|Hack every server in the city", "Corporate Ladder|Reach the roof of Finality, Incorporated",
+				"LAN Party|Play in a game of four", "Fin|Hack Finality, Incorporated", "FinFin|Hack Finality, Incorporated at difficulty 5500",
+				"Jumping The Shark|Jump over the S.H.A.R.K.", "SCRED|Destroy the S.H.A.R.K.", "Humble Beginnings|A secret" });
+			a.AchievementNames = l.ConvertAll(x => x.Split('|')[0]).ToArray();
+			a.AchievementDescriptions = l.ConvertAll(x => x.Split('|')[1]).ToArray();
+			a.AchievementIcons = Texs(l.Count);
 			return a.gameObject;
 		}
 
@@ -73,6 +87,7 @@ namespace Host
 			p.Powerups = new[] { "LootCube" };
 			p.HackLink = new[] { "IcebreakerLink", "LaserbreakerLink" };
 			p.Hologram = hologram;
+			p.FloatingText = floatingText;
 			p.HackedBuildingMaterial = new Material();
 			p.PremiumLaserSounds = new[] { Clip("Laser Sound"), Clip("Railgun Sound") };
 			p.BuildingHackedSound = Clip("Building Hacked");
@@ -92,7 +107,7 @@ namespace Host
 			p.DamageFlashTexture = Tex();
 			p.CooldownOverlayTexture = Tex();
 			p.SolidSkin = new GUISkin();
-			p.Particles = new GameObject[Count<ParticleIndex>()];
+			CombatContainer(p);
 		}
 	}
 }

@@ -84,7 +84,7 @@ public class LaserLinkController : LinkController
 		Line1.SetPosition(1,StartTransform.position);
 		
 		EndPoint=hitPoint;
-		Line2.SetPosition(1,StartTransform.position);
+		Line2.SetPosition(0,StartTransform.position);
 		Line2.SetPosition(1,EndPoint);
 		
 		StartCoroutine(PackageSound());

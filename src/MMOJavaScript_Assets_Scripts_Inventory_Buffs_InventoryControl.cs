@@ -422,7 +422,7 @@ public class InventoryControl : Photon.MonoBehaviour
 
 	public virtual void CancelAllHacks()
 	{
-		for (int num = 0; num < this._hackLinks.length; num++)
+		for (int num = this._hackLinks.length - 1; num >= 0; num--)
 		{
 			object obj = this._hackLinks[num];
 			LinkController linkController = (LinkController) ((!(obj is LinkController)) ? RuntimeServices.Coerce(obj, typeof(LinkController)) : obj);

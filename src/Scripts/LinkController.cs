@@ -203,7 +203,7 @@ public class LinkController : Photon.MonoBehaviour
 		EndPoint = hitPoint;
 		EndPoint.y = 0.1f;
 		
-		Line2.SetPosition(1,StartTransform.position);
+		Line2.SetPosition(0,StartTransform.position);
 		Line2.SetPosition(1,EndPoint);
 		
 		StartCoroutine(PackageSound());

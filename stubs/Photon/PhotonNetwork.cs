@@ -104,9 +104,10 @@ public static class PhotonNetwork
 		Send("OnDisconnectedFromPhoton");
 	}
 
+	// The cloud here holds the local player alone: a room it created stays listed for the run when it leaves, so it can be seen and joined.
 	static void LeaveCurrentRoom()
 	{
-		if (currentRoom != null && --currentRoom.playerCount <= 0) lobby.Remove(currentRoom);
+		if (currentRoom != null) currentRoom.playerCount--;
 		currentRoom = null;
 	}
 
@@ -202,7 +203,10 @@ public static class PhotonNetwork
 			Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Verify the Prefab is in a Resources folder.");
 			return null;
 		}
+		Component[] templates = prefab.GetComponentsInChildren(typeof(PhotonView), true);
+		foreach (Component c in templates) ((PhotonView)c).ownerId = ownerId; // as in PUN, the owner is known in Awake
 		GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation);
+		foreach (Component c in templates) ((PhotonView)c).ownerId = 0;
 		foreach (Component c in go.GetComponentsInChildren(typeof(PhotonView), true))
 		{
 			PhotonView v = (PhotonView)c;

@@ -24,7 +24,7 @@ public class DifficultyManager : MonoBehaviour {
 	}
 
 	public virtual void Update () {
-	
+		UpdateDifficulty();
 	}
 	
 	public virtual void UpdateDifficulty () {

@@ -53,7 +53,7 @@ public class OnFire : Buff
 	public override void Refresh(BuffPacket buffPacket)
 	{
 		CancelInvoke("Die");
-		_effect = buffPacket.Effect;
+		_effect = _period * buffPacket.Effect / _duration;
 		_originator = buffPacket.Originator;
 		DieAfterDuration();
 	}

@@ -355,7 +355,7 @@ public class BuildingManager : Photon.MonoBehaviour {
                 Vector3 TeleportSpot = (Vector3)points[UnityEngine.Random.Range(0, points.length)];
 
                 TempEnemy.active = false;
-                ((EnemyAI)TempEnemy.GetComponent(typeof(EnemyAI))).Teleport(TeleportSpot);
+                Enemy.Teleport(TeleportSpot);
                 TempEnemy.transform.rotation = Quaternion.identity;
 
                 int viewID = ((PhotonView)TempEnemy.GetComponent(typeof(PhotonView))).viewID;

@@ -1,4 +1,11 @@
+using UnityEngine;
+
 public partial class CameraOptions
 {
-	public virtual void ApplyCameraOptions() { throw new System.NotImplementedException("Player issue"); }
+	public virtual void ApplyCameraOptions()
+	{
+		ApplyFOV();
+		if (Camera.main)
+			Camera.main.farClipPlane = PlayerPrefs.GetFloat("Camera Far Clip Plane", 500);
+	}
 }

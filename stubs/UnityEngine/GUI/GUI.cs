@@ -181,7 +181,7 @@ namespace UnityEngine
 
 		internal static Rect Window(int id, Rect r, WindowFunction func, string title, bool layout)
 		{
-			Rect screen = Abs(r);
+			Rect screen = r;
 			var rec = Put("Window", screen, title);
 			Hit(rec);
 			PushOffset(screen.position);

@@ -7,7 +7,9 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
 
-		public static Camera main => (Camera)EngineLoop.FindAll(typeof(Camera)).Find(c => ((Camera)c).enabled && ((Camera)c).tag == "MainCamera");
+		static Camera last;
+		public static Camera main => last && last.enabled && last.gameObject.activeInHierarchy && last.tag == "MainCamera" ? last
+			: (last = (Camera)EngineLoop.FindAll(typeof(Camera)).Find(c => ((Camera)c).enabled && ((Camera)c).tag == "MainCamera"));
 
 		float TanHalf => (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 		static float Aspect => (float)Screen.width / Screen.height;

@@ -82,7 +82,29 @@ public class PlayerSaveManager : MonoBehaviour{
 		                "You must have exactly one PlayerSaveManager in the scene.");										
 	}
 
-	public void SaveGame() { throw new NotImplementedException("Start issue"); }
-	public void SaveGameNoReset() { throw new NotImplementedException("Start issue"); }
-	public void LoadGame() { throw new NotImplementedException("Start issue"); }
+	// Leaving the level or respawning: the player's running items stop, then it is saved. A hardcore character
+	// whose death emptied its slot (GameStateMachine.setstate_gameover) stays deleted.
+	public void SaveGame() {
+		if (GameStateMachine.instance.getstate() == GameState.GameOver && PlayerPrefsX.GetBool("Hardcore", false)) return;
+		GameStateMachine.instance.GetInventory().DeactivateAllItems();
+		SaveGameNoReset();
+	}
+
+	// Saves the local player (its InventoryControl: level, XP, credits, talents, items) under the slot in "CurrentSave".
+	public void SaveGameNoReset() {
+		InventoryControl inventory = GameStateMachine.instance.GetInventory();
+		PlayerPrefs.SetString(PlayerPrefs.GetString("CurrentSave", string.Empty), Convert.ToBase64String(UnitySerializer.Serialize(inventory)));
+		PlayerPrefs.Save();
+	}
+
+	// Reads the saved player back into the one just spawned; its Start equips the loaded items.
+	public void LoadGame() {
+		string data = PlayerPrefs.GetString(PlayerPrefs.GetString("CurrentSave", string.Empty), string.Empty);
+		if (string.IsNullOrEmpty(data)) {
+			Debug.Log("No saved character in this slot, starting a new one.");
+			return;
+		}
+		UnitySerializer.DeserializeInto(Convert.FromBase64String(data), GameStateMachine.instance.GetInventory());
+		SetupLoadedPlayer();
+	}
 }

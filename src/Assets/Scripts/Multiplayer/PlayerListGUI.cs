@@ -91,7 +91,7 @@ public class PlayerListGUI : MonoBehaviour
         if (PhotonNetwork.room.customProperties.ContainsKey("HackDifficultyIncrease"))
         {
             var hack_increase = PhotonNetwork.room.customProperties["HackDifficultyIncrease"];
-            if (!object.Equals(hack_increase, string.Empty)) GUILayout.Label("Difficulty: +" + hack_increase);
+            if (!object.Equals(hack_increase, 0)) GUILayout.Label("Difficulty: +" + hack_increase);
         }
         GUILayout.EndHorizontal();
         GUILayout.BeginHorizontal();

@@ -1,14 +1,27 @@
 using UnityEngine;
 
+// An affix rides on an enemy as its child; the enemy sets it up once its health is known (EnemyAI.Start).
 [System.Serializable]
 public class EnemyAffix : Photon.MonoBehaviour
 {
 	public EnemyAI Enemy;
 
-	public virtual void Awake() { throw new System.NotImplementedException("Enemies issue"); }
-	public virtual void Setup() { throw new System.NotImplementedException("Enemies issue"); }
-	public virtual void CheckShield() { throw new System.NotImplementedException("Enemies issue"); }
-	public virtual void OnDrawGizmos() { throw new System.NotImplementedException("Enemies issue"); }
-	public virtual void Die() { throw new System.NotImplementedException("Enemies issue"); }
-	public virtual string GetDescription() { throw new System.NotImplementedException("Enemies issue"); }
+	public virtual void Awake() { }
+
+	public virtual void Setup()
+	{
+		if (!Enemy && transform.parent)
+			Enemy = (EnemyAI)transform.parent.GetComponent(typeof(EnemyAI));
+	}
+
+	public virtual void CheckShield() { }
+	public virtual void OnDrawGizmos() { }
+
+	public virtual void Die()
+	{
+		CancelInvoke("CheckShield");
+		Destroy(gameObject);
+	}
+
+	public virtual string GetDescription() { return string.Empty; }
 }

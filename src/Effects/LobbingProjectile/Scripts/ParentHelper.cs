@@ -3,5 +3,15 @@ using UnityEngine;
 [System.Serializable]
 public class ParentHelper : Photon.MonoBehaviour
 {
-	public void ParentToThis(int viewID) { throw new System.NotImplementedException("Enemies issue"); }
+	[RPC]
+	public void ParentToThis(int viewID)
+	{
+		PhotonView parent = PhotonView.Find(viewID);
+		if (!parent)
+			return;
+		transform.parent = parent.transform;
+		transform.localPosition = Vector3.zero;
+		if (photonView && photonView.isMine)
+			photonView.RPC("ParentToThis", PhotonTargets.Others, viewID);
+	}
 }

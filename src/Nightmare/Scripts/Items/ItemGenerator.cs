@@ -31,7 +31,7 @@ public static class ItemGenerator {
 
 			switch (rarity) {
 			case RarityType.Any:
-				break;
+				rarity = RandomRarity(magicFind); break;
 			case RarityType.UncommonOrBetter:
 			case RarityType.RareOrBetter:
 			case RarityType.EpicOrBetter:

@@ -189,6 +189,9 @@ public class MainMenuGUI : Photon.MonoBehaviour
 		_useCustomPayloads = PlayerPrefsX.GetBool("Use Custom Payloads", false);
 		_useCustomWeapons = PlayerPrefsX.GetBool("Use Custom Weapons", false);
 		_useCustomAbilities = PlayerPrefsX.GetBool("Use Custom Abilities", false);
+		_useCustomUniquePayloads = PlayerPrefsX.GetBool("Use Custom Unique Payloads", false);
+		_useCustomUniqueWeapons = PlayerPrefsX.GetBool("Use Custom Unique Weapons", false);
+		_useCustomAffixes = PlayerPrefsX.GetBool("Use Custom Affixes", false);
 	}
 
 	public virtual void Update()
@@ -513,15 +516,12 @@ public class MainMenuGUI : Photon.MonoBehaviour
 					SoundManager.Play(MenuSound);
 					MainMenuGameStateMachine.instance.setState(MainMenuGameState.CharacterSelect);
 				}
-				else
-				{
-					GUILayout.EndHorizontal();
-					GUILayout.FlexibleSpace();
-					GUILayout.EndVertical();
-					GUILayout.EndArea();
-				}
 			}
 		}
+		GUILayout.EndHorizontal();
+		GUILayout.FlexibleSpace();
+		GUILayout.EndVertical();
+		GUILayout.EndArea();
 	}
 
 	public virtual void Multiplayer()
@@ -533,6 +533,7 @@ public class MainMenuGUI : Photon.MonoBehaviour
 			SoundManager.Play(MenuSound);
 			PhotonNetwork.Disconnect();
 			MainMenuGameStateMachine.instance.setState(MainMenuGameState.Main);
+			GUILayout.EndArea();
 		}
 		else
 		{
@@ -593,7 +594,6 @@ public class MainMenuGUI : Photon.MonoBehaviour
 							{
 								MainMenuGameStateMachine.instance.setState(MainMenuGameState.CharacterSelect);
 							}
-							return;
 						}
 					}
 					GUILayout.EndHorizontal();

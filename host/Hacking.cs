@@ -1,0 +1,34 @@
+// The hacking prefabs: the links of LinkIndex (PrefabContainer.HackLink) that run from the player to the server being
+// hacked, and the health powerup. The loot cube, info terminal, hologram and the End building's trigger are in Prefabs.cs.
+using System;
+using UnityEngine;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		static void RegisterHacking()
+		{
+			Resources.Register("IcebreakerLink", Link<LinkController>("IcebreakerLink"));
+			var laser = Link<LaserLinkController>("LaserbreakerLink");
+			laser.GetComponent<LaserLinkController>().InFlightSound = Clip("Laser In Flight");
+			Resources.Register("LaserbreakerLink", laser);
+			var health = Prefab(Obj("HealthPowerup", typeof(BoxCollider), typeof(PhotonView)));
+			health.GetComponent<BoxCollider>().isTrigger = true;
+			health.layer = LayerMask.NameToLayer("Sensors");
+			Child(health, "Body", typeof(Renderer)).transform.localScale = Vector3.one * 0.5f;
+			Add<HealthPowerup>(health);
+			Resources.Register("HealthPowerup", health);
+		}
+
+		static GameObject Link<T>(string name) where T : LinkController
+		{
+			var g = Prefab(Obj(name, typeof(PhotonView), typeof(AudioSource)));
+			foreach (var line in new[] { "Line1", "Line2", "RangeIndicator" }) Child(g, line, typeof(LineRenderer));
+			Child(g, "Package", typeof(Renderer), typeof(AudioSource));
+			if (typeof(T) == typeof(LaserLinkController)) Child(g, "DistortionBeam", typeof(Renderer));
+			Add<T>(g);
+			return g;
+		}
+	}
+}

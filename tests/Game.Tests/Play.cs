@@ -1,0 +1,28 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Game.Tests
+{
+	// Starts the game as the host does, with a fresh PlayerPrefs file, and plays the menus as a player would.
+	public static class Play
+	{
+		public static Host.Game Start()
+		{
+			Environment.SetEnvironmentVariable("GAME_PLAYERPREFS", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid() + ".txt"));
+			PlayerPrefs.Reload();
+			PhotonNetwork.Reset();
+			return new Host.Game();
+		}
+
+		// Single Player -> Continue -> New Character -> handle -> jack in, then frames until the city runs.
+		public static Host.Game NewCharacter(string handle = "Tester")
+		{
+			var game = Start();
+			foreach (var line in new[] { "click Single Player", "click Continue", "click New Character", "type " + handle, "click I'm ready to jack in!" })
+				game.Command(line);
+			game.Frames(50);
+			return game;
+		}
+	}
+}
