@@ -19,7 +19,7 @@ namespace Host
 				typeof(ShieldManager), typeof(AudioSource), typeof(ShatterIntoCubes));
 			EnemyParts(shark, cube, new Vector3(2f, 2f, 6f), 40f);
 			shark.rigidbody.useGravity = false;
-			shark.GetComponent<ShatterIntoCubes>().CubeCount = 30;
+			shark.GetComponent<ShatterIntoCubes>().CubeCount = 20;
 			Child(shark, "Body", typeof(SkinnedMeshRenderer));
 			Resources.Register("Shark", Prefab(shark));
 		}

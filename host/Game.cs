@@ -44,7 +44,7 @@ namespace Host
 				case "press": Input.Press(rest); break;
 				case "hold": Input.Hold(rest); break;
 				case "release": Input.Release(rest); break;
-				case "axis": Input.SetAxis(args[0], F(args[1])); break;
+				case "axis": Input.SetAxis(rest.Substring(0, rest.LastIndexOf(' ')), F(rest.Substring(rest.LastIndexOf(' ') + 1))); break;
 				case "mouse": Input.SetMouse(F(args[0]), F(args[1])); break;
 				case "type": GUI.QueueType(rest); break;
 				case "frames": frames = int.Parse(rest); break;

@@ -41,7 +41,7 @@ namespace Host
 			tm.Buildings = new[] { "Building", "EndBuilding", "StoreBuilding", "JumpBuilding", "SwarmBuilding" };
 			tm.PlayerSave = playerSave;
 			tm.MainMenuObjectsToInstantiate = menuPrefabs;
-			tm.SpawnShark = false; // EnemySpawner.SpawnThisEnemy comes with the Enemies issue
+			tm.SpawnShark = true;
 			Obj("AStar", typeof(AStar));
 
 			Obj("ChatGUI", typeof(PhotonView), typeof(ChatGUI));

@@ -16,6 +16,7 @@ namespace Host
 			RegisterHacking();
 			RegisterCombat();
 			RegisterEnemies();
+			RegisterSocial();
 		}
 
 		static GameObject Obj(string name, params Type[] comps)
@@ -108,6 +109,7 @@ namespace Host
 			p.CooldownOverlayTexture = Tex();
 			p.SolidSkin = new GUISkin();
 			CombatContainer(p);
+			SocialContainer(p);
 		}
 	}
 }

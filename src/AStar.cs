@@ -9,9 +9,9 @@ public class AStar : MonoBehaviour
 	[System.NonSerialized]
 	public static AStar instance;
 	public float CellSize = 2f;
-	public int MaxSearch = 20000;
+	public int MaxSearch = 5000;
 	private List<Rect> _tiles = new List<Rect>();
-	private Dictionary<long, int> _blocked = new Dictionary<long, int>();
+	private Dictionary<(int, int), int> _blocked = new Dictionary<(int, int), int>();
 
 	void Awake() { instance = this; }
 
@@ -38,7 +38,7 @@ public class AStar : MonoBehaviour
 		for (int x = x0; x <= x1; x++)
 			for (int z = z0; z <= z1; z++)
 			{
-				long k = Key(x, z);
+				var k = (x, z);
 				int n;
 				_blocked.TryGetValue(k, out n);
 				if (n + add > 0) _blocked[k] = n + add; else _blocked.Remove(k);
@@ -46,14 +46,13 @@ public class AStar : MonoBehaviour
 	}
 
 	private int Cell(float v) { return Mathf.FloorToInt(v / CellSize); }
-	private static long Key(int x, int z) { return ((long)x << 32) ^ (uint)z; }
 	private Vector3 Centre(int x, int z, float y) { return new Vector3((x + 0.5f) * CellSize, y, (z + 0.5f) * CellSize); }
 
 	public bool IsWalkable(Vector3 position) { return Walkable(Cell(position.x), Cell(position.z)); }
 
 	private bool Walkable(int x, int z)
 	{
-		if (_blocked.ContainsKey(Key(x, z))) return false;
+		if (_blocked.ContainsKey((x, z))) return false;
 		Vector2 c = new Vector2((x + 0.5f) * CellSize, (z + 0.5f) * CellSize);
 		foreach (Rect tile in _tiles)
 			if (tile.Contains(c)) return true;
@@ -67,17 +66,21 @@ public class AStar : MonoBehaviour
 		List<Vector3> path = new List<Vector3>();
 		int sx = Cell(from.x), sz = Cell(from.z), gx = Cell(to.x), gz = Cell(to.z);
 		if (_tiles.Count == 0) return path;
-		Dictionary<long, long> cameFrom = new Dictionary<long, long>();
-		Dictionary<long, float> cost = new Dictionary<long, float>();
-		PriorityQueue<long, float> open = new PriorityQueue<long, float>();
-		long start = Key(sx, sz), goal = Key(gx, gz), best = start;
+		var cameFrom = new Dictionary<(int, int), (int, int)>();
+		var cost = new Dictionary<(int, int), float>();
+		var open = new PriorityQueue<(int, int), float>();
+		var closed = new HashSet<(int, int)>();
+		var start = (sx, sz);
+		var goal = (gx, gz);
+		var best = start;
 		float bestH = H(sx, sz, gx, gz);
 		cost[start] = 0f;
 		open.Enqueue(start, bestH);
 		for (int searched = 0; open.Count > 0 && searched < MaxSearch; searched++)
 		{
-			long k = open.Dequeue();
-			int x = (int)(k >> 32), z = (int)k;
+			var k = open.Dequeue();
+			if (!closed.Add(k)) continue;
+			int x = k.Item1, z = k.Item2;
 			float h = H(x, z, gx, gz);
 			if (h < bestH) { bestH = h; best = k; }
 			if (k == goal) break;
@@ -86,7 +89,7 @@ public class AStar : MonoBehaviour
 				{
 					if ((dx == 0 && dz == 0) || !Walkable(x + dx, z + dz)) continue;
 					if (dx != 0 && dz != 0 && (!Walkable(x + dx, z) || !Walkable(x, z + dz))) continue;
-					long n = Key(x + dx, z + dz);
+					var n = (x + dx, z + dz);
 					float c = cost[k] + ((dx != 0 && dz != 0) ? 1.4142f : 1f);
 					float old;
 					if (cost.TryGetValue(n, out old) && old <= c) continue;
@@ -95,8 +98,8 @@ public class AStar : MonoBehaviour
 					open.Enqueue(n, c + H(x + dx, z + dz, gx, gz));
 				}
 		}
-		for (long k = best; k != start; k = cameFrom[k])
-			path.Insert(0, Centre((int)(k >> 32), (int)k, from.y));
+		for (var k = best; k != start; k = cameFrom[k])
+			path.Insert(0, Centre(k.Item1, k.Item2, from.y));
 		if (best == goal) { if (path.Count > 0) path.RemoveAt(path.Count - 1); path.Add(to); }
 		return path;
 	}

@@ -82,7 +82,8 @@ public class LaserManager : Photon.MonoBehaviour
 		LayerMask layerMask=~(1<<LayerMask.NameToLayer("Sensors")|1<<LayerMask.NameToLayer("EnemySensors"));
 		if(Physics.Raycast(transform.position,dir,out hit,dist,layerMask))
 		{
-			if(!isFriendly(hit.transform))
+			bool friendly=isFriendly(hit.transform); // before the hit marks it as hit
+			if(!friendly)
 			{
 				if(hit.transform.gameObject.layer==LayerMask.NameToLayer("Enemies"))
 					_targetsHit[hit.transform]=true;
@@ -109,7 +110,7 @@ public class LaserManager : Photon.MonoBehaviour
 				bulletHole.transform.parent = hit.transform;
 			}
 			
-			if(_knockback>0 && !isFriendly(hit.transform))
+			if(_knockback>0 && !friendly)
 				TryKnockback(hit.collider, _knockback*2);//*2 to account for the fact that this is suddenly impact with velocity, not force. 
 			
 			if(DoesX(_chanceToColorize))

@@ -37,6 +37,8 @@ public class EnemyAI : Photon.MonoBehaviour
 	protected int _pathIndex;
 	protected Transform _climbing;
 	protected float _nextPathTime;
+	protected float _nextGroundTime;
+	protected float _groundHeight;
 	protected bool _dead;
 
 	public EnemyAI()
@@ -46,7 +48,7 @@ public class EnemyAI : Photon.MonoBehaviour
 		_turningRadius = 5f;
 		_attackSpeed = 1f;
 		_maxSensorRadius = 20f;
-		_accuracy = 80;
+		_accuracy = 90;
 		maxHealth = currentHealth = _intendedHealth = 1;
 	}
 
@@ -79,22 +81,29 @@ public class EnemyAI : Photon.MonoBehaviour
 			InvokeRepeating("CheckSensor", 0.1f, 0.5f);
 	}
 
+	// How high its middle keeps above the ground: half its height for a walker, its flight height for one that hovers.
 	public virtual float GetHeight()
 	{
 		return GetHalfHeight();
 	}
 
-	// True while it falls; on the ground (or hovering) it holds GetHeight() above the ground.
+	// True for a walker, which gravity holds on the ground (resting there when its fall stops); false for one that hovers.
 	public virtual bool UpdateGrounded()
 	{
-		IsGrounded = _climbing || transform.position.y - GroundHeight() <= GetHeight() + 0.2f;
-		return !IsGrounded;
+		IsGrounded = _climbing || rigidbody.velocity.y == 0;
+		return true;
 	}
 
+	// The ground under it, looked up twice a second.
 	protected float GroundHeight()
 	{
 		RaycastHit hit;
-		return Physics.Raycast(transform.position, Vector3.down, out hit, 1000, 1 << LayerMask.NameToLayer("Ground")) ? hit.point.y : 0;
+		if (Time.time >= _nextGroundTime)
+		{
+			_nextGroundTime = Time.time + 0.5f;
+			_groundHeight = Physics.Raycast(transform.position, Vector3.down, out hit, 1000, 1 << LayerMask.NameToLayer("Ground")) ? hit.point.y : 0;
+		}
+		return _groundHeight;
 	}
 
 	public virtual void FixedUpdate()
@@ -102,9 +111,11 @@ public class EnemyAI : Photon.MonoBehaviour
 		if (!photonView.isMine || _dead || !rigidbody)
 			return;
 		Vector3 v = rigidbody.velocity;
-		rigidbody.useGravity = UpdateGrounded();
-		if (!rigidbody.useGravity)
-			v.y = _climbing ? _moveSpeed : (GroundHeight() + GetHeight() - transform.position.y) * 5;
+		rigidbody.useGravity = UpdateGrounded() && !_climbing;
+		if (_climbing)
+			v.y = _moveSpeed;
+		else if (!rigidbody.useGravity)
+			v.y = (GroundHeight() + GetHeight() - transform.position.y) * 5;
 		Vector3 walk = Vector3.zero;
 		BuffManager buffs = (BuffManager)GetComponent(typeof(BuffManager));
 		bool immobile = buffs && buffs.IsImmobilized();

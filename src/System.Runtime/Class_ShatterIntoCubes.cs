@@ -5,7 +5,7 @@ using UnityEngine;
 public class ShatterIntoCubes : MonoBehaviour
 {
 	public GameObject Cube;
-	public int CubeCount = 12;
+	public int CubeCount = 8;
 	public float Force = 6;
 
 	public void BigShatter(Mesh mesh, Color color, Vector3 center, Material material, Vector3 velocity, Vector3 hitLocation)
@@ -20,7 +20,7 @@ public class ShatterIntoCubes : MonoBehaviour
 				cube.renderer.material = material;
 			cube.renderer.material.color = color;
 			cube.rigidbody.velocity = velocity + (spot - hitLocation).normalized * Force + Vector3.up * Random.Range(0f, Force);
-			Destroy(cube, Random.Range(1.5f, 3f));
+			Destroy(cube, Random.Range(1f, 2f));
 		}
 	}
 }

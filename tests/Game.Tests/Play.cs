@@ -19,7 +19,7 @@ namespace Game.Tests
 		public static Host.Game NewCharacter(string handle = "Tester")
 		{
 			var game = Start();
-			foreach (var line in new[] { "click Single Player", "click Continue", "click New Character", "type " + handle, "click I'm ready to jack in!" })
+			foreach (var line in new[] { "click Single Player", "click Continue", "click New Character", "type " + handle, "click I'm ready to jack in!", "click Skip" })
 				game.Command(line);
 			game.Frames(50);
 			return game;

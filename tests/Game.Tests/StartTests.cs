@@ -1,4 +1,8 @@
-using Host;
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -7,12 +11,186 @@ namespace Game.Tests
 {
 	public class StartTests
 	{
-		[Fact]
-		public void StartsAtTheMainMenuAndQuits()
+		static string Run(Host.Game game, params string[] lines)
 		{
-			var game = new Host.Game();
-			game.Command("quit");
+			string screen = "";
+			foreach (var line in lines) screen = game.Command(line);
+			return screen;
+		}
+
+		// A new character past the tutorial ("Skip"), in the city.
+		static Host.Game City(string handle)
+		{
+			var game = Play.NewCharacter(handle);
+			Run(game, "click Skip", "frames 50");
+			return game;
+		}
+
+		static InventoryControl Inventory { get { return GameStateMachine.instance.GetInventory(); } }
+
+		// Clicks near the right end of the slider that follows the label starting with 'label'; returns the label's new text.
+		static string SlideToMax(Host.Game game, string screen, string label)
+		{
+			var lines = screen.Split('\n');
+			var r = lines[Array.FindIndex(lines, l => l.Contains("] " + label)) + 1].Split('[', ']')[1].Split(',', ' ', 'x').Select(float.Parse).ToArray();
+			lines = game.Command("clickat " + (r[0] + r[2] - 1) + " " + (r[1] + r[3] / 2)).Split('\n');
+			return lines.First(l => l.Contains("] " + label)).Split("] ")[1];
+		}
+
+		[Fact]
+		public void MainMenuShowsItsChoicesAndTheVersionCheckFailsQuietly()
+		{
+			var game = Play.Start();
+			var www = (WWW)typeof(MainMenuGUI).GetField("_versionWWW", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(UnityEngine.Object.FindObjectOfType<MainMenuGUI>());
+			for (int i = 0; i < 200 && !www.isDone; i++) Thread.Sleep(50);
+			game.Frames(5);
+			var screen = game.Screen();
+			foreach (var button in new[] { "Single Player", "Jack In (Multiplayer)", "Achievements", "Options", "About", "Mods", "Quit", "Version 0.4.500" })
+				Assert.Contains("] " + button + "\n", screen.Replace("\r", ""));
+			Assert.DoesNotContain("Update Available", screen);
+			Assert.DoesNotContain("Error", screen);
+		}
+
+		[Fact]
+		public void NewCharacterPassesTheTutorialIntoTheCityAroundThePlayer()
+		{
+			var game = Play.Start();
+			var screen = Run(game, "click Single Player", "click Advanced Options", "click Continue", "click New Character", "click Randomize Handle");
+			Assert.Matches(@"TextField \[[^\]]*\] \S", screen);
+			screen = Run(game, "click I'm ready to jack in!");
+			Assert.Contains("Jacking in...", screen);
+			Assert.Contains("Tutorial (1/4)", screen);
+			Assert.Contains("Tutorial (2/4)", game.Command("click Next"));
+			screen = Run(game, "click Skip", "frames 50");
+			Assert.DoesNotContain("Tutorial", screen);
+			foreach (var hud in new[] { "Location: (1,", "RAM: 30 / 30", "Health: 100 / 100", "Level: 0" }) Assert.Contains(hud, screen);
+			var equipment = Inventory.Equipment;
+			Assert.True(equipment[0] is Weapon && equipment[1] is Icebreaker && equipment[7] is Sprint && equipment[8] is Jump);
+			Assert.Equal(GameState.Running, GameStateMachine.instance.getstate());
+			Assert.Equal(9, UnityEngine.Object.FindObjectsOfType(typeof(Terrain)).Length);
+			var buildings = UnityEngine.Object.FindObjectsOfType(typeof(BuildingManager)).Cast<BuildingManager>().ToList();
+			Assert.True(buildings.Count > 20);
+			Assert.All(buildings, b => Assert.False(string.IsNullOrEmpty(b.getName())));
+			Assert.Contains(buildings, b => b is StoreBuilding);
+			Assert.Contains(buildings, b => b is EndBuildingManager);
+		}
+
+		[Fact]
+		public void PathsGoAroundTheBuildingsOfTheCity()
+		{
+			City("Walker");
+			// Behind the building nearest to the start, seen from the start.
+			var building = UnityEngine.Object.FindObjectsOfType(typeof(BuildingManager)).Cast<BuildingManager>().OrderBy(b => b.transform.position.magnitude).First();
+			var target = Enumerable.Range(1, 100).Select(i => building.transform.position * (1f + 0.05f * i)).First(AStar.instance.IsWalkable);
+			var path = AStar.instance.FindPath(Vector3.zero, target);
+			Assert.Equal(target, path.Last());
+			Assert.All(path.Take(path.Count - 1), p => Assert.True(AStar.instance.IsWalkable(p)));
+			Assert.All(path.Zip(path.Skip(1)), s => Assert.True(Vector3.Distance(s.First, s.Second) < 3f));
+		}
+
+		[Fact]
+		public void SavedCharacterComesBackWithItsLevelCreditsAndItemsAndCanBeDeleted()
+		{
+			var game = City("Neo");
+			Record.Exception(() => Inventory.LevelUpOnce()); // PrefabContainer.LevelUpParticle is still missing: the level is up before it is used
+			Inventory.AddCredits(100);
+			Inventory.AddItem(ItemGenerator.CreateWeapon(RarityType.Rare, 5));
+			string item = Inventory.MainInventory[0].getName();
+			Run(game, "press Menu", "click Save & Resume");
+			Assert.Equal(GameState.Running, GameStateMachine.instance.getstate());
+			Assert.NotEmpty(PlayerPrefs.GetString("PlayerData0", ""));
+			var screen = Run(game, "press Menu", "click Save & Quit", "click Yes", "click Single Player", "click Continue");
+			Assert.Contains("Load Character: Neo", screen);
+			Run(game, "click Load Character: Neo", "click Skip", "frames 50");
+			Assert.Equal(GameState.Running, GameStateMachine.instance.getstate());
+			Assert.Equal("Neo", GameStateMachine.instance.GetPlayer().name);
+			Assert.Equal(1, Inventory.GetLevel());
+			Assert.Equal(105, Inventory.GetCredits());
+			Assert.Equal(item, Inventory.MainInventory[0].getName());
+			Assert.True(Inventory.Equipment[0] is Weapon && Inventory.Equipment[1] is Icebreaker);
+			Run(game, "press Menu", "click Save & Quit", "click Yes", "click Single Player", "click Continue", "click X");
+			Assert.Contains("Load Character: Neo", Run(game, "click No"));
+			Assert.Contains("No Save Games Detected", Run(game, "click X", "click Yes"));
+		}
+
+		[Fact]
+		public void HardcoreDeathDeletesTheCharacterEvenWhenLeavingThroughTheMenu()
+		{
+			var game = City("Yolo");
+			PlayerPrefsX.SetBool("Hardcore", true);
+			Inventory.Die();
+			game.Frames(5);
+			Run(game, "click Main Menu", "click Yes", "click Single Player");
+			Assert.Contains("No Save Games Detected", game.Command("click Continue"));
+		}
+
+		[Fact]
+		public void OptionsAreSavedAndReadBackFromTheMainMenuAndTheEscapeMenu()
+		{
+			var game = Play.Start();
+			var screen = Run(game, "click Options", "click Skip Tutorial");
+			string sensitivity = SlideToMax(game, screen, "Mouse Sensitivity X");
+			Assert.NotEqual("Mouse Sensitivity X: 10", sensitivity);
+			Run(game, "click Return");
+			Assert.Contains("Skip Tutorial\t1", File.ReadAllText(Environment.GetEnvironmentVariable("GAME_PLAYERPREFS")));
+
+			screen = game.Command("click Options");
+			Assert.Contains("Skip Tutorial = on", screen);
+			Assert.Contains(sensitivity, screen);
+			// Skip Tutorial: the new character goes straight into the city.
+			screen = Run(game, "click Return", "click Single Player", "click Continue", "click New Character", "type Trinity", "click I'm ready to jack in!", "frames 50");
+			Assert.DoesNotContain("Tutorial", screen);
+			Assert.Equal(GameState.Running, GameStateMachine.instance.getstate());
+			screen = Run(game, "press Menu", "click Options", "click Hardcore");
+			string view = SlideToMax(game, screen, "Field of View");
+			Assert.NotEqual("Field of View: 80", view);
+			Run(game, "click Return");
+			Assert.True(PlayerPrefsX.GetBool("Hardcore", false));
+			screen = Run(game, "press Menu", "click Options");
+			Assert.Contains("Hardcore Mode / Permadeath / YOLO = on", screen);
+			Assert.Contains(view, screen);
+		}
+
+		[Fact]
+		public void AchievementsAndAboutOpenAndReturnAndAboutsLinksAreLogged()
+		{
+			var game = Play.Start();
+			Assert.Contains("Locked</color> - Script Kiddie", game.Command("click Achievements"));
+			AchievementManager.instance.Achieve(AchievementIndex.ScriptKiddie);
+			Assert.Contains("ScriptKiddie", StatsAndAchievements.Unlocked);
+			Assert.DoesNotContain("Locked</color> - Script Kiddie", game.Command("frames 1"));
+			Assert.Contains("] Single Player", game.Command("click Return"));
+			Assert.Contains("log: OpenURL: http://www.studio.example/wiki", Run(game, "click About", "click Click Here"));
+			Assert.Contains("] Single Player", game.Command("click Return"));
+		}
+
+		[Fact]
+		public void ModsFileChangesTheValuesItemsGetAndTheToggleIsKeptOverARestart()
+		{
+			Application.dataPath = Path.Combine(Path.GetTempPath(), "game-tests-mods-" + Guid.NewGuid());
+			var game = Play.Start();
+			Assert.Contains("Use Custom Unique Weapons - /Mods/unique_weapons.csv = on", Run(game, "click Mods", "click Use Custom Payloads", "click Use Custom Unique Weapons"));
+			Run(game, "click Return", "quit");
+			game = new Host.Game();
+			Assert.Contains("Use Custom Unique Weapons - /Mods/unique_weapons.csv = on", game.Command("click Mods"));
+			var screen = Run(game, "click Return", "click Single Player", "click Continue", "click New Character", "type Modder", "click I'm ready to jack in!");
+			Assert.Contains("Custom payload values not found, using default.", screen);
+			Assert.Equal("n00b Cannon", ItemValuesManager.instance.CustomPayloads[0].names[0]);
+			Directory.CreateDirectory(Path.Combine(Application.dataPath, "Mods"));
+			File.WriteAllText(Path.Combine(Application.dataPath, "Mods", "payloads.csv"), File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Data", "DefaultPayloadValues.csv"))[0] + "\nModded Gun,B,C,D,E,3,3,0.3,1,2,Laser,Laser,Laser,,,,,,\n");
+			screen = Run(game, "click Skip", "frames 50", "press Menu", "click Save & Quit", "click Yes", "click Single Player", "click Continue", "click Load Character: Modder");
+			Assert.Contains("Using custom payload values:", screen);
+			Assert.Equal("Modded Gun", ItemGenerator.CreatePayload(RarityType.Common, 1).name);
+			Application.dataPath = Directory.GetCurrentDirectory();
+		}
+
+		[Fact]
+		public void QuitEndsTheProgramAfterOnApplicationQuitSavedThePreferences()
+		{
+			var game = Play.Start();
+			game.Command("click Quit");
 			Assert.True(game.Quitting);
+			Assert.Contains("Version", File.ReadAllText(Environment.GetEnvironmentVariable("GAME_PLAYERPREFS")));
 		}
 	}
 }

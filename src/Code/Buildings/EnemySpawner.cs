@@ -42,7 +42,7 @@ public class EnemySpawner : Photon.MonoBehaviour
 
 	public static int GetEnemyDamage(int lootLevel)
 	{
-		return Mathf.Max(1, (int)(3 + lootLevel * 0.25f));
+		return Mathf.Max(1, (int)(2 + lootLevel * 0.1f));
 	}
 
 	public GameObject SpawnThisEnemy(Transform originator, Vector3 position, EnemySpawn spawn)

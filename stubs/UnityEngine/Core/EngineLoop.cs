@@ -441,7 +441,8 @@ namespace UnityEngine
 			{
 				var l = new List<FieldInfo>();
 				for (var t = s.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
-					l.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
+					l.AddRange(Array.FindAll(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+						f => t.Assembly == typeof(EngineLoop).Assembly || f.IsPublic && !f.IsNotSerialized)); // scripts: their serialized fields only
 				fields[s.GetType()] = fs = l.ToArray();
 			}
 			foreach (var f in fs) f.SetValue(d, Remap(f.GetValue(s), map));
