@@ -8,8 +8,6 @@ public class MouseLook : MonoBehaviour
 	public float sensitivityX;
 	public float sensitivityY;
 	public bool PauseInput;
-	public float minimumY = -60f;
-	public float maximumY = 60f;
 	private float _rotationY;
 
 	public virtual void Update()
@@ -29,7 +27,7 @@ public class MouseLook : MonoBehaviour
 			transform.Rotate(0, x, 0);
 		if (y == 0)
 			return;
-		_rotationY = Mathf.Clamp(_rotationY + y, minimumY, maximumY);
+		_rotationY = Mathf.Clamp(_rotationY + y, -60f, 60f);
 		transform.localRotation = Quaternion.Euler(-_rotationY, transform.localRotation.eulerAngles.y, 0);
 	}
 }
