@@ -13,8 +13,7 @@ namespace Host
 		{
 			EngineLoop.Reset();
 			PhotonNetwork.Reset();
-			Time.timeScale = 1f;
-			Time.fixedDeltaTime = 0.02f;
+			Random.seed = 0;
 			Scenes.Register();
 			Application.LoadLevel("MainMenu");
 			EngineLoop.Frame();

@@ -1,0 +1,191 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// The player's look, moves and movement items, played from the start in the city.
+	public class PlayerTests
+	{
+		// The seed set as the host starts, so each test meets the host's city whatever ran before it.
+		static Host.Game City()
+		{
+			UnityEngine.Random.seed = 0;
+			var game = Play.NewCharacter("Neo");
+			game.Command("click Skip");
+			game.Frames(20);
+			return game;
+		}
+
+		static Transform Player { get { return GameStateMachine.instance.GetPlayer(); } }
+		static InventoryControl Inventory { get { return GameStateMachine.instance.GetInventory(); } }
+		static float Fov { get { return Camera.main.fieldOfView; } }
+
+		// Levels the player up as the offline F4 cheat does, so that the RAM and level the item needs are there.
+		static void LevelUp(int times)
+		{
+			for (int i = 0; i < times; i++) Inventory.LevelUpOnce();
+		}
+
+		// Gives the item as the chat cheat does, then moves it onto the slot as the inventory window does.
+		static T Equip<T>(T item, EquipmentSlot slot) where T : Item
+		{
+			Inventory.AddItem(item);
+			Assert.True(Inventory.EquipItem(Inventory.PickUpInventoryItem(0), slot, new ItemPosition(ItemOrigin.Inventory, 0)));
+			return item;
+		}
+
+		static void Axis(Host.Game game, string axis, float value, int frames)
+		{
+			Input.SetAxis(axis, value);
+			game.Frames(frames);
+			Input.SetAxis(axis, 0f);
+		}
+
+		[Fact]
+		public void MouseTurnsPlayerAndHead_InvertOption_NotWhilePaused()
+		{
+			var game = City();
+			var head = Player.Find("Head");
+			Axis(game, "Mouse X", 1f, 9);
+			Assert.Equal(90f, Player.eulerAngles.y, 1);
+			Axis(game, "Mouse Y", 1f, 3);
+			Assert.Equal(330f, head.localRotation.eulerAngles.x, 1);
+			game.Command("press Menu");
+			game.Command("click Options");
+			game.Command("click Invert Mouse Horizontal");
+			Axis(game, "Mouse X", 1f, 9);
+			Assert.Equal(90f, Player.eulerAngles.y, 1);
+			game.Command("click Return");
+			Axis(game, "Mouse X", 1f, 3);
+			Assert.Equal(60f, Player.eulerAngles.y, 1);
+		}
+
+		[Fact]
+		public void AxesWalkThePlayer_NotWhilePaused()
+		{
+			var game = City();
+			game.Command("axis Vertical 1");
+			Assert.Contains("Location: (1,1,7)", game.Command("frames 50"));
+			game.Command("press Menu");
+			game.Frames(50);
+			Assert.Equal(7f, Player.position.z, 0);
+		}
+
+		[Fact]
+		public void JumpLeavesTheGroundAndLands_RamReturned_RefusedInTheAir()
+		{
+			var game = City();
+			float ground = Player.position.y, ram = Inventory.GetRAM();
+			game.Command("hold Jump");
+			game.Frames(10);
+			Assert.True(Player.position.y > ground + 0.5f);
+			Assert.Equal(1f, ram - Inventory.GetRAM());
+			game.Command("release Jump");
+			game.Command("press Jump");
+			Assert.Equal(1f, ram - Inventory.GetRAM());
+			game.Frames(60);
+			Assert.Equal(ground, Player.position.y, 2);
+			Assert.Equal(ram, Inventory.GetRAM());
+		}
+
+		[Fact]
+		public void ChargeJumpGoesHigherTheLongerItIsHeld()
+		{
+			var game = City();
+			var jump = Equip(new ChargeJump(RarityType.Common, 1), EquipmentSlot.Space);
+			float ground = Player.position.y, ram = Inventory.GetRAM(), top = ground;
+			game.Command("hold Jump");
+			game.Frames(30);
+			Assert.Equal(3 * jump.getRamConsumed(), ram - Inventory.GetRAM());
+			game.Command("release Jump");
+			for (int i = 0; i < 100; i++) { game.Frames(1); top = Mathf.Max(top, Player.position.y); }
+			Assert.Equal(ground + 3 * jump.getEffect(), top, 0);
+			Assert.Equal(ground, Player.position.y, 2);
+			Assert.Equal(ram, Inventory.GetRAM());
+		}
+
+		[Fact]
+		public void JetpackPushesUpAndHeatsUp_RamGrowsWithHeat()
+		{
+			var game = City();
+			var jetpack = Equip(new Jetpack(RarityType.Common, 1), EquipmentSlot.Space);
+			float ground = Player.position.y;
+			Assert.Contains("RAM used: 2%", jetpack.ToolTip());
+			game.Command("hold Jump");
+			game.Frames(30);
+			Assert.True(Player.position.y > ground + 5f);
+			Assert.True(Player.GetComponent<JetpackHelper>().GetHeat() > 2f);
+			Assert.Contains("RAM used: 4%", jetpack.ToolTip());
+		}
+
+		[Fact]
+		public void SprintIsFasterWhileHeld_BuffAndFovComeAndGo()
+		{
+			var game = City();
+			game.Command("axis Vertical 1");
+			game.Command("hold Sprint");
+			game.Frames(5);
+			Assert.True(Player.GetComponent<BuffManager>().GetBuff(typeof(Sprinting)));
+			Assert.Equal(85f, Fov);
+			float z = Player.position.z;
+			game.Frames(50);
+			Assert.Equal(7.2f, Player.position.z - z, 1);
+			game.Command("release Sprint");
+			game.Command("axis Vertical 0");
+			game.Frames(5);
+			Assert.False(Player.GetComponent<BuffManager>().GetBuff(typeof(Sprinting)));
+			Assert.Equal(80f, Fov);
+		}
+
+		[Fact]
+		public void BlinkTeleportsForward()
+		{
+			var game = City();
+			LevelUp(5);
+			var blink = Equip(new Blink(RarityType.Common, 1), EquipmentSlot.Button1);
+			var start = Player.position;
+			game.Command("press Ability 1");
+			Assert.Equal(start.z + blink.getEffect(), Player.position.z, 1);
+		}
+
+		[Fact]
+		public void ScopeNarrowsTheViewWhileHeld()
+		{
+			var game = City();
+			LevelUp(5);
+			var scope = Equip(new Scope(RarityType.Common, 1), EquipmentSlot.Button2);
+			Equip(new LennasInspection(1), EquipmentSlot.Button3);
+			game.Command("hold Ability 2");
+			Assert.Equal(scope.getEffect(), Fov);
+			game.Command("release Ability 2");
+			Assert.Equal(80f, Fov);
+			game.Command("hold Ability 3");
+			Assert.Equal(25f, Fov);
+			game.Command("release Ability 3");
+			Assert.Equal(80f, Fov);
+		}
+
+		// Clicks the right end of the slider that follows the label starting with 'label'.
+		static void SlideToMax(Host.Game game, string screen, string label)
+		{
+			var lines = screen.Split('\n');
+			var r = lines[Array.FindIndex(lines, l => l.Contains("] " + label)) + 1].Split('[', ']')[1].Split(',', ' ', 'x').Select(float.Parse).ToArray();
+			game.Command("clickat " + (r[0] + r[2] - 1) + " " + (r[1] + r[3] / 2));
+		}
+
+		[Fact]
+		public void CameraOptionsSetFieldOfViewAndViewDistance()
+		{
+			var game = City();
+			game.Command("press Menu");
+			var screen = game.Command("click Options");
+			SlideToMax(game, screen, "View Distance");
+			SlideToMax(game, screen, "Field of View");
+			game.Command("click Return");
+			Assert.InRange(Fov, 119f, 120f);
+			Assert.InRange(Camera.main.farClipPlane, 1980f, 2000f);
+		}
+	}
+}
