@@ -13,7 +13,7 @@ namespace Host
 		{
 			EngineLoop.Reset();
 			PhotonNetwork.Reset();
-			Random.seed = 0;
+			UnityEngine.Random.seed = 0;
 			Scenes.Register();
 			Application.LoadLevel("MainMenu");
 			EngineLoop.Frame();
