@@ -1,5 +1,5 @@
 // The hacking prefabs: the links of LinkIndex (PrefabContainer.HackLink) that run from the player to the server being
-// hacked, and the health powerup. The loot cube, info terminal, hologram and the End building's trigger are in Prefabs.cs.
+// hacked, the sparks where the laser link hits, and the health powerup. The loot cube, info terminal, hologram and the End building's trigger are in Prefabs.cs.
 using System;
 using UnityEngine;
 
@@ -19,7 +19,11 @@ namespace Host
 			Child(health, "Body", typeof(Renderer)).transform.localScale = Vector3.one * 0.5f;
 			Add<HealthPowerup>(health);
 			Resources.Register("HealthPowerup", health);
+			sparks = Prefab(Obj("Sparks", typeof(ParticleSystem)));
 		}
+
+		static GameObject sparks;
+		static void HackingContainer(PrefabContainer p) { p.Sparks = sparks; }
 
 		static GameObject Link<T>(string name) where T : LinkController
 		{

@@ -110,6 +110,7 @@ namespace Host
 			p.SolidSkin = new GUISkin();
 			CombatContainer(p);
 			SocialContainer(p);
+			HackingContainer(p);
 		}
 	}
 }

@@ -11,6 +11,22 @@ public class RangedEnemyAI : EnemyAI
 		_projectile = PayloadIndex.Laser;
 	}
 
+	// In range but out of sight (behind a wall, the roof's edge), it walks on when it could fire.
+	protected override bool TryAttack()
+	{
+		if (target && Time.time >= _nextAttackTime && Vector3.Distance(target.position, GetCenter()) <= _attackRange && !InSight())
+			return false;
+		return base.TryAttack();
+	}
+
+	protected bool InSight()
+	{
+		Vector3 from = GetCenter(), to = target.collider ? target.collider.bounds.center : target.position;
+		int mask = ~(1 << LayerMask.NameToLayer("Enemies") | 1 << LayerMask.NameToLayer("EnemySecondary") | 1 << LayerMask.NameToLayer("Sensors") | 1 << LayerMask.NameToLayer("Projectiles"));
+		RaycastHit hit;
+		return !Physics.Raycast(from, to - from, out hit, Vector3.Distance(from, to), mask) || hit.transform == target;
+	}
+
 	public override void Attack()
 	{
 		if (target && !_dead)

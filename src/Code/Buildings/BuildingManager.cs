@@ -162,7 +162,7 @@ public class BuildingManager : Photon.MonoBehaviour {
         if (!photonView.isMine)
             return;
 
-        foreach (object mEnemy in SpawnedEnemies) {
+        foreach (object mEnemy in new ArrayList(SpawnedEnemies)) {
             GameObject enemy = mEnemy as GameObject;
             if (enemy) {
 				enemy.transform.active = true;
