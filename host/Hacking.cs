@@ -1,5 +1,6 @@
-// The hacking prefabs: the links of LinkIndex (PrefabContainer.HackLink) that run from the player to the server being
-// hacked, the sparks where the laser link hits, and the health powerup. The loot cube, info terminal, hologram and the End building's trigger are in Prefabs.cs.
+// The hacking prefabs: the links of LinkIndex (PrefabContainer.HackLink) from the player to the server being hacked, the
+// sparks where the laser link hits, and the health powerup. The loot cube, info terminal, hologram and the End building's
+// trigger are in Prefabs.cs.
 using System;
 using UnityEngine;
 
@@ -7,6 +8,8 @@ namespace Host
 {
 	public static partial class Scenes
 	{
+		static GameObject sparks;
+
 		static void RegisterHacking()
 		{
 			Resources.Register("IcebreakerLink", Link<LinkController>("IcebreakerLink"));
@@ -20,9 +23,13 @@ namespace Host
 			Add<HealthPowerup>(health);
 			Resources.Register("HealthPowerup", health);
 			sparks = Prefab(Obj("Sparks", typeof(ParticleSystem)));
+			// A renderer here is its unit box, so a building's top (BuildingManager's bounding box: the roof's loot cube and
+			// trigger, the spawn point above it) is the cylinder renderer's: its collider reaches from the ground to there.
+			var cylinder = (CapsuleCollider)((GameObject)Resources.Load("BuildingComponentCylinder", typeof(GameObject))).GetComponent(typeof(CapsuleCollider));
+			cylinder.center = new Vector3(0f, -0.25f, 0f);
+			cylinder.height = 1.5f;
 		}
 
-		static GameObject sparks;
 		static void HackingContainer(PrefabContainer p) { p.Sparks = sparks; }
 
 		static GameObject Link<T>(string name) where T : LinkController

@@ -266,6 +266,7 @@ public class EnemyAI : Photon.MonoBehaviour
 		}
 	}
 
+	// A cancelled hack takes its enemies back (BuildingManager.KillAllSpawnedEnemies) without XP.
 	public void DieNoXP()
 	{
 		whoHitMe = null;

@@ -11,7 +11,7 @@ namespace Game.Tests
 		{
 			Environment.SetEnvironmentVariable("GAME_PLAYERPREFS", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid() + ".txt"));
 			PlayerPrefs.Reload();
-			PhotonNetwork.Reset();
+			StatsAndAchievements.Unlocked.Clear();
 			return new Host.Game();
 		}
 

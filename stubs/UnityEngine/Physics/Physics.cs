@@ -23,6 +23,9 @@ namespace UnityEngine
 		static readonly int[] ignoredLayers = new int[32];
 		static readonly HashSet<(Collider, Collider)> ignoredPairs = new HashSet<(Collider, Collider)>(PairComparer.Instance);
 		static List<(Collider, Collider)> touching = new List<(Collider, Collider)>();
+		static List<(Collider, Bounds)> stepStill;
+		static List<Collider> stepMoving;
+		static List<Terrain> stepTerrains;
 		const float Eps = 1e-4f;
 
 		internal static void Reset()
@@ -79,7 +82,7 @@ namespace UnityEngine
 		// Ground height: the terrain tile under (x, z), else 0.
 		internal static float Ground(float x, float z)
 		{
-			foreach (Terrain t in Terrains())
+			foreach (Terrain t in stepTerrains ?? Terrains())
 				if (OnTile(t, x, z)) return t.transform.position.y;
 			return 0f;
 		}
@@ -208,12 +211,18 @@ namespace UnityEngine
 			sweep.Encapsulate(b.min + motion);
 			sweep.Encapsulate(b.max + motion);
 			List<Bounds> walls = new List<Bounds>();
-			foreach (Collider c in Colliders())
+			void Wall(Collider c, Bounds cb)
 			{
-				if (c.isTrigger || Within(c.transform, tf) || Ignored(self, c)) continue;
-				Bounds cb = c.bounds;
-				if (Overlap(cb, sweep) && !Overlap(cb, b)) walls.Add(cb);
+				if (Overlap(cb, sweep) && !Overlap(cb, b) && !Within(c.transform, tf) && !Ignored(self, c)) walls.Add(cb);
 			}
+			if (stepStill != null)
+			{
+				foreach ((Collider c, Bounds cb) in stepStill) Wall(c, cb);
+				foreach (Collider c in stepMoving) Wall(c, c.bounds);
+			}
+			else
+				foreach (Collider c in Colliders())
+					if (!c.isTrigger) Wall(c, c.bounds);
 			CollisionFlags flags = CollisionFlags.None;
 			Vector3 moved = Vector3.zero;
 			foreach (int i in new[] { 0, 2, 1 })
@@ -253,28 +262,44 @@ namespace UnityEngine
 			foreach (GameObject go in EngineLoop.LiveObjects)
 				if (go.activeInHierarchy)
 					foreach (Component c in go.GetComponents(typeof(Rigidbody))) bodies.Add((Rigidbody)c);
-			foreach (Rigidbody rb in bodies)
-				if (rb != null) rb.Step(dt);
+			// While the bodies move, the ground and the solid colliders without a rigidbody stay where they are: taken once.
+			List<Collider> all = Colliders();
+			stepTerrains = Terrains();
+			stepStill = new List<(Collider, Bounds)>();
+			stepMoving = new List<Collider>();
+			if (bodies.Count > 0)
+				foreach (Collider c in all)
+					if (c.isTrigger) continue;
+					else if (c.attachedRigidbody == null) stepStill.Add((c, c.bounds));
+					else stepMoving.Add(c);
+			try
+			{
+				foreach (Rigidbody rb in bodies)
+					if (rb != null) rb.Step(dt);
+			}
+			finally { stepStill = null; stepMoving = null; stepTerrains = null; }
 
 			// Triggers: a pair where one is a trigger and one side moves (Rigidbody or CharacterController), as Unity requires.
-			List<Collider> all = Colliders();
 			int n = all.Count;
-			Bounds[] bs = new Bounds[n];
+			Bounds?[] bs = new Bounds?[n];
 			Rigidbody[] rbs = new Rigidbody[n];
 			bool[] trig = new bool[n], mover = new bool[n];
 			for (int i = 0; i < n; i++)
 			{
-				bs[i] = all[i].bounds;
 				rbs[i] = all[i].attachedRigidbody;
 				trig[i] = all[i].isTrigger;
 				mover[i] = all[i] is CharacterController || rbs[i] != null;
 			}
-			List<(Collider, Collider)> now = new List<(Collider, Collider)>();
+			// Each pair has a mover: pairs are sought from the movers only, then kept in scene order.
+			List<(int, int)> pairs = new List<(int, int)>();
 			for (int i = 0; i < n; i++)
-				for (int j = i + 1; j < n; j++)
-					if ((trig[i] || trig[j]) && (mover[i] || mover[j]) && (rbs[i] == null || rbs[i] != rbs[j])
-						&& Overlap(bs[i], bs[j]) && !Ignored(all[i], all[j]))
-						now.Add((all[i], all[j]));
+				if (mover[i])
+					for (int j = 0; j < n; j++)
+						if (j != i && (!mover[j] || j > i) && (trig[i] || trig[j]) && (rbs[i] == null || rbs[i] != rbs[j])
+							&& Overlap(bs[i] ??= all[i].bounds, bs[j] ??= all[j].bounds) && !Ignored(all[i], all[j]))
+							pairs.Add(i < j ? (i, j) : (j, i));
+			pairs.Sort();
+			List<(Collider, Collider)> now = pairs.ConvertAll(p => (all[p.Item1], all[p.Item2]));
 			HashSet<(Collider, Collider)> was = new HashSet<(Collider, Collider)>(touching, PairComparer.Instance);
 			HashSet<(Collider, Collider)> isNow = new HashSet<(Collider, Collider)>(now, PairComparer.Instance);
 			List<(Collider, Collider)> before = touching;
