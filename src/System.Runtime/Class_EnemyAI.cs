@@ -11,7 +11,7 @@ public class EnemyAI : Photon.MonoBehaviour
 	}
 
 	public int maxHealth;
-	public int currentHealth;
+	public float currentHealth;
 	protected int _intendedHealth;
 	public int damage;
 	protected float _attackRange;
@@ -49,7 +49,7 @@ public class EnemyAI : Photon.MonoBehaviour
 		_attackSpeed = 1f;
 		_maxSensorRadius = 20f;
 		_accuracy = 90;
-		maxHealth = currentHealth = _intendedHealth = 1;
+		currentHealth = maxHealth = _intendedHealth = 1;
 	}
 
 	public virtual void Awake()
@@ -240,8 +240,8 @@ public class EnemyAI : Photon.MonoBehaviour
 		ShieldManager shield = (ShieldManager)GetComponent(typeof(ShieldManager));
 		if (shield)
 			packet = shield.DamageShield(packet);
-		int oldHealth = currentHealth;
-		currentHealth = Mathf.Clamp(currentHealth - Mathf.RoundToInt(packet.Damage), 0, maxHealth);
+		float oldHealth = currentHealth;
+		currentHealth = Mathf.Clamp(currentHealth - packet.Damage, 0, maxHealth);
 		_lastHit = packet.Location == Vector3.zero ? GetCenter() : packet.Location;
 		if (who)
 		{
@@ -345,7 +345,7 @@ public class EnemyAI : Photon.MonoBehaviour
 
 	public int GetCurrentHealth()
 	{
-		return currentHealth;
+		return (int)System.Math.Ceiling(currentHealth);
 	}
 
 	public int GetMaxHealth()

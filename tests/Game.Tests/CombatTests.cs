@@ -74,7 +74,7 @@ namespace Game.Tests
 			Assert.Equal(1, Count("Laser"));
 			Assert.Equal(ram - gun.getRamConsumed(), inv.GetRAM());
 			game.Frames(10);
-			int dealt = spider.maxHealth - spider.currentHealth;
+			float dealt = spider.maxHealth - spider.currentHealth;
 			Assert.True(dealt > 0);
 			Assert.True(spider.rigidbody.velocity.z > 0);
 			Assert.Contains("] " + dealt + "\n", game.Command("frames 20").Replace("\r", ""));
@@ -251,7 +251,7 @@ namespace Game.Tests
 			e.SendMessage("AddBuff", burn);
 			game.Frames(5);
 			e.SendMessage("AddBuff", burn);
-			int hp = e.currentHealth;
+			float hp = e.currentHealth;
 			game.Frames(50);
 			Assert.Equal(hp - 4, e.currentHealth);
 		}
