@@ -1,4 +1,5 @@
 global using ItemSlot = EquipmentSlot;
+global using AbilitySlot = EquipmentSlot;
 
 public enum EquipmentSlot
 {

@@ -17,7 +17,6 @@ namespace Game.Tests
 		void City()
 		{
 			game = Play.NewCharacter();
-			game.Command("click Skip");
 			player = GameStateMachine.instance.GetPlayer().gameObject;
 			inv = player.GetComponent<InventoryControl>();
 			for (int i = 0; i < 5; i++) inv.LevelUpOnce();

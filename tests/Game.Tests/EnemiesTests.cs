@@ -15,7 +15,6 @@ namespace Game.Tests
 		static Host.Game City()
 		{
 			var game = Play.NewCharacter("Neo");
-			game.Command("click Skip");
 			game.Frames(50);
 			return game;
 		}

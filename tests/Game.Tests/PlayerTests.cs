@@ -8,12 +8,9 @@ namespace Game.Tests
 	// The player's look, moves and movement items, played from the start in the city.
 	public class PlayerTests
 	{
-		// The seed set as the host starts, so each test meets the host's city whatever ran before it.
 		static Host.Game City()
 		{
-			UnityEngine.Random.seed = 0;
 			var game = Play.NewCharacter("Neo");
-			game.Command("click Skip");
 			game.Frames(20);
 			return game;
 		}

@@ -18,11 +18,11 @@ namespace Game.Tests
 			return screen;
 		}
 
-		// A new character past the tutorial ("Skip"), in the city.
+		// A new character past the tutorial, in the city.
 		static Host.Game City(string handle)
 		{
 			var game = Play.NewCharacter(handle);
-			Run(game, "click Skip", "frames 50");
+			Run(game, "frames 50");
 			return game;
 		}
 
