@@ -137,6 +137,7 @@ namespace Game.Tests
 				game.Command("hold Fire1");
 				game.Frames(20);
 				Assert.True(Hurt(e));
+				Assert.Equal(word == "BI_FROSTBITER", Has<Slowing>(e));
 				Assert.True(inv.GetRAM() < inv.GetMaxRAM());
 				Assert.NotNull(player.GetComponentInChildren(typeof(LasgunLaser)));
 				game.Command("release Fire1");

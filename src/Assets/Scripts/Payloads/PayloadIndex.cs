@@ -9,5 +9,6 @@ public enum PayloadIndex
 	RainbowShot,
 	Slowbolt,
 	LasgunLaser,
-	Hammer
+	Hammer,
+	SlowingLasgunLaser
 }
