@@ -15,12 +15,19 @@ namespace Game.Tests
 			return new Host.Game();
 		}
 
+		// Runs the command lines in turn; returns the screen after the last.
+		public static string Run(Host.Game game, params string[] lines)
+		{
+			string screen = "";
+			foreach (var line in lines) screen = game.Command(line);
+			return screen;
+		}
+
 		// Single Player -> Continue -> New Character -> handle -> jack in, then frames until the city runs.
 		public static Host.Game NewCharacter(string handle = "Tester")
 		{
 			var game = Start();
-			foreach (var line in new[] { "click Single Player", "click Continue", "click New Character", "type " + handle, "click I'm ready to jack in!", "click Skip" })
-				game.Command(line);
+			Run(game, "click Single Player", "click Continue", "click New Character", "type " + handle, "click I'm ready to jack in!", "click Skip");
 			game.Frames(50);
 			return game;
 		}

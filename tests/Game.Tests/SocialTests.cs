@@ -7,19 +7,12 @@ namespace Game.Tests
 {
 	public class SocialTests
 	{
-		static string Run(Host.Game game, params string[] lines)
-		{
-			string screen = "";
-			foreach (var line in lines) screen = game.Command(line);
-			return screen;
-		}
-
 		// A new character "Neo" past the tutorial, in a city of the smallest size (the City Size slider at its left end).
 		static Host.Game City()
 		{
 			var game = Play.Start();
-			var slider = Run(game, "click Single Player", "click Advanced Options").Split('\n').Last(l => l.StartsWith("HorizontalSlider")).Split('[', ']')[1].Split(',', ' ');
-			Run(game, "clickat " + (float.Parse(slider[0]) + 1) + " " + (float.Parse(slider[1]) + 5), "click Continue", "click New Character", "type Neo", "click I'm ready to jack in!", "frames 50", "click Skip", "frames 20");
+			var slider = Play.Run(game, "click Single Player", "click Advanced Options").Split('\n').Last(l => l.StartsWith("HorizontalSlider")).Split('[', ']')[1].Split(',', ' ');
+			Play.Run(game, "clickat " + (float.Parse(slider[0]) + 1) + " " + (float.Parse(slider[1]) + 5), "click Continue", "click New Character", "type Neo", "click I'm ready to jack in!", "frames 50", "click Skip", "frames 20");
 			return game;
 		}
 
@@ -37,25 +30,25 @@ namespace Game.Tests
 		// Jack In -> New Public Game (with the advanced options' name, password and +100 difficulty when a name is given) -> into the city.
 		static string Online(Host.Game game, string room = null, string password = null)
 		{
-			var screen = Run(game, "click Jack In");
+			var screen = Play.Run(game, "click Jack In");
 			if (room != null)
 			{
-				screen = Run(game, "click Advanced Options", "type " + room);
-				screen = Run(game, At(screen, "TextField", "", 0), "type " + password);
-				Run(game, At(screen, "Button", "  + ", 1));
+				screen = Play.Run(game, "click Advanced Options", "type " + room);
+				screen = Play.Run(game, At(screen, "TextField", "", 0), "type " + password);
+				Play.Run(game, At(screen, "Button", "  + ", 1));
 			}
-			return Run(game, "click New Public Game", "click New Character", "type Neo", "click I'm ready to jack in!", "frames 50");
+			return Play.Run(game, "click New Public Game", "click New Character", "type Neo", "click I'm ready to jack in!", "frames 50");
 		}
 
 		[Fact]
 		public void ChatShowsTheLineAndSpawnsTheCheatItemOffline()
 		{
 			var game = City();
-			var screen = Run(game, "press Chat", "type hello all", "press return");
+			var screen = Play.Run(game, "press Chat", "type hello all", "press return");
 			Assert.Contains("] Neo: hello all", screen);
 			Assert.Equal(GameState.Running, GameStateMachine.instance.getstate());
-			Assert.Equal(1, Count(Run(game, "press Chat", "press return"), "] Neo:"));
-			screen = Run(game, "press Chat", "type BI_KOKINATOR", "click Send");
+			Assert.Equal(1, Count(Play.Run(game, "press Chat", "press return"), "] Neo:"));
+			screen = Play.Run(game, "press Chat", "type BI_KOKINATOR", "click Send");
 			Assert.Contains("] Spawned The Kokinator", screen);
 			Assert.Contains(Inventory.MainInventory, i => i is Kokinator);
 		}
@@ -64,19 +57,19 @@ namespace Game.Tests
 		public void HintsShowOnceEachCloseWithXAndStayHiddenWhenOff()
 		{
 			var game = City();
-			Run(game, "press Chat", "type BI_KOKINATOR", "press return", "hold left shift", "press F4", "press F4", "release left shift");
+			Play.Run(game, "press Chat", "type BI_KOKINATOR", "press return", "hold left shift", "press F4", "press F4", "release left shift");
 			Inventory.SubRAM(Inventory.GetMaxRAM() + 1);
 			Inventory.SubRAM(Inventory.GetMaxRAM() + 1);
 			Hurt(1000);
-			var screen = Run(game, "frames 2");
+			var screen = Play.Run(game, "frames 2");
 			foreach (var hint in new[] { "You found an item!", "You've grown stronger!", "programs use RAM", "You died!" })
 				Assert.Equal(1, Count(screen, hint));
 			int hints = Count(screen, "Protip");
-			Assert.Equal(hints - 1, Count(Run(game, "click x"), "Protip"));
+			Assert.Equal(hints - 1, Count(Play.Run(game, "click x"), "Protip"));
 
 			game = City();
-			Run(game, "press Menu", "click Options", "click Display Hints", "click Return", "press Chat", "type BI_KOKINATOR", "press return");
-			Assert.Equal(0, Count(Run(game, "press Chat"), "Protip"));
+			Play.Run(game, "press Menu", "click Options", "click Display Hints", "click Return", "press Chat", "type BI_KOKINATOR", "press return");
+			Assert.Equal(0, Count(Play.Run(game, "press Chat"), "Protip"));
 		}
 
 		[Fact]
@@ -87,17 +80,17 @@ namespace Game.Tests
 			foreach (var box in new[] { "] Location: (", "] RAM: 30 / 30", "] Health: 100 / 100", "] Level: 0    Experience: 0 / 200" })
 				Assert.Contains(box, screen);
 			Hurt(10);
-			screen = Run(game, "frames 1");
+			screen = Play.Run(game, "frames 1");
 			Assert.Contains("] Health: 90 / 100", screen);
 			Assert.Contains("DrawTexture [0,0 1280x720]", screen);
-			Assert.DoesNotContain("] RAM:", Run(game, "press F1"));
-			Assert.Contains("] RAM:", Run(game, "press F1"));
-			Assert.Contains("] FPS: ", Run(game, "press F3", "frames 30"));
+			Assert.DoesNotContain("] RAM:", Play.Run(game, "press F1"));
+			Assert.Contains("] RAM:", Play.Run(game, "press F1"));
+			Assert.Contains("] FPS: ", Play.Run(game, "press F3", "frames 30"));
 
 			var store = ((Collider)UnityEngine.Object.FindObjectOfType<StoreBuilding>().GetComponentInChildren(typeof(Collider))).bounds;
 			var player = GameStateMachine.instance.GetPlayer();
 			player.position = store.center - player.forward * (store.extents.magnitude + 1f) - player.Find("Head").localPosition;
-			Assert.Contains("\\nLeft click to shop!", Run(game, "frames 1"));
+			Assert.Contains("\\nLeft click to shop!", Play.Run(game, "frames 1"));
 		}
 
 		[Fact]
@@ -108,16 +101,16 @@ namespace Game.Tests
 			Assert.Equal("Den", PhotonNetwork.room.name);
 			Assert.Equal(5, PhotonNetwork.room.maxPlayers);
 			Assert.Equal(100, PhotonNetwork.room.customProperties["HackDifficultyIncrease"]);
-			var screen = Run(game, "press Menu", "click Save & Quit", "click Yes", "click Jack In");
+			var screen = Play.Run(game, "press Menu", "click Save & Quit", "click Yes", "click Jack In");
 			Assert.Contains("] Join Game: Den 0/5 <PRIVATE> [+100]", screen);
-			screen = Run(game, "click Join Game", "type xx", "click Go");
+			screen = Play.Run(game, "click Join Game", "type xx", "click Go");
 			Assert.Contains("] Select or Create a Game", screen);
-			screen = Run(game, "click Join Game", "type \b\bpw", "click Go");
+			screen = Play.Run(game, "click Join Game", "type \b\bpw", "click Go");
 			Assert.Contains("] Select or Create a Character", screen);
-			screen = Run(game, "click Return", "click Choose Server", "click Asia");
+			screen = Play.Run(game, "click Return", "click Choose Server", "click Asia");
 			Assert.Contains("] No Public Games Detected", screen);
 			Assert.Contains("Switched to cloud server region: Asia", screen);
-			Assert.Contains("] Single Player", Run(game, "click Return"));
+			Assert.Contains("] Single Player", Play.Run(game, "click Return"));
 			Assert.Equal(PeerState.Disconnected, PhotonNetwork.connectionStateDetailed);
 		}
 
@@ -126,12 +119,12 @@ namespace Game.Tests
 		{
 			var game = Play.Start();
 			Online(game);
-			var screen = Run(game, "hold Player List", "frames 2");
+			var screen = Play.Run(game, "hold Player List", "frames 2");
 			Assert.Contains("] Online Hackers", screen);
 			Assert.Contains("] Players: 1/5", screen);
 			Assert.Contains("] <color=cyan>[Host] Neo</color>", screen);
 			Assert.DoesNotContain("Difficulty: +", screen);
-			screen = Run(game, "press Menu");
+			screen = Play.Run(game, "press Menu");
 			Assert.DoesNotContain("Online Hackers", screen);
 			Assert.Equal(GameState.Running, GameStateMachine.instance.getstate());
 		}

@@ -11,18 +11,11 @@ namespace Game.Tests
 {
 	public class StartTests
 	{
-		static string Run(Host.Game game, params string[] lines)
-		{
-			string screen = "";
-			foreach (var line in lines) screen = game.Command(line);
-			return screen;
-		}
-
 		// A new character past the tutorial, in the city.
 		static Host.Game City(string handle)
 		{
 			var game = Play.NewCharacter(handle);
-			Run(game, "frames 50");
+			Play.Run(game, "frames 50");
 			return game;
 		}
 
@@ -55,13 +48,13 @@ namespace Game.Tests
 		public void NewCharacterPassesTheTutorialIntoTheCityAroundThePlayer()
 		{
 			var game = Play.Start();
-			var screen = Run(game, "click Single Player", "click Advanced Options", "click Continue", "click New Character", "click Randomize Handle");
+			var screen = Play.Run(game, "click Single Player", "click Advanced Options", "click Continue", "click New Character", "click Randomize Handle");
 			Assert.Matches(@"TextField \[[^\]]*\] \S", screen);
-			screen = Run(game, "click I'm ready to jack in!");
+			screen = Play.Run(game, "click I'm ready to jack in!");
 			Assert.Contains("Jacking in...", screen);
 			Assert.Contains("Tutorial (1/4)", screen);
 			Assert.Contains("Tutorial (2/4)", game.Command("click Next"));
-			screen = Run(game, "click Skip", "frames 50");
+			screen = Play.Run(game, "click Skip", "frames 50");
 			Assert.DoesNotContain("Tutorial", screen);
 			foreach (var hud in new[] { "Location: (1,", "RAM: 30 / 30", "Health: 100 / 100", "Level: 0" }) Assert.Contains(hud, screen);
 			var equipment = Inventory.Equipment;
@@ -96,21 +89,21 @@ namespace Game.Tests
 			Inventory.AddCredits(100);
 			Inventory.AddItem(ItemGenerator.CreateWeapon(RarityType.Rare, 5));
 			string item = Inventory.MainInventory[0].getName();
-			Run(game, "press Menu", "click Save & Resume");
+			Play.Run(game, "press Menu", "click Save & Resume");
 			Assert.Equal(GameState.Running, GameStateMachine.instance.getstate());
 			Assert.NotEmpty(PlayerPrefs.GetString("PlayerData0", ""));
-			var screen = Run(game, "press Menu", "click Save & Quit", "click Yes", "click Single Player", "click Continue");
+			var screen = Play.Run(game, "press Menu", "click Save & Quit", "click Yes", "click Single Player", "click Continue");
 			Assert.Contains("Load Character: Neo", screen);
-			Run(game, "click Load Character: Neo", "click Skip", "frames 50");
+			Play.Run(game, "click Load Character: Neo", "click Skip", "frames 50");
 			Assert.Equal(GameState.Running, GameStateMachine.instance.getstate());
 			Assert.Equal("Neo", GameStateMachine.instance.GetPlayer().name);
 			Assert.Equal(1, Inventory.GetLevel());
 			Assert.Equal(105, Inventory.GetCredits());
 			Assert.Equal(item, Inventory.MainInventory[0].getName());
 			Assert.True(Inventory.Equipment[0] is Weapon && Inventory.Equipment[1] is Icebreaker);
-			Run(game, "press Menu", "click Save & Quit", "click Yes", "click Single Player", "click Continue", "click X");
-			Assert.Contains("Load Character: Neo", Run(game, "click No"));
-			Assert.Contains("No Save Games Detected", Run(game, "click X", "click Yes"));
+			Play.Run(game, "press Menu", "click Save & Quit", "click Yes", "click Single Player", "click Continue", "click X");
+			Assert.Contains("Load Character: Neo", Play.Run(game, "click No"));
+			Assert.Contains("No Save Games Detected", Play.Run(game, "click X", "click Yes"));
 		}
 
 		[Fact]
@@ -120,7 +113,7 @@ namespace Game.Tests
 			PlayerPrefsX.SetBool("Hardcore", true);
 			Inventory.Die();
 			game.Frames(5);
-			Run(game, "click Main Menu", "click Yes", "click Single Player");
+			Play.Run(game, "click Main Menu", "click Yes", "click Single Player");
 			Assert.Contains("No Save Games Detected", game.Command("click Continue"));
 		}
 
@@ -128,25 +121,25 @@ namespace Game.Tests
 		public void OptionsAreSavedAndReadBackFromTheMainMenuAndTheEscapeMenu()
 		{
 			var game = Play.Start();
-			var screen = Run(game, "click Options", "click Skip Tutorial");
+			var screen = Play.Run(game, "click Options", "click Skip Tutorial");
 			string sensitivity = SlideToMax(game, screen, "Mouse Sensitivity X");
 			Assert.NotEqual("Mouse Sensitivity X: 10", sensitivity);
-			Run(game, "click Return");
+			Play.Run(game, "click Return");
 			Assert.Contains("Skip Tutorial\t1", File.ReadAllText(Environment.GetEnvironmentVariable("GAME_PLAYERPREFS")));
 
 			screen = game.Command("click Options");
 			Assert.Contains("Skip Tutorial = on", screen);
 			Assert.Contains(sensitivity, screen);
 			// Skip Tutorial: the new character goes straight into the city.
-			screen = Run(game, "click Return", "click Single Player", "click Continue", "click New Character", "type Trinity", "click I'm ready to jack in!", "frames 50");
+			screen = Play.Run(game, "click Return", "click Single Player", "click Continue", "click New Character", "type Trinity", "click I'm ready to jack in!", "frames 50");
 			Assert.DoesNotContain("Tutorial", screen);
 			Assert.Equal(GameState.Running, GameStateMachine.instance.getstate());
-			screen = Run(game, "press Menu", "click Options", "click Hardcore");
+			screen = Play.Run(game, "press Menu", "click Options", "click Hardcore");
 			string view = SlideToMax(game, screen, "Field of View");
 			Assert.NotEqual("Field of View: 80", view);
-			Run(game, "click Return");
+			Play.Run(game, "click Return");
 			Assert.True(PlayerPrefsX.GetBool("Hardcore", false));
-			screen = Run(game, "press Menu", "click Options");
+			screen = Play.Run(game, "press Menu", "click Options");
 			Assert.Contains("Hardcore Mode / Permadeath / YOLO = on", screen);
 			Assert.Contains(view, screen);
 		}
@@ -160,7 +153,7 @@ namespace Game.Tests
 			Assert.Contains("ScriptKiddie", StatsAndAchievements.Unlocked);
 			Assert.DoesNotContain("Locked</color> - Script Kiddie", game.Command("frames 1"));
 			Assert.Contains("] Single Player", game.Command("click Return"));
-			Assert.Contains("log: OpenURL: http://www.studio.example/wiki", Run(game, "click About", "click Click Here"));
+			Assert.Contains("log: OpenURL: http://www.studio.example/wiki", Play.Run(game, "click About", "click Click Here"));
 			Assert.Contains("] Single Player", game.Command("click Return"));
 		}
 
@@ -169,16 +162,16 @@ namespace Game.Tests
 		{
 			Application.dataPath = Path.Combine(Path.GetTempPath(), "game-tests-mods-" + Guid.NewGuid());
 			var game = Play.Start();
-			Assert.Contains("Use Custom Unique Weapons - /Mods/unique_weapons.csv = on", Run(game, "click Mods", "click Use Custom Payloads", "click Use Custom Unique Weapons"));
-			Run(game, "click Return", "quit");
+			Assert.Contains("Use Custom Unique Weapons - /Mods/unique_weapons.csv = on", Play.Run(game, "click Mods", "click Use Custom Payloads", "click Use Custom Unique Weapons"));
+			Play.Run(game, "click Return", "quit");
 			game = new Host.Game();
 			Assert.Contains("Use Custom Unique Weapons - /Mods/unique_weapons.csv = on", game.Command("click Mods"));
-			var screen = Run(game, "click Return", "click Single Player", "click Continue", "click New Character", "type Modder", "click I'm ready to jack in!");
+			var screen = Play.Run(game, "click Return", "click Single Player", "click Continue", "click New Character", "type Modder", "click I'm ready to jack in!");
 			Assert.Contains("Custom payload values not found, using default.", screen);
 			Assert.Equal("n00b Cannon", ItemValuesManager.instance.CustomPayloads[0].names[0]);
 			Directory.CreateDirectory(Path.Combine(Application.dataPath, "Mods"));
 			File.WriteAllText(Path.Combine(Application.dataPath, "Mods", "payloads.csv"), File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Data", "DefaultPayloadValues.csv"))[0] + "\nModded Gun,B,C,D,E,3,3,0.3,1,2,Laser,Laser,Laser,,,,,,\n");
-			screen = Run(game, "click Skip", "frames 50", "press Menu", "click Save & Quit", "click Yes", "click Single Player", "click Continue", "click Load Character: Modder");
+			screen = Play.Run(game, "click Skip", "frames 50", "press Menu", "click Save & Quit", "click Yes", "click Single Player", "click Continue", "click Load Character: Modder");
 			Assert.Contains("Using custom payload values:", screen);
 			Assert.Equal("Modded Gun", ItemGenerator.CreatePayload(RarityType.Common, 1).name);
 			Application.dataPath = Directory.GetCurrentDirectory();
