@@ -50,7 +50,8 @@ namespace Host
 			Obj("EnemySpawner", typeof(PhotonView), typeof(EnemySpawner));
 			var gui = Obj("GUI", typeof(LoadingLevel), typeof(InventoryGUI), typeof(ShopGUI), typeof(LevelingGUI), typeof(EscapeMenuGUI),
 				typeof(GameOverGUI), typeof(EndGameGUI), typeof(InfoGUI), typeof(BuffGUI), typeof(FPSGUI), typeof(FloatingTextManager),
-				typeof(PlayerListGUI), typeof(OptionsGUI), typeof(AchievementsGUI), typeof(AboutGUI), typeof(TutorialGUI));
+				typeof(PlayerListGUI), typeof(OptionsGUI), typeof(AchievementsGUI), typeof(AboutGUI));
+			Add<TutorialGUI>(gui).Building = "TutorialBuilding";
 			Add<HintGUI>(gui).HintSound = Clip("Hint");
 			Add<DamageFlashManager>(gui).DamageDirectionTexture = Tex();
 			var ram = Add<RamDisplay>(gui);

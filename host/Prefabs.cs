@@ -29,6 +29,7 @@ namespace Host
 			Resources.Register("Building", Building<BuildingManager>("Building", terminal));
 			Resources.Register("StoreBuilding", Building<StoreBuilding>("StoreBuilding", terminal));
 			Resources.Register("SwarmBuilding", Building<SwarmBuildingManager>("SwarmBuilding", terminal));
+			Resources.Register("TutorialBuilding", Building<TutorialBuilding>("TutorialBuilding", terminal));
 			var end = Building<EndBuildingManager>("EndBuilding", terminal);
 			var trigger = Child(end, "AchievementTrigger", typeof(BoxCollider), typeof(AchievementTriggerZone));
 			trigger.GetComponent<BoxCollider>().isTrigger = true;

@@ -1,32 +1,47 @@
 using UnityEngine;
-// The single-player tutorial: pages shown over the loading screen, before TerrainManager builds the city (it waits for Done).
-// "Next" walks through the states, "Skip" ends them; the Options' "Skip Tutorial" has TerrainManager end it at once.
+// The single-player tutorial: once the player is in, it sets the game running and spawns the TutorialBuilding (Building,
+// the prefab's name) in the zone TerrainManager keeps clear at the start; its four states follow that building's four
+// steps. It is Done once the talent point the building gives is spent; then TerrainManager (which waits for Done offline)
+// builds the city in the Loading state. The Options' "Skip Tutorial" and a multiplayer room end it at once.
 [System.Serializable]
 public class TutorialGUI : MonoBehaviour
 {
 	[System.NonSerialized]
 	public static TutorialGUI instance;
+	public string Building;
 	private TutorialState _state = TutorialState.State1;
-	private static readonly string[] Pages = {
-		"Welcome, console cowboy.\nMove with WASD, look with the mouse, jump with Space and sprint with Shift.",
-		"All around you are servers that you can hack.\nGet close to a small one and right click on it with your Icebreaker.",
-		"Ice defends the servers: shoot it with the left mouse button.\nHacked servers drop items and bitcreds; press I or E for your inventory.",
-		"You've grown stronger! Press T to spend your talent points.\nFind the End building at the edge of the city to win.",
+	private BuildingManager _building;
+	private static readonly string[] Lines = {
+		"Walk up to the green server and right click on it to hack it with your Icebreaker.",
+		"Stay in range of the server and shoot the ice that defends it (left click).",
+		"Kill the remaining enemies to finish the hack.",
+		"Hacked! Press T and spend the talent point you earned.",
 	};
 	void Awake() { instance = this; }
 	public TutorialState GetState() { return _state; }
 	public void SetStateDone() { _state = TutorialState.Done; }
 	public void SetState4() { _state = TutorialState.State4; }
 
+	void Update()
+	{
+		if (_state == TutorialState.Done || !GameStateMachine.instance.GetPlayer())
+			return;
+		if (!_building)
+		{
+			_building = (BuildingManager)SpawnManager.instance.SpawnBuilding(Building, new Rect(-3, 5, 6, 6)).GetComponent(typeof(BuildingManager));
+			GameStateMachine.instance.setstate_running();
+		}
+		_state = (TutorialState)_building.GetState();
+		if (_state == TutorialState.State4 && GameStateMachine.instance.getstate() == GameState.Running && GameStateMachine.instance.GetInventory().GetTalentPoints() == 0)
+		{
+			SetStateDone();
+			GameStateMachine.instance.setstate_loading();
+		}
+	}
+
 	public virtual void OnGUI()
 	{
-		if (_state == TutorialState.Done || GameStateMachine.instance.getstate() != GameState.Loading)
-			return;
-		Rect box = new Rect(Screen.width / 2 - 250, Screen.height / 2 + 30, 500, 110);
-		GUI.Box(box, "Tutorial (" + ((int)_state + 1) + "/" + Pages.Length + ")\n" + Pages[(int)_state]);
-		if (GUI.Button(new Rect(box.x + 10, box.yMax - 30, 100, 20), "Next"))
-			_state++;
-		if (GUI.Button(new Rect(box.xMax - 110, box.yMax - 30, 100, 20), "Skip"))
-			SetStateDone();
+		if (_state != TutorialState.Done && GameStateMachine.instance.getstate() == GameState.Running)
+			GUI.Box(new Rect(Screen.width / 2 - 300, 100, 600, 24), Lines[(int)_state]);
 	}
 }

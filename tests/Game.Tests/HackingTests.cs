@@ -39,11 +39,11 @@ namespace Game.Tests
 		// A new character in a city of size 1, the menu's difficulty increase raised by `plus` hundreds.
 		void City(int plus = 0)
 		{
-			game = Play.Start();
+			game = Play.SkipTutorial();
 			var screen = Run("click Single Player", "click Advanced Options");
 			for (int i = 0; i < plus; i++) screen = game.Command("click  + ");
 			var size = At(screen, "] City Size:", 1);
-			Run("clickat " + (size.x + 1) + " " + size.center.y, "click Continue", "click New Character", "type Tester", "click I'm ready to jack in!", "click Skip", "frames 50");
+			Run("clickat " + (size.x + 1) + " " + size.center.y, "click Continue", "click New Character", "type Tester", "click I'm ready to jack in!", "frames 50");
 			player = GameStateMachine.instance.GetPlayer().gameObject;
 			inv = player.GetComponent<InventoryControl>();
 		}

@@ -23,11 +23,19 @@ namespace Game.Tests
 			return screen;
 		}
 
+		// Start, then Options -> Skip Tutorial, so that a new character goes straight into the city.
+		public static Host.Game SkipTutorial()
+		{
+			var game = Start();
+			Run(game, "click Options", "click Skip Tutorial", "click Return");
+			return game;
+		}
+
 		// Single Player -> Continue -> New Character -> handle -> jack in, then frames until the city runs.
 		public static Host.Game NewCharacter(string handle = "Tester")
 		{
-			var game = Start();
-			Run(game, "click Single Player", "click Continue", "click New Character", "type " + handle, "click I'm ready to jack in!", "click Skip");
+			var game = SkipTutorial();
+			Run(game, "click Single Player", "click Continue", "click New Character", "type " + handle, "click I'm ready to jack in!");
 			game.Frames(50);
 			return game;
 		}

@@ -10,9 +10,9 @@ namespace Game.Tests
 		// A new character "Neo" past the tutorial, in a city of the smallest size (the City Size slider at its left end).
 		static Host.Game City()
 		{
-			var game = Play.Start();
+			var game = Play.SkipTutorial();
 			var slider = Play.Run(game, "click Single Player", "click Advanced Options").Split('\n').Last(l => l.StartsWith("HorizontalSlider")).Split('[', ']')[1].Split(',', ' ');
-			Play.Run(game, "clickat " + (float.Parse(slider[0]) + 1) + " " + (float.Parse(slider[1]) + 5), "click Continue", "click New Character", "type Neo", "click I'm ready to jack in!", "frames 50", "click Skip", "frames 20");
+			Play.Run(game, "clickat " + (float.Parse(slider[0]) + 1) + " " + (float.Parse(slider[1]) + 5), "click Continue", "click New Character", "type Neo", "click I'm ready to jack in!", "frames 70");
 			return game;
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -45,20 +46,34 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void NewCharacterPassesTheTutorialIntoTheCityAroundThePlayer()
+		public void NewCharacterPlaysTheTutorialBuildingThenTheCityIsBuiltAroundIt()
 		{
 			var game = Play.Start();
 			var screen = Play.Run(game, "click Single Player", "click Advanced Options", "click Continue", "click New Character", "click Randomize Handle");
 			Assert.Matches(@"TextField \[[^\]]*\] \S", screen);
-			screen = Play.Run(game, "click I'm ready to jack in!");
-			Assert.Contains("Jacking in...", screen);
-			Assert.Contains("Tutorial (1/4)", screen);
-			Assert.Contains("Tutorial (2/4)", game.Command("click Next"));
-			screen = Play.Run(game, "click Skip", "frames 50");
-			Assert.DoesNotContain("Tutorial", screen);
-			foreach (var hud in new[] { "Location: (1,", "RAM: 30 / 30", "Health: 100 / 100", "Level: 0" }) Assert.Contains(hud, screen);
+			screen = Play.Run(game, "click I'm ready to jack in!", "frames 50");
+			Assert.Contains("right click on it to hack it", screen);
+			foreach (var hud in new[] { "Location: (1,", "RAM: 30 / 30", "Health: 100 / 100", "Level: 0", "] Easy Target Manufacturers" }) Assert.Contains(hud, screen);
 			var equipment = Inventory.Equipment;
 			Assert.True(equipment[0] is Weapon && equipment[1] is Icebreaker && equipment[7] is Sprint && equipment[8] is Jump);
+			var tutorial = (TutorialBuilding)Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(BuildingManager)));
+			// Hack it (right click) and shoot the enemies of its waves as they come, until it is hacked.
+			var seen = new StringBuilder(game.Command("press Fire2"));
+			var head = GameStateMachine.instance.GetPlayer().Find("Head");
+			for (int i = 0; i < 1000 && tutorial.GetState() != BuildingState.Dead; i++)
+			{
+				var enemy = UnityEngine.Object.FindObjectsOfType(typeof(EnemyAI)).Cast<EnemyAI>().OrderBy(e => Vector3.Distance(e.transform.position, head.position)).FirstOrDefault();
+				if (enemy) head.LookAt(enemy.transform.position);
+				seen.Append(game.Command(enemy ? "press Fire1" : "frames 10"));
+			}
+			foreach (var step in new[] { "Stay in range of the server", "Kill the remaining enemies", "the talent point you earned" }) Assert.Contains(step, seen.ToString());
+			Assert.Equal(1, Inventory.GetLevel());
+			Assert.Equal(TutorialState.State4, TutorialGUI.instance.GetState());
+			Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(BuildingManager)));
+			screen = Play.Run(game, "press Talents", "click  + ", "click Confirm Talents", "frames 50");
+			Assert.Equal(0, Inventory.GetTalentPoints());
+			Assert.Equal(TutorialState.Done, TutorialGUI.instance.GetState());
+			Assert.DoesNotContain("the talent point you earned", screen);
 			Assert.Equal(GameState.Running, GameStateMachine.instance.getstate());
 			Assert.Equal(9, UnityEngine.Object.FindObjectsOfType(typeof(Terrain)).Length);
 			var buildings = UnityEngine.Object.FindObjectsOfType(typeof(BuildingManager)).Cast<BuildingManager>().ToList();
@@ -66,6 +81,8 @@ namespace Game.Tests
 			Assert.All(buildings, b => Assert.False(string.IsNullOrEmpty(b.getName())));
 			Assert.Contains(buildings, b => b is StoreBuilding);
 			Assert.Contains(buildings, b => b is EndBuildingManager);
+			// The city keeps clear of the tutorial building, in the zone around the start.
+			Assert.All(buildings.Where(b => b != tutorial), b => Assert.True(b._plotRect.xMax <= -10 || b._plotRect.xMin >= 10 || b._plotRect.yMax <= -10 || b._plotRect.yMin >= 10));
 		}
 
 		[Fact]
@@ -94,7 +111,7 @@ namespace Game.Tests
 			Assert.NotEmpty(PlayerPrefs.GetString("PlayerData0", ""));
 			var screen = Play.Run(game, "press Menu", "click Save & Quit", "click Yes", "click Single Player", "click Continue");
 			Assert.Contains("Load Character: Neo", screen);
-			Play.Run(game, "click Load Character: Neo", "click Skip", "frames 50");
+			Play.Run(game, "click Load Character: Neo", "frames 50");
 			Assert.Equal(GameState.Running, GameStateMachine.instance.getstate());
 			Assert.Equal("Neo", GameStateMachine.instance.GetPlayer().name);
 			Assert.Equal(1, Inventory.GetLevel());
@@ -161,7 +178,7 @@ namespace Game.Tests
 		public void ModsFileChangesTheValuesItemsGetAndTheToggleIsKeptOverARestart()
 		{
 			Application.dataPath = Path.Combine(Path.GetTempPath(), "game-tests-mods-" + Guid.NewGuid());
-			var game = Play.Start();
+			var game = Play.SkipTutorial();
 			Assert.Contains("Use Custom Unique Weapons - /Mods/unique_weapons.csv = on", Play.Run(game, "click Mods", "click Use Custom Payloads", "click Use Custom Unique Weapons"));
 			Play.Run(game, "click Return", "quit");
 			game = new Host.Game();
@@ -171,7 +188,7 @@ namespace Game.Tests
 			Assert.Equal("n00b Cannon", ItemValuesManager.instance.CustomPayloads[0].names[0]);
 			Directory.CreateDirectory(Path.Combine(Application.dataPath, "Mods"));
 			File.WriteAllText(Path.Combine(Application.dataPath, "Mods", "payloads.csv"), File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Data", "DefaultPayloadValues.csv"))[0] + "\nModded Gun,B,C,D,E,3,3,0.3,1,2,Laser,Laser,Laser,,,,,,\n");
-			screen = Play.Run(game, "click Skip", "frames 50", "press Menu", "click Save & Quit", "click Yes", "click Single Player", "click Continue", "click Load Character: Modder");
+			screen = Play.Run(game, "frames 50", "press Menu", "click Save & Quit", "click Yes", "click Single Player", "click Continue", "click Load Character: Modder");
 			Assert.Contains("Using custom payload values:", screen);
 			Assert.Equal("Modded Gun", ItemGenerator.CreatePayload(RarityType.Common, 1).name);
 			Application.dataPath = Directory.GetCurrentDirectory();
