@@ -18,7 +18,7 @@ public class AStar : MonoBehaviour
 	void Start()
 	{
 		Terrain terrain = (Terrain)FindObjectOfType(typeof(Terrain));
-		if (terrain) CreateTileGraph(terrain);
+		CreateTileGraph(terrain);
 	}
 
 	public void CreateTileGraph(Terrain terrain)

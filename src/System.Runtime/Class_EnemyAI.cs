@@ -55,8 +55,7 @@ public class EnemyAI : Photon.MonoBehaviour
 	public virtual void Awake()
 	{
 		GameObject enemies = GameObject.Find("Enemies");
-		if (enemies)
-			transform.parent = enemies.transform;
+		transform.parent = enemies.transform;
 	}
 
 	// Its level and colour come from the building that spawned it; the affixes set up once its health is known.
@@ -108,7 +107,7 @@ public class EnemyAI : Photon.MonoBehaviour
 
 	public virtual void FixedUpdate()
 	{
-		if (!photonView.isMine || _dead || !rigidbody)
+		if (!photonView.isMine || _dead)
 			return;
 		Vector3 v = rigidbody.velocity;
 		rigidbody.useGravity = UpdateGrounded() && !_climbing;

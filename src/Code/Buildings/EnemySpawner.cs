@@ -36,7 +36,7 @@ public class EnemySpawner : Photon.MonoBehaviour
 
 	public static int GetEnemyHP(int lootLevel, float multiplier)
 	{
-		float scale = DifficultyManager.instance ? DifficultyManager.instance.GetHPScale() : 1;
+		float scale = DifficultyManager.instance.GetHPScale();
 		return Mathf.Max(1, Mathf.RoundToInt((20 + 5 * lootLevel) * multiplier * scale));
 	}
 
@@ -49,8 +49,7 @@ public class EnemySpawner : Photon.MonoBehaviour
 	{
 		GameObject enemy = SpawnManager.NetworkSpawnScene(spawn.Enemy.ToString(), position, Quaternion.identity);
 		((EnemyAI)enemy.GetComponent(typeof(EnemyAI))).Originator = originator;
-		if (PrefabContainer.instance)
-			SoundManager.PlayClipAtPoint(PrefabContainer.instance.getEnemySpawnSound(), position);
+		SoundManager.PlayClipAtPoint(PrefabContainer.instance.getEnemySpawnSound(), position);
 		return enemy;
 	}
 
@@ -58,8 +57,6 @@ public class EnemySpawner : Photon.MonoBehaviour
 	public UnityScript.Lang.Array SpawnEnemyWave(Transform building, UnityScript.Lang.Array spawnPositions, BuildingManager.BuildingType buildingType, Transform hacker)
 	{
 		UnityScript.Lang.Array spawned = new UnityScript.Lang.Array();
-		if (spawnPositions.length == 0)
-			return spawned;
 		EnemySpawn[] choices = buildingType == BuildingManager.BuildingType.Swarm
 			? new EnemySpawn[] { new EnemySpawn(EnemyIndex.Spider, 1) }
 			: new EnemySpawn[] { new EnemySpawn(EnemyIndex.Spider, 1), new EnemySpawn(EnemyIndex.Gunner, 2), new EnemySpawn(EnemyIndex.Shielder, 2) };

@@ -7,8 +7,6 @@ public class ParentHelper : Photon.MonoBehaviour
 	public void ParentToThis(int viewID)
 	{
 		PhotonView parent = PhotonView.Find(viewID);
-		if (!parent)
-			return;
 		transform.parent = parent.transform;
 		transform.localPosition = Vector3.zero;
 		if (photonView && photonView.isMine)
