@@ -25,7 +25,6 @@ namespace UnityEngine
 		const float Eps = 1e-4f;
 
 		public static bool IsQuitting { get; private set; }
-		public static string CurrentLevelName { get; private set; }
 		internal static IEnumerable<GameObject> LiveObjects { get { return scene.ToArray(); } }
 
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
@@ -79,7 +78,7 @@ namespace UnityEngine
 				foreach (var c in g.components) c.destroyed = true;
 			}
 			scene.Clear(); destroys.Clear(); invokes.Clear(); routines.Clear(); pendingAwake.Clear();
-			pendingLevel = null; CurrentLevelName = null; IsQuitting = false; fixedTime = 0;
+			pendingLevel = null; IsQuitting = false; fixedTime = 0;
 			Time.timeScale = 1f; Time.fixedDeltaTime = 0.02f;
 			GUI.Reset(); Input.Reset(); Physics.Reset();
 		}
@@ -93,8 +92,6 @@ namespace UnityEngine
 			{
 				foreach (var g in scene.ToArray()) if (g.transform.p is null && !g.keep) DestroyNow(g);
 				destroys.RemoveAll(d => d.o.destroyed);
-				CurrentLevelName = name;
-				Time.ResetLevelTime();
 			}
 			building = true;
 			try { build(); }

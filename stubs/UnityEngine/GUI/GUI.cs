@@ -60,7 +60,6 @@ namespace UnityEngine
 		static GUISkin skin_, defaultSkin;
 
 		public static List<GUIRecord> Recorded { get; private set; } = new List<GUIRecord>();
-		public static bool ClickPending => clicks.Count > 0;
 		public static void QueueClick(string text, int button = 0, bool shift = false) { clicks.Add(new Click { Text = text, Button = button, Shift = shift }); }
 		public static void QueueClickAt(float x, float y, int button = 0, bool shift = false) { clicks.Add(new Click { Point = new Vector2(x, y), ByPoint = true, Button = button, Shift = shift }); }
 		// Typed text goes to the focused text field (the last one clicked, else the first drawn); '\b' erases a character.

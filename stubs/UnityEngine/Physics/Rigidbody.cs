@@ -6,11 +6,9 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public float mass = 1f;
 		public bool useGravity = true;
-		public bool isKinematic;
 
 		internal void Step(float dt)
 		{
-			if (isKinematic) return;
 			if (useGravity) velocity += Physics.gravity * dt;
 			Collider body = null;
 			foreach (Component c in gameObject.GetComponents(typeof(Collider)))

@@ -3,10 +3,9 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		static double now, levelStart;
+		static double now;
 		public static float timeScale = 1f;
 		public static float time => (float)now;
-		public static float timeSinceLevelLoad => (float)(now - levelStart);
 		public static float deltaTime => 0.02f * timeScale;
 		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount { get; private set; }
@@ -16,7 +15,5 @@ namespace UnityEngine
 			now += dt;
 			frameCount++;
 		}
-
-		internal static void ResetLevelTime() { levelStart = now; }
 	}
 }
