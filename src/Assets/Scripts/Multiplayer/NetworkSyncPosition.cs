@@ -4,16 +4,16 @@ using UnityEngine;
 [System.Serializable]
 public class NetworkSyncPosition : Photon.MonoBehaviour
 {
-	public void Teleport(Vector3 position)
-	{
-		SetPosition(position);
-		if (!PhotonNetwork.offlineMode)
-			photonView.RPC("SetPosition", PhotonTargets.Others, position);
-	}
+    public void Teleport(Vector3 position)
+    {
+        SetPosition(position);
+        if (!PhotonNetwork.offlineMode)
+            photonView.RPC("SetPosition", PhotonTargets.Others, position);
+    }
 
-	[RPC]
-	void SetPosition(Vector3 position)
-	{
-		transform.position = position;
-	}
+    [RPC]
+    void SetPosition(Vector3 position)
+    {
+        transform.position = position;
+    }
 }

@@ -4,24 +4,24 @@ using UnityEngine;
 [System.Serializable]
 public class EnemyAffix : Photon.MonoBehaviour
 {
-	public EnemyAI Enemy;
+    public EnemyAI Enemy;
 
-	public virtual void Awake() { }
+    public virtual void Awake() { }
 
-	public virtual void Setup()
-	{
-		if (!Enemy && transform.parent)
-			Enemy = (EnemyAI)transform.parent.GetComponent(typeof(EnemyAI));
-	}
+    public virtual void Setup()
+    {
+        if (!Enemy && transform.parent)
+            Enemy = (EnemyAI)transform.parent.GetComponent(typeof(EnemyAI));
+    }
 
-	public virtual void CheckShield() { }
-	public virtual void OnDrawGizmos() { }
+    public virtual void CheckShield() { }
+    public virtual void OnDrawGizmos() { }
 
-	public virtual void Die()
-	{
-		CancelInvoke("CheckShield");
-		Destroy(gameObject);
-	}
+    public virtual void Die()
+    {
+        CancelInvoke("CheckShield");
+        Destroy(gameObject);
+    }
 
-	public virtual string GetDescription() { return string.Empty; }
+    public virtual string GetDescription() { return string.Empty; }
 }
