@@ -316,6 +316,8 @@ namespace Game.Tests
 			Assert.Contains("Your cyberbrain has fried.", screen);
 			Assert.DoesNotContain("Continue", screen);
 			Assert.Equal("", PlayerPrefs.GetString(save, ""));
+			// Leaving through the menu doesn't save it back.
+			Assert.Contains("No Save Games Detected", Play.Run(game, "click Main Menu", "click Yes", "click Single Player", "click Continue"));
 		}
 	}
 }

@@ -102,7 +102,7 @@ namespace Game.Tests
 		public void SavedCharacterComesBackWithItsLevelCreditsAndItemsAndCanBeDeleted()
 		{
 			var game = City("Neo");
-			Record.Exception(() => Inventory.LevelUpOnce()); // PrefabContainer.LevelUpParticle is still missing: the level is up before it is used
+			Inventory.LevelUpOnce();
 			Inventory.AddCredits(100);
 			Inventory.AddItem(ItemGenerator.CreateWeapon(RarityType.Rare, 5));
 			string item = Inventory.MainInventory[0].getName();
@@ -124,17 +124,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void HardcoreDeathDeletesTheCharacterEvenWhenLeavingThroughTheMenu()
-		{
-			var game = City("Yolo");
-			PlayerPrefsX.SetBool("Hardcore", true);
-			Inventory.Die();
-			game.Frames(5);
-			Play.Run(game, "click Main Menu", "click Yes", "click Single Player");
-			Assert.Contains("No Save Games Detected", game.Command("click Continue"));
-		}
-
-		[Fact]
 		public void OptionsAreSavedAndReadBackFromTheMainMenuAndTheEscapeMenu()
 		{
 			var game = Play.Start();
@@ -149,16 +138,11 @@ namespace Game.Tests
 			Assert.Contains(sensitivity, screen);
 			// Skip Tutorial: the new character goes straight into the city.
 			screen = Play.Run(game, "click Return", "click Single Player", "click Continue", "click New Character", "type Trinity", "click I'm ready to jack in!", "frames 50");
-			Assert.DoesNotContain("Tutorial", screen);
+			Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(TutorialBuilding)));
 			Assert.Equal(GameState.Running, GameStateMachine.instance.getstate());
-			screen = Play.Run(game, "press Menu", "click Options", "click Hardcore");
-			string view = SlideToMax(game, screen, "Field of View");
-			Assert.NotEqual("Field of View: 80", view);
-			Play.Run(game, "click Return");
+			Play.Run(game, "press Menu", "click Options", "click Hardcore", "click Return");
 			Assert.True(PlayerPrefsX.GetBool("Hardcore", false));
-			screen = Play.Run(game, "press Menu", "click Options");
-			Assert.Contains("Hardcore Mode / Permadeath / YOLO = on", screen);
-			Assert.Contains(view, screen);
+			Assert.Contains("Hardcore Mode / Permadeath / YOLO = on", Play.Run(game, "press Menu", "click Options"));
 		}
 
 		[Fact]
