@@ -28,6 +28,7 @@ namespace Host
 			Shot<LaserManager>("RainbowShot", spark, false);
 			Shot<SlowboltManager>("Slowbolt", spark, false);
 			Shot<LaserManager>("Hammer", boom, true);
+			Shot<DiscManager>("Disc", spark, false);
 			foreach (var beam in new[] { Shot<LasgunLaser>("LasgunLaser", spark, true, "Quad"), Shot<SlowingLasgunLaser>("SlowingLasgunLaser", spark, true, "Quad") })
 				beam.InFlightSound = Clip("Lasgun Hum");
 			foreach (var name in new[] { "Mine", "SpiderMine" })

@@ -161,13 +161,21 @@ namespace Game.Tests
 			game.Frames(2);
 			game.Command("press Fire1");
 			Assert.Equal(shotgun.getProjectileCount(), Count("Laser"));
-			// A disc: no second disc while one flies.
+			// A disc: no second disc while one flies; it stops at its point and comes back on the next click.
 			Equip(new Disc(RarityType.Common, 1));
 			game.Frames(25);
 			game.Command("hold Fire1");
 			game.Frames(10);
-			Assert.Equal(1, Count("Laser"));
+			Assert.Equal(1, Count("Disc"));
 			game.Command("release Fire1");
+			var disc = GameObject.Find("Temporary Objects/Disc(Clone)").transform;
+			game.Frames(15);
+			var stop = disc.position;
+			game.Frames(5);
+			Assert.Equal(stop, disc.position);
+			game.Command("press Fire1");
+			game.Frames(30);
+			Assert.False(disc);
 			// Reason pierces: one shot through two enemies in a line; the silver hammer and a sniper hit.
 			Cheat("BI_REASON");
 			Clear();

@@ -10,5 +10,6 @@ public enum PayloadIndex
 	Slowbolt,
 	LasgunLaser,
 	Hammer,
-	SlowingLasgunLaser
+	SlowingLasgunLaser,
+	Disc
 }
