@@ -14,7 +14,7 @@ namespace Host
 			EngineLoop.Reset();
 			PhotonNetwork.Reset();
 			UnityEngine.Random.seed = 0;
-			Scenes.Register();
+			EngineLoop.Build(Scenes.Register);
 			Application.LoadLevel("MainMenu");
 			EngineLoop.Frame();
 		}

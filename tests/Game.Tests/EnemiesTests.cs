@@ -139,9 +139,12 @@ namespace Game.Tests
 			Until(game, () => UnityEngine.Object.FindObjectOfType(typeof(MissileManager)), 200);
 			var centre = shark.GetCenter();
 			shark.SendMessage("TakeDamage", new DamagePacket(shark.GetMaxHealth(), Player.GetComponent<PhotonView>().viewID));
-			Assert.Contains("log: Achieved SCRED", game.Command("frames 1"));
+			var screen = game.Command("frames 1");
+			Assert.Contains("log: Achieved SCRED", screen);
+			Assert.DoesNotContain("Exception", screen);
 			Assert.False(shark);
-			Assert.Contains(UnityEngine.Object.FindObjectsOfType(typeof(LootCubeManager)), c => Vector3.Distance(((LootCubeManager)c).transform.position, centre) < 1);
+			var cube = UnityEngine.Object.FindObjectsOfType(typeof(LootCubeManager)).Cast<LootCubeManager>().Single(c => Vector3.Distance(c.transform.position, centre) < 1);
+			Assert.NotEqual(Color.white, cube.transform.Find("Body").renderer.material.color);
 		}
 	}
 }

@@ -20,7 +20,7 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string), MethodInfo> plain = new Dictionary<(Type, string), MethodInfo>();
 		static readonly Dictionary<Type, FieldInfo[]> fields = new Dictionary<Type, FieldInfo[]>();
 		static string pendingLevel;
-		static bool pendingAdditive, inFrame, building;
+		static bool pendingAdditive, building;
 		static double fixedTime;
 		const float Eps = 1e-4f;
 
@@ -31,35 +31,32 @@ namespace UnityEngine
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 		public static void LoadLevel(string name, bool additive) { pendingLevel = name; pendingAdditive = additive; }
 		public static GameObject MakePrefab(GameObject go) { MarkPrefab(go); return go; }
+		// The host's prefabs are built as a scene is: their Awake waits (and a prefab's never comes).
+		public static void Build(Action build) { building = true; try { build(); } finally { building = false; } }
 
 		public static void Frame()
 		{
-			inFrame = true;
-			try
-			{
-				Flush();
-				if (pendingLevel != null) PerformLoad();
-				Input.BeginFrame();
-				StartAll();
-				if (Time.timeScale > 0f)
-					for (fixedTime += 0.02 * Time.timeScale; fixedTime >= 0.02 - 1e-6; fixedTime -= 0.02)
-					{
-						Each("FixedUpdate");
-						Physics.Step(0.02f);
-						RunRoutines(1);
-					}
-				StartAll();
-				Each("Update");
-				RunRoutines(0);
-				RunInvokes();
-				Each("LateUpdate");
-				GUI.BeginFrame();
-				Each("OnGUI");
-				GUI.EndFrame();
-				RunRoutines(2);
-				RunDestroys();
-			}
-			finally { inFrame = false; }
+			Flush();
+			if (pendingLevel != null) PerformLoad();
+			Input.BeginFrame();
+			StartAll();
+			if (Time.timeScale > 0f)
+				for (fixedTime += 0.02 * Time.timeScale; fixedTime >= 0.02 - 1e-6; fixedTime -= 0.02)
+				{
+					Each("FixedUpdate");
+					Physics.Step(0.02f);
+					RunRoutines(1);
+				}
+			StartAll();
+			Each("Update");
+			RunRoutines(0);
+			RunInvokes();
+			Each("LateUpdate");
+			GUI.BeginFrame();
+			Each("OnGUI");
+			GUI.EndFrame();
+			RunRoutines(2);
+			RunDestroys();
 			Time.Advance(0.02f * Time.timeScale);
 		}
 
@@ -154,7 +151,7 @@ namespace UnityEngine
 
 		static void Wake(MonoBehaviour mb)
 		{
-			if (inFrame && !building) Awake(mb);
+			if (!building) Awake(mb);
 			else pendingAwake.Add(mb);
 		}
 
