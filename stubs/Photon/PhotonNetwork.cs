@@ -104,7 +104,8 @@ public static class PhotonNetwork
 		Send("OnDisconnectedFromPhoton");
 	}
 
-	// The cloud here holds the local player alone: a room it created stays listed for the run when it leaves, so it can be seen and joined.
+	// The cloud here holds the local player alone: a room it created stays listed for the run when it leaves, so it can be seen;
+	// empty, it is gone as in PUN: joining it fails as for a missing room and creating it makes it anew.
 	static void LeaveCurrentRoom()
 	{
 		if (currentRoom != null) currentRoom.playerCount--;
@@ -124,13 +125,13 @@ public static class PhotonNetwork
 			Debug.LogError("CreateRoom failed: the client is not in the lobby.");
 			return false;
 		}
-		if (!offline && lobby.Any(r => r.name == roomName))
+		if (!offline && lobby.Any(r => r.name == roomName && r.playerCount > 0))
 		{
 			Send("OnPhotonCreateRoomFailed");
 			return false;
 		}
 		Room r = new Room(roomName, isVisible, isOpen, maxPlayers, customRoomProperties, propsToListInLobby);
-		if (!offline) lobby.Add(r);
+		if (!offline) { lobby.RemoveAll(x => x.name == roomName); lobby.Add(r); }
 		Enter(r);
 		Send("OnCreatedRoom");
 		Send("OnJoinedRoom");
@@ -151,7 +152,7 @@ public static class PhotonNetwork
 			return false;
 		}
 		Room r = lobby.FirstOrDefault(x => x.name == roomName);
-		if (r == null || !r.open || r.playerCount >= r.maxPlayers)
+		if (r == null || r.playerCount == 0 || !r.open || r.playerCount >= r.maxPlayers)
 		{
 			Send("OnPhotonJoinRoomFailed");
 			return false;

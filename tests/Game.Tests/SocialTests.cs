@@ -107,7 +107,10 @@ namespace Game.Tests
 			Assert.Contains("] Select or Create a Game", screen);
 			screen = Play.Run(game, "click Join Game", "type \b\bpw", "click Go");
 			Assert.Contains("] Select or Create a Character", screen);
-			screen = Play.Run(game, "click Return", "click Choose Server", "click Asia");
+			Play.Run(game, "click Load Character: Neo", "frames 50");
+			Assert.Equal("Den", PhotonNetwork.room.name);
+			Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType(typeof(BuildingManager)));
+			screen = Play.Run(game, "press Menu", "click Save & Quit", "click Yes", "click Jack In", "click Choose Server", "click Asia");
 			Assert.Contains("] No Public Games Detected", screen);
 			Assert.Contains("Switched to cloud server region: Asia", screen);
 			Assert.Contains("] Single Player", Play.Run(game, "click Return"));
