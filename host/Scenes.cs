@@ -89,6 +89,7 @@ namespace Host
 			p.HackLink = new[] { "IcebreakerLink", "LaserbreakerLink" };
 			p.Hologram = hologram;
 			p.FloatingText = floatingText;
+			p.EndGameExplosionEffect = Particle("EndGameExplosion");
 			p.HackedBuildingMaterial = new Material();
 			p.PremiumLaserSounds = new[] { Clip("Laser Sound"), Clip("Railgun Sound") };
 			p.BuildingHackedSound = Clip("Building Hacked");

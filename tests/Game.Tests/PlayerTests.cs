@@ -137,14 +137,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void BlinkTeleportsForward()
+		public void BlinkTeleportsForward_RamReturned_Again()
 		{
 			var game = City();
 			LevelUp(5);
 			var blink = Equip(new Blink(RarityType.Common, 1), EquipmentSlot.Button1);
+			float ram = Inventory.GetRAM();
 			var start = Player.position;
 			game.Command("press Ability 1");
 			Assert.Equal(start.z + blink.getEffect(), Player.position.z, 1);
+			game.Frames(450);
+			Assert.Equal(ram, Inventory.GetRAM());
+			game.Command("press Ability 1");
+			Assert.Equal(start.z + 2 * blink.getEffect(), Player.position.z, 1);
 		}
 
 		[Fact]
