@@ -55,11 +55,12 @@ namespace Host
 			p.tag = "Player";
 			p.layer = LayerMask.NameToLayer("Players");
 			var head = Child(p, "Head", typeof(MouseLook), typeof(AudioSource));
-			head.transform.localPosition = new Vector3(0f, 0.8f, 0f);
 			var camera = Child(head, "Main Camera", typeof(Camera), typeof(CameraShakeManager), typeof(SoundManager), typeof(CameraOptions));
 			camera.tag = "MainCamera";
 			Child(camera, "WeaponSlot").transform.localPosition = new Vector3(0.3f, -0.3f, 0.5f);
 			Child(head, "Face", typeof(Renderer));
+			// Raised after its children are made: parenting keeps the world position, so they sit at the head.
+			head.transform.localPosition = new Vector3(0f, 0.8f, 0f);
 			Child(p, "Graphics", typeof(Renderer));
 			Child(p, "Buffs");
 			// The mouse looks turn on for the local player only.

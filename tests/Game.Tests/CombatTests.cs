@@ -6,20 +6,23 @@ using Xunit;
 namespace Game.Tests
 {
 	// Combat: weapons, payloads, beams, mines, buffs, abilities and death, played in the city as the host plays them.
-	// The player stands at (1, 1, 1) looking along +z; enemies are spawned as a hacked building sends them.
+	// The player stands at (1, 1, 1) looking along +z, 10 degrees down; enemies are spawned as a hacked building sends them.
 	public class CombatTests
 	{
 		Host.Game game;
 		InventoryControl inv;
 		GameObject player;
 
-		// A new character in the city, levelled up five times (as shift+F4 does offline) so unique items can be equipped.
+		// A new character in the city, levelled up five times (as shift+F4 does offline) so unique items can be equipped;
+		// the mouse tilts the view 10 degrees down, at the enemies ahead.
 		void City()
 		{
 			game = Play.NewCharacter();
 			player = GameStateMachine.instance.GetPlayer().gameObject;
 			inv = player.GetComponent<InventoryControl>();
 			for (int i = 0; i < 5; i++) inv.LevelUpOnce();
+			game.Command("axis Mouse Y -0.5");
+			game.Command("axis Mouse Y 0");
 		}
 
 		EnemyAI Spider(float z, float x = 0)
@@ -67,7 +70,7 @@ namespace Game.Tests
 			gun.addAffix(Affix.CritChance, 100);
 			gun.addAffix(Affix.Knockback, 50);
 			var spider = Spider(6);
-			game.Frames(2);
+			Assert.Contains("] Spider", game.Command("frames 2")); // the crosshair names it
 			float ram = inv.GetMaxRAM();
 			game.Command("press Fire1");
 			Assert.Equal(1, Count("Laser"));
@@ -77,6 +80,7 @@ namespace Game.Tests
 			Assert.True(dealt > 0);
 			Assert.True(spider.rigidbody.velocity.z > 0);
 			Assert.Contains("] " + dealt + "\n", game.Command("frames 20").Replace("\r", ""));
+			game.Frames(40); // knocked out of the aim, it walks back in
 			game.Command("press Fire1");
 			game.Frames(20);
 			Assert.True(spider.maxHealth - spider.currentHealth > dealt);
@@ -104,7 +108,7 @@ namespace Game.Tests
 			Assert.Equal(1, Count("Explosion"));
 			Clear();
 			Equip(new Weapon(RarityType.Common, new RailgunPayload(RarityType.Common)));
-			var line = new[] { Spider(6), Spider(10) };
+			var line = new[] { Spider(5), Spider(7) };
 			game.Frames(2);
 			game.Command("press Fire1");
 			Assert.True(line.All(Hurt));
