@@ -141,7 +141,7 @@ namespace Game.Tests
 		{
 			City();
 			LevelUp(10);
-			var laser = new Lasbreaker(RarityType.Rare, 10);
+			var laser = new Lasbreaker(RarityType.Common, 1);
 			Assert.True(inv.PickupItem(laser));
 			Equip(laser, 1);
 			var b = Smallest(x => x.GetType() == typeof(BuildingManager));
@@ -151,7 +151,7 @@ namespace Game.Tests
 			var spawn = new EnemySpawner.EnemySpawn(EnemySpawner.EnemyIndex.Spider, 1);
 			var spider = EnemySpawner.instance.SpawnThisEnemy(b.transform, player.transform.position + new Vector3(2f, 0f, 0f), spawn).GetComponent<EnemyAI>();
 			Run("frames 100");
-			Assert.True(!spider || spider.currentHealth < spider.maxHealth);
+			Assert.True(spider.currentHealth < spider.maxHealth);
 			var seen = Run("axis Vertical -1", "frames 150", "axis Vertical 0");
 			Assert.Matches("Get back in range before time runs out! Seconds Remaining: [1-4]", seen);
 			Assert.Contains("Oops! You canceled the hack.", Run("frames 300"));
