@@ -20,7 +20,7 @@ namespace Game.Tests
 			game = Play.NewCharacter();
 			player = GameStateMachine.instance.GetPlayer().gameObject;
 			inv = player.GetComponent<InventoryControl>();
-			for (int i = 0; i < 5; i++) inv.LevelUpOnce();
+			Play.LevelUp(5);
 			game.Command("axis Mouse Y -0.5");
 			game.Command("axis Mouse Y 0");
 		}
@@ -183,7 +183,7 @@ namespace Game.Tests
 			// Reason pierces: one shot through two enemies in a line; the silver hammer and a sniper hit.
 			Cheat("BI_REASON");
 			Clear();
-			var line = new[] { Spider(5), Spider(7) };
+			var line = new[] { Spider(6), Spider(8) };
 			game.Frames(2);
 			game.Command("press Fire1");
 			game.Frames(15);

@@ -12,13 +12,6 @@ namespace Game.Tests
 		static int Health { get { return Player.GetComponent<InventoryControl>().GetHealth(); } }
 		static EnemyAI[] Enemies { get { return UnityEngine.Object.FindObjectsOfType(typeof(EnemyAI)).Cast<EnemyAI>().Where(e => !(e is SharkEnemyAI)).ToArray(); } }
 
-		static Host.Game City()
-		{
-			var game = Play.NewCharacter("Neo");
-			game.Frames(50);
-			return game;
-		}
-
 		static void Aim(Vector3 at) { Player.Find("Head").LookAt(at); }
 
 		// Frames until the condition holds (at most n), returning the screen of that frame.
@@ -60,7 +53,7 @@ namespace Game.Tests
 		[Fact]
 		public void AWaveEnemyClosesInAndHitsTheHacker()
 		{
-			var game = City();
+			var game = Play.NewCharacter("Neo");
 			Hack(game);
 			var screen = Until(game, () => Health < 100);
 			Assert.Contains("Health: " + Health + " / 100", screen);
@@ -71,7 +64,7 @@ namespace Game.Tests
 		[Fact]
 		public void ShotEnemyLosesHealthDiesShattersAndGivesXP()
 		{
-			var game = City();
+			var game = Play.NewCharacter("Neo");
 			var building = Hack(game);
 			Until(game, () => Enemies.Length > 0);
 			game.Frames(2);
@@ -96,7 +89,7 @@ namespace Game.Tests
 		[Fact]
 		public void AGunnerFiresItsLaserAtThePlayerFromRange()
 		{
-			var game = City();
+			var game = Play.NewCharacter("Neo");
 			var building = UnityEngine.Object.FindObjectsOfType(typeof(BuildingManager)).Cast<BuildingManager>().First(b => b.GetType() == typeof(BuildingManager));
 			var gunner = EnemySpawner.instance.SpawnThisEnemy(building.transform, Player.position + new Vector3(12, 0, 0), new EnemySpawner.EnemySpawn(EnemySpawner.EnemyIndex.Gunner, 2));
 			var ai = gunner.GetComponent<EnemyAI>();
@@ -109,7 +102,8 @@ namespace Game.Tests
 		[Fact]
 		public void BubbleShieldTakesTheDamageFirstAndRegenerates()
 		{
-			var game = City();
+			var game = Play.NewCharacter("Neo");
+			game.Frames(50);
 			var building = UnityEngine.Object.FindObjectsOfType(typeof(BuildingManager)).Cast<BuildingManager>().First(b => b.GetType() == typeof(BuildingManager));
 			var shielder = EnemySpawner.instance.SpawnThisEnemy(building.transform, Player.position + new Vector3(0, 0, 8), new EnemySpawner.EnemySpawn(EnemySpawner.EnemyIndex.Shielder, 2));
 			var ai = shielder.GetComponent<EnemyAI>();
@@ -130,7 +124,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheSharkHuntsWithMissilesAndDropsALootCube()
 		{
-			var game = City();
+			var game = Play.NewCharacter("Neo");
 			var shark = (SharkEnemyAI)UnityEngine.Object.FindObjectOfType(typeof(SharkEnemyAI));
 			Player.position = new Vector3(shark.transform.position.x + 20, 1, shark.transform.position.z);
 			Until(game, () => shark.state == EnemyAI.EnemyState.Aggroed, 100);

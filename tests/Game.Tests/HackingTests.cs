@@ -21,16 +21,6 @@ namespace Game.Tests
 			return seen.ToString();
 		}
 
-		// The rect of the first recorded element whose line contains text, or of the element `after` lines below it.
-		static Rect At(string screen, string text, int after = 0)
-		{
-			var lines = screen.Split('\n');
-			var v = lines[Array.FindIndex(lines, l => l.Contains(text)) + after].Split('[', ']')[1].Split(',', ' ', 'x').Select(float.Parse).ToArray();
-			return new Rect(v[0], v[1], v[2], v[3]);
-		}
-
-		static string Center(Rect r) { return r.center.x + " " + r.center.y; }
-
 		// Slot i of a 45-pixel grid of `columns` whose first slot's corner is (x, y).
 		static string Slot(float x, float y, int columns, int i) { return (x + 22 + 45 * (i % columns)) + " " + (y + 22 + 45 * (i / columns)); }
 
@@ -39,11 +29,7 @@ namespace Game.Tests
 		// A new character in a city of size 1, the menu's difficulty increase raised by `plus` hundreds.
 		void City(int plus = 0)
 		{
-			game = Play.SkipTutorial();
-			var screen = Run("click Single Player", "click Advanced Options");
-			for (int i = 0; i < plus; i++) screen = game.Command("click  + ");
-			var size = At(screen, "] City Size:", 1);
-			Run("clickat " + (size.x + 1) + " " + size.center.y, "click Continue", "click New Character", "type Tester", "click I'm ready to jack in!", "frames 50");
+			game = Play.NewCharacter("Tester", true, plus);
 			player = GameStateMachine.instance.GetPlayer().gameObject;
 			inv = player.GetComponent<InventoryControl>();
 		}
@@ -75,13 +61,6 @@ namespace Game.Tests
 		// Offline, the [+] key speeds time up: four times as fast.
 		void Faster() { for (int i = 0; i < 12; i++) Run("press [+]"); }
 
-		void LevelUp(int times)
-		{
-			Run("hold left shift");
-			for (int i = 0; i < times; i++) Run("press f4");
-			Run("release left shift");
-		}
-
 		// The offline chat cheat's icebreaker, hacking fast from far away (its affixes all 100).
 		Item Godbreaker()
 		{
@@ -92,7 +71,7 @@ namespace Game.Tests
 		// Drags the item from the inventory onto deck slot `slot` in the inventory screen.
 		void Equip(Item item, int slot)
 		{
-			var deck = At(Run("press Inventory"), "Deck (Equipped Ware)");
+			var deck = Play.At(Run("press Inventory"), "Deck (Equipped Ware)");
 			Drag(Slot(deck.x + 15, deck.y + 130, 9, Array.IndexOf(inv.MainInventory, item)), Slot(deck.x + 15, deck.y + 20, 9, slot));
 			Run("press Inventory");
 			Assert.Same(item, inv.Equipment[slot]);
@@ -140,7 +119,7 @@ namespace Game.Tests
 		public void LasbreakerLinkHurtsEnemiesOnItAndWalkingOutOfRangeCancelsTheHack()
 		{
 			City();
-			LevelUp(10);
+			Play.LevelUp(10);
 			var laser = new Lasbreaker(RarityType.Common, 1);
 			Assert.True(inv.PickupItem(laser));
 			Equip(laser, 1);
@@ -182,8 +161,8 @@ namespace Game.Tests
 			Face(store, 2);
 			var screen = Run("press Fire1");
 			Assert.Contains("Sell All Inventory Items", screen);
-			var shop = At(screen, "] " + store.getName());
-			var deck = At(screen, "Deck (Equipped Ware)");
+			var shop = Play.At(screen, "] " + store.getName());
+			var deck = Play.At(screen, "Deck (Equipped Ware)");
 			Func<int, string> S = i => Slot(shop.x + 15, shop.y + 55, 6, i), I = i => Slot(deck.x + 15, deck.y + 130, 9, i);
 			var stock = store.getInventory();
 			int a = Array.FindIndex(stock, x => x != null);
@@ -226,7 +205,7 @@ namespace Game.Tests
 		public void InventoryDragsEquipAndUnequipAndRefusesTooHighALevel()
 		{
 			City();
-			var deck = At(Run("press Inventory"), "Deck (Equipped Ware)");
+			var deck = Play.At(Run("press Inventory"), "Deck (Equipped Ware)");
 			Func<int, string> D = i => Slot(deck.x + 15, deck.y + 20, 9, i), I = i => Slot(deck.x + 15, deck.y + 130, 9, i);
 			Item weapon = inv.Equipment[0], icebreaker = inv.Equipment[1];
 			Drag(D(0), I(0));
@@ -253,13 +232,13 @@ namespace Game.Tests
 		public void TalentPointsAreSpentAndConfirmedIntoTheStats()
 		{
 			City();
-			LevelUp(2);
+			Play.LevelUp(2);
 			Assert.Equal(2, inv.GetTalentPoints());
 			var screen = Run("press Talents");
 			Assert.Contains("Talent points to spend: 2", screen);
 			screen = Run("click  + ", "click  + ");
 			Assert.Contains("Talent points to spend: 0", screen);
-			Assert.Contains("Talent points to spend: 1", Run("clickat " + Center(At(screen, "Speed + 5%", 1))));
+			Assert.Contains("Talent points to spend: 1", Run(Play.Click(Play.At(screen, "Speed + 5%", 1))));
 			Run("click  + ", "click Confirm Talents & Return");
 			Assert.Equal(0, inv.GetTalentPoints());
 			Assert.Equal(10f, inv.GetAffixTotal(Affix.HackSpeed));
@@ -303,7 +282,7 @@ namespace Game.Tests
 			Assert.Equal(swarm.getColor(), ((Renderer)swarm.GetComponentInChildren(typeof(Renderer))).material.color);
 
 			GodMode();
-			LevelUp(10);
+			Play.LevelUp(10);
 			Equip(Godbreaker(), 1);
 			Face(end, 6);
 			Faster();
@@ -321,7 +300,7 @@ namespace Game.Tests
 		public void DeathCancelsEveryHackOfAPipeline()
 		{
 			City();
-			LevelUp(10);
+			Play.LevelUp(10);
 			Equip(Godbreaker(), 1);
 			var seen = new StringBuilder();
 			foreach (var b in All<BuildingManager>().Where(x => x.GetType() == typeof(BuildingManager)).OrderBy(x => Vector3.Distance(x.transform.position, player.transform.position)))

@@ -8,22 +8,9 @@ namespace Game.Tests
 	// The player's look, moves and movement items, played from the start in the city.
 	public class PlayerTests
 	{
-		static Host.Game City()
-		{
-			var game = Play.NewCharacter("Neo");
-			game.Frames(20);
-			return game;
-		}
-
 		static Transform Player { get { return GameStateMachine.instance.GetPlayer(); } }
 		static InventoryControl Inventory { get { return GameStateMachine.instance.GetInventory(); } }
 		static float Fov { get { return Camera.main.fieldOfView; } }
-
-		// Levels the player up as the offline F4 cheat does, so that the RAM and level the item needs are there.
-		static void LevelUp(int times)
-		{
-			for (int i = 0; i < times; i++) Inventory.LevelUpOnce();
-		}
 
 		// Gives the item as the chat cheat does, then moves it onto the slot as the inventory window does.
 		static T Equip<T>(T item, EquipmentSlot slot) where T : Item
@@ -43,7 +30,7 @@ namespace Game.Tests
 		[Fact]
 		public void MouseTurnsPlayerAndHead_InvertOption_NotWhilePaused()
 		{
-			var game = City();
+			var game = Play.NewCharacter("Neo");
 			var head = Player.Find("Head");
 			Axis(game, "Mouse X", 1f, 9);
 			Assert.Equal(90f, Player.eulerAngles.y, 1);
@@ -62,7 +49,7 @@ namespace Game.Tests
 		[Fact]
 		public void AxesWalkThePlayer_NotWhilePaused()
 		{
-			var game = City();
+			var game = Play.NewCharacter("Neo");
 			game.Command("axis Vertical 1");
 			Assert.Contains("Location: (1,1,7)", game.Command("frames 50"));
 			game.Command("press Menu");
@@ -73,7 +60,7 @@ namespace Game.Tests
 		[Fact]
 		public void JumpLeavesTheGroundAndLands_RamReturned_RefusedInTheAir()
 		{
-			var game = City();
+			var game = Play.NewCharacter("Neo");
 			float ground = Player.position.y, ram = Inventory.GetRAM();
 			game.Command("hold Jump");
 			game.Frames(10);
@@ -90,7 +77,7 @@ namespace Game.Tests
 		[Fact]
 		public void ChargeJumpGoesHigherTheLongerItIsHeld()
 		{
-			var game = City();
+			var game = Play.NewCharacter("Neo");
 			var jump = Equip(new ChargeJump(RarityType.Common, 1), EquipmentSlot.Space);
 			float ground = Player.position.y, ram = Inventory.GetRAM(), top = ground;
 			game.Command("hold Jump");
@@ -106,7 +93,7 @@ namespace Game.Tests
 		[Fact]
 		public void JetpackPushesUpAndHeatsUp_RamGrowsWithHeat()
 		{
-			var game = City();
+			var game = Play.NewCharacter("Neo");
 			var jetpack = Equip(new Jetpack(RarityType.Common, 1), EquipmentSlot.Space);
 			float ground = Player.position.y;
 			Assert.Contains("RAM used: 2%", jetpack.ToolTip());
@@ -120,7 +107,7 @@ namespace Game.Tests
 		[Fact]
 		public void SprintIsFasterWhileHeld_BuffAndFovComeAndGo()
 		{
-			var game = City();
+			var game = Play.NewCharacter("Neo");
 			game.Command("axis Vertical 1");
 			game.Command("hold Sprint");
 			game.Frames(5);
@@ -139,8 +126,8 @@ namespace Game.Tests
 		[Fact]
 		public void BlinkTeleportsForward_RamReturned_Again()
 		{
-			var game = City();
-			LevelUp(5);
+			var game = Play.NewCharacter("Neo");
+			Play.LevelUp(5);
 			var blink = Equip(new Blink(RarityType.Common, 1), EquipmentSlot.Button1);
 			float ram = Inventory.GetRAM();
 			var start = Player.position;
@@ -155,8 +142,8 @@ namespace Game.Tests
 		[Fact]
 		public void ScopeNarrowsTheViewWhileHeld()
 		{
-			var game = City();
-			LevelUp(5);
+			var game = Play.NewCharacter("Neo");
+			Play.LevelUp(5);
 			var scope = Equip(new Scope(RarityType.Common, 1), EquipmentSlot.Button2);
 			Equip(new LennasInspection(1), EquipmentSlot.Button3);
 			game.Command("hold Ability 2");
@@ -169,22 +156,14 @@ namespace Game.Tests
 			Assert.Equal(80f, Fov);
 		}
 
-		// Clicks the right end of the slider that follows the label starting with 'label'.
-		static void SlideToMax(Host.Game game, string screen, string label)
-		{
-			var lines = screen.Split('\n');
-			var r = lines[Array.FindIndex(lines, l => l.Contains("] " + label)) + 1].Split('[', ']')[1].Split(',', ' ', 'x').Select(float.Parse).ToArray();
-			game.Command("clickat " + (r[0] + r[2] - 1) + " " + (r[1] + r[3] / 2));
-		}
-
 		[Fact]
 		public void CameraOptionsSetFieldOfViewAndViewDistance()
 		{
-			var game = City();
+			var game = Play.NewCharacter("Neo");
 			game.Command("press Menu");
 			var screen = game.Command("click Options");
-			SlideToMax(game, screen, "View Distance");
-			SlideToMax(game, screen, "Field of View");
+			Play.SlideToMax(game, screen, "View Distance");
+			Play.SlideToMax(game, screen, "Field of View");
 			game.Command("click Return");
 			Assert.InRange(Fov, 119f, 120f);
 			Assert.InRange(Camera.main.farClipPlane, 1980f, 2000f);

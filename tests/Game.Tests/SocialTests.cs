@@ -7,25 +7,9 @@ namespace Game.Tests
 {
 	public class SocialTests
 	{
-		// A new character "Neo" past the tutorial, in a city of the smallest size (the City Size slider at its left end).
-		static Host.Game City()
-		{
-			var game = Play.SkipTutorial();
-			var slider = Play.Run(game, "click Single Player", "click Advanced Options").Split('\n').Last(l => l.StartsWith("HorizontalSlider")).Split('[', ']')[1].Split(',', ' ');
-			Play.Run(game, "clickat " + (float.Parse(slider[0]) + 1) + " " + (float.Parse(slider[1]) + 5), "click Continue", "click New Character", "type Neo", "click I'm ready to jack in!", "frames 70");
-			return game;
-		}
-
 		static InventoryControl Inventory { get { return GameStateMachine.instance.GetInventory(); } }
 		static int Count(string screen, string text) { return screen.Split('\n').Count(l => l.Contains(text)); }
 		static void Hurt(float damage) { Inventory.SendMessage("TakeDamage", new DamagePacket(damage, -1)); }
-
-		// "clickat" the centre of the n-th recorded control of that kind and text.
-		static string At(string screen, string kind, string text, int n)
-		{
-			var r = screen.Split('\n').Where(l => l.StartsWith(kind) && l.EndsWith("]" + text)).ElementAt(n).Split('[', ']')[1].Split(',', ' ', 'x').Select(float.Parse).ToArray();
-			return "clickat " + (r[0] + r[2] / 2) + " " + (r[1] + r[3] / 2);
-		}
 
 		// Jack In -> New Public Game (with the advanced options' name, password and +100 difficulty when a name is given) -> into the city.
 		static string Online(Host.Game game, string room = null, string password = null)
@@ -34,8 +18,8 @@ namespace Game.Tests
 			if (room != null)
 			{
 				screen = Play.Run(game, "click Advanced Options", "type " + room);
-				screen = Play.Run(game, At(screen, "TextField", "", 0), "type " + password);
-				Play.Run(game, At(screen, "Button", "  + ", 1));
+				screen = Play.Run(game, Play.Click(Play.At(screen, "] Password:", 1)), "type " + password);
+				Play.Run(game, Play.Click(Play.At(screen, "] Difficulty Increase", 3)));
 			}
 			return Play.Run(game, "click New Public Game", "click New Character", "type Neo", "click I'm ready to jack in!", "frames 50");
 		}
@@ -43,7 +27,7 @@ namespace Game.Tests
 		[Fact]
 		public void ChatShowsTheLineAndSpawnsTheCheatItemOffline()
 		{
-			var game = City();
+			var game = Play.NewCharacter("Neo", true);
 			var screen = Play.Run(game, "press Chat", "type hello all", "press return");
 			Assert.Contains("] Neo: hello all", screen);
 			Assert.Equal(GameState.Running, GameStateMachine.instance.getstate());
@@ -56,7 +40,7 @@ namespace Game.Tests
 		[Fact]
 		public void HintsShowOnceEachCloseWithXAndStayHiddenWhenOff()
 		{
-			var game = City();
+			var game = Play.NewCharacter("Neo", true);
 			Play.Run(game, "press Chat", "type BI_KOKINATOR", "press return", "hold left shift", "press F4", "press F4", "release left shift");
 			Inventory.SubRAM(Inventory.GetMaxRAM() + 1);
 			Inventory.SubRAM(Inventory.GetMaxRAM() + 1);
@@ -67,7 +51,7 @@ namespace Game.Tests
 			int hints = Count(screen, "Protip");
 			Assert.Equal(hints - 1, Count(Play.Run(game, "click x"), "Protip"));
 
-			game = City();
+			game = Play.NewCharacter("Neo", true);
 			Play.Run(game, "press Menu", "click Options", "click Display Hints", "click Return", "press Chat", "type BI_KOKINATOR", "press return");
 			Assert.Equal(0, Count(Play.Run(game, "press Chat"), "Protip"));
 		}
@@ -75,7 +59,7 @@ namespace Game.Tests
 		[Fact]
 		public void HudFollowsThePlayerAndNamesTheStoreUnderTheCrosshair()
 		{
-			var game = City();
+			var game = Play.NewCharacter("Neo", true);
 			var screen = game.Screen();
 			foreach (var box in new[] { "] Location: (", "] RAM: 30 / 30", "] Health: 100 / 100", "] Level: 0    Experience: 0 / 200" })
 				Assert.Contains(box, screen);

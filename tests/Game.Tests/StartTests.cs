@@ -12,24 +12,7 @@ namespace Game.Tests
 {
 	public class StartTests
 	{
-		// A new character past the tutorial, in the city.
-		static Host.Game City(string handle)
-		{
-			var game = Play.NewCharacter(handle);
-			Play.Run(game, "frames 50");
-			return game;
-		}
-
 		static InventoryControl Inventory { get { return GameStateMachine.instance.GetInventory(); } }
-
-		// Clicks near the right end of the slider that follows the label starting with 'label'; returns the label's new text.
-		static string SlideToMax(Host.Game game, string screen, string label)
-		{
-			var lines = screen.Split('\n');
-			var r = lines[Array.FindIndex(lines, l => l.Contains("] " + label)) + 1].Split('[', ']')[1].Split(',', ' ', 'x').Select(float.Parse).ToArray();
-			lines = game.Command("clickat " + (r[0] + r[2] - 1) + " " + (r[1] + r[3] / 2)).Split('\n');
-			return lines.First(l => l.Contains("] " + label)).Split("] ")[1];
-		}
 
 		[Fact]
 		public void MainMenuShowsItsChoicesAndTheVersionCheckFailsQuietly()
@@ -88,7 +71,7 @@ namespace Game.Tests
 		[Fact]
 		public void PathsGoAroundTheBuildingsOfTheCity()
 		{
-			City("Walker");
+			Play.NewCharacter("Walker");
 			// Behind the building nearest to the start, seen from the start.
 			var building = UnityEngine.Object.FindObjectsOfType(typeof(BuildingManager)).Cast<BuildingManager>().OrderBy(b => b.transform.position.magnitude).First();
 			var target = Enumerable.Range(1, 100).Select(i => building.transform.position * (1f + 0.05f * i)).First(AStar.instance.IsWalkable);
@@ -101,7 +84,7 @@ namespace Game.Tests
 		[Fact]
 		public void SavedCharacterComesBackWithItsLevelCreditsAndItemsAndCanBeDeleted()
 		{
-			var game = City("Neo");
+			var game = Play.NewCharacter("Neo");
 			Inventory.LevelUpOnce();
 			Inventory.AddCredits(100);
 			Inventory.AddItem(ItemGenerator.CreateWeapon(RarityType.Rare, 5));
@@ -128,7 +111,7 @@ namespace Game.Tests
 		{
 			var game = Play.Start();
 			var screen = Play.Run(game, "click Options", "click Skip Tutorial");
-			string sensitivity = SlideToMax(game, screen, "Mouse Sensitivity X");
+			string sensitivity = Play.SlideToMax(game, screen, "Mouse Sensitivity X").Split('\n').First(l => l.Contains("] Mouse Sensitivity X")).Split("] ")[1];
 			Assert.NotEqual("Mouse Sensitivity X: 10", sensitivity);
 			Play.Run(game, "click Return");
 			Assert.Contains("Skip Tutorial\t1", File.ReadAllText(Environment.GetEnvironmentVariable("GAME_PLAYERPREFS")));
