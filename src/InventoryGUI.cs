@@ -89,6 +89,7 @@ public class InventoryGUI : MonoBehaviour
           LeaveScreen();
         else if (Input.GetButton("Talents"))
         {
+          RestorePickedUpItem();
           _delete = false;
           GameStateMachine.instance.setstate_leveling();
         }
@@ -183,6 +184,7 @@ public class InventoryGUI : MonoBehaviour
         if (Input.GetMouseButtonDown(1) && PickedUpItem == null)
         {
           PickedUpItem = inventory.PickUpEquippedItem(i);
+          ItemLastPosition = new ItemPosition(ItemOrigin.Equipment, i);
           if (inventory.AddItem(PickedUpItem))
           {
             PickedUpItem = null;

@@ -409,7 +409,7 @@ public class InventoryControl : Photon.MonoBehaviour
 	public virtual void RemoveHackLink(LinkController hackLink)
 	{
 		this._hackLinks.Remove(hackLink);
-		if (MusicPlayer.instance != null)
+		if (this._hackLinks.length == 0 && MusicPlayer.instance != null)
 		{
 			MusicPlayer.instance.PlayMusicNormally();
 		}

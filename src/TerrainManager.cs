@@ -102,11 +102,12 @@ public partial class TerrainManager : Photon.MonoBehaviour
 		Debug.Log("Creating a room " + room);
 		ExitGames.Client.Photon.Hashtable customRoomProperties = new ExitGames.Client.Photon.Hashtable();
 		customRoomProperties.Add("Password", PlayerPrefs.GetString("Password", string.Empty));
+		customRoomProperties.Add("PasswordHash", PlayerPrefs.GetString("PasswordHash", string.Empty));
 		customRoomProperties.Add("HackDifficultyIncrease", PlayerPrefs.GetInt("HackDifficultyIncrease", 0));
 		
 		//custom props listed in the lobby
 		string[] props = new string[2]; 
-		props[0] = "Password";
+		props[0] = "PasswordHash";
 		props[1] = "HackDifficultyIncrease";
 		
 		int roomSize = PlayerPrefs.GetInt("RoomSize", 5);
@@ -197,10 +198,10 @@ public partial class TerrainManager : Photon.MonoBehaviour
 		if(Player)
 			playerPos = Player.position;
 		
-		int xGridPlayerTerrain = ((int)(playerPos.x / terrainLengthX));
+		int xGridPlayerTerrain = Mathf.FloorToInt((playerPos.x - terrainPosX) / terrainLengthX);
 		float xPositionGridPlayerTerrain = xGridPlayerTerrain * terrainLengthX + terrainPosX;
 		
-		int zGridPlayerTerrain = ((int)(playerPos.z / terrainLengthZ));
+		int zGridPlayerTerrain = Mathf.FloorToInt((playerPos.z - terrainPosZ) / terrainLengthZ);
 		float zPositionGridPlayerTerrain = zGridPlayerTerrain * terrainLengthZ + terrainPosZ;
 		
 		Vector3 position = new Vector3(xPositionGridPlayerTerrain, StartingTerrain.transform.position.y, zPositionGridPlayerTerrain);

@@ -206,7 +206,8 @@ public class LinkController : Photon.MonoBehaviour
 		Line2.SetPosition(0,StartTransform.position);
 		Line2.SetPosition(1,EndPoint);
 		
-		StartCoroutine(PackageSound());
+		if (!_hackStarted)
+			StartCoroutine(PackageSound());
 		
 		SetupRangeIndicator();
 		
@@ -379,7 +380,7 @@ public class LinkController : Photon.MonoBehaviour
 			Die();
 		}
 		else
-			photonView.RPC("EndHack",PhotonTargets.Others,xp);
+			photonView.RPC("EndHack",photonView.owner,xp);
 	}
 	
 	//Destroy myself.

@@ -113,6 +113,7 @@ namespace Game.Tests
 			Assert.Contains(All<LootCubeManager>(), c => Vector3.Distance(c.transform.position, b.transform.position) < 4);
 			Assert.All(b.GetComponentsInChildren(typeof(Collider)), c => Assert.False(((Collider)c).enabled));
 			Assert.False(inv.IsHacking());
+			Assert.Null(PhotonViewHelper.GetBuildingManager(int.MaxValue));
 		}
 
 		[Fact]
@@ -226,6 +227,10 @@ namespace Game.Tests
 			Run("click Delete Items", "clickat " + I(44), "click Deleting!");
 			Assert.Equal(1, inv.MainInventory.Count(x => x != null));
 			Assert.Contains("Error! Not high enough level to use " + heavy.getName(), Run("press Inventory", "frames 30"));
+			// A right-click on an equipped item while the inventory is full leaves it where it was.
+			while (inv.PickupItem(ItemGenerator.CreateWeapon(RarityType.Common, 1))) { }
+			Run("press Inventory", "clickat " + D(0) + " 1");
+			Assert.Same(weapon, inv.Equipment[0]);
 		}
 
 		[Fact]

@@ -55,6 +55,11 @@ namespace Game.Tests
 			game.Command("press Menu");
 			game.Frames(50);
 			Assert.Equal(7f, Player.position.z, 0);
+			// West of the first tile (x from -128 to 128), the tiles around the player's own are made.
+			game.Command("press Menu");
+			Player.position = new Vector3(-200f, 1f, 1f);
+			game.Frames(2);
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType(typeof(Terrain)), t => ((Terrain)t).transform.position.x == -640f);
 		}
 
 		[Fact]

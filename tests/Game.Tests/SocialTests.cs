@@ -66,6 +66,8 @@ namespace Game.Tests
 			Hurt(10);
 			screen = Play.Run(game, "frames 1");
 			Assert.Contains("] Health: 90 / 100", screen);
+			PlayerPrefs.SetInt("UI_Scale", 1);
+			Assert.Equal(110, Play.At(Play.Run(game, "frames 1"), "] Location: (").width);
 			Assert.Contains("DrawTexture [0,0 1280x720]", screen);
 			Assert.DoesNotContain("] RAM:", Play.Run(game, "press F1"));
 			Assert.Contains("] RAM:", Play.Run(game, "press F1"));
@@ -87,6 +89,7 @@ namespace Game.Tests
 			Assert.Equal(100, PhotonNetwork.room.customProperties["HackDifficultyIncrease"]);
 			var screen = Play.Run(game, "press Menu", "click Save & Quit", "click Yes", "click Jack In");
 			Assert.Contains("] Join Game: Den 0/5 <PRIVATE> [+100]", screen);
+			Assert.DoesNotContain("pw", PhotonNetwork.GetRoomList().Single().customProperties.Values.Cast<object>());
 			screen = Play.Run(game, "click Join Game", "type xx", "click Go");
 			Assert.Contains("] Select or Create a Game", screen);
 			screen = Play.Run(game, "click Join Game", "type \b\bpw", "click Go");

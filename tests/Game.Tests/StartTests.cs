@@ -126,6 +126,9 @@ namespace Game.Tests
 			Play.Run(game, "press Menu", "click Options", "click Hardcore", "click Return");
 			Assert.True(PlayerPrefsX.GetBool("Hardcore", false));
 			Assert.Contains("Hardcore Mode / Permadeath / YOLO = on", Play.Run(game, "press Menu", "click Options"));
+			// Windowed Mode is on by default: a resolution picked then keeps the window.
+			Play.Run(game, "click Set Screen Resolution", "click 1280x720");
+			Assert.False(Screen.fullScreen);
 		}
 
 		[Fact]

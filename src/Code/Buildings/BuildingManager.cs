@@ -138,7 +138,7 @@ public class BuildingManager : Photon.MonoBehaviour {
 
 		for (int i = 0; i < enemyViewIDs.Length; i++ ) {
 			GameObject g = PhotonViewHelper.GetGameObject(enemyViewIDs[i]);
-			if (g)
+			if (g && !SpawnedEnemies.Contains(g))
 				SpawnedEnemies.Add(g);
 		}
 	}
@@ -313,6 +313,7 @@ public class BuildingManager : Photon.MonoBehaviour {
 
         EnemySpawnTimer = EnemySpawnTime - 0.5f;
         DestroySpawnPoints();
+        CancelInvoke("TeleportFarEnemies");
     }
     public virtual void KillEnemyPhase()
     {
@@ -381,6 +382,7 @@ public class BuildingManager : Photon.MonoBehaviour {
         SoundManager.Play(audio, PrefabContainer.instance.getBuildingHackedSound());
 
         DestroySpawnPoints();
+        CancelInvoke("TeleportFarEnemies");
 		Die();
 	}
 	

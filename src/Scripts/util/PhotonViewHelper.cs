@@ -57,8 +57,8 @@ public static class PhotonViewHelper
 	{
 		if (transformViewID == -1)
 			return null;
-		var transformWithComponent = PhotonView.Find(transformViewID).transform;
-		return transformWithComponent.GetComponent(componentClass);
+		var transformWithComponent = GetTransform(transformViewID);
+		return transformWithComponent ? transformWithComponent.GetComponent(componentClass) : null;
 	}
 	
 	public static int GetViewID(Transform thing)

@@ -75,6 +75,11 @@ public class RamDisplay : MonoBehaviour {
 		GUI.backgroundColor = Color.cyan;
 		
 		UI_Scale = PlayerPrefs.GetInt("UI_Scale", 2);
+		box_width = 110 * UI_Scale;
+		box_height = 40 * UI_Scale;
+		spacer = 10 * UI_Scale;
+		bar_width = box_width - 2.5f * spacer;
+		bar_height = 15 * UI_Scale;
 		
 		GameState gstate = GameStateMachine.instance.getstate();
 		
@@ -215,7 +220,7 @@ public class RamDisplay : MonoBehaviour {
 		float percent = Mathf.Clamp(((float)link.GetTimeElapsed() / (float)link.GetHackLength()), 0, 1);
 		float raw_seconds = link.GetTimeRemaining();
 		float seconds = Mathf.Floor(raw_seconds / 60);
-		float ms_seconds = raw_seconds % 60;
+		float ms_seconds = Mathf.Floor(raw_seconds % 60);
 		string time_string = string.Format("{0:00}:{1:00}", seconds, ms_seconds);
 		string percent_string = Mathf.Round( 100 * percent) + "%";
 		string box_text = "Hack Progress";

@@ -276,7 +276,7 @@ _ninetyMode = UnityEngine.GUILayout.Toggle(_ninetyMode, "1990 Mode");
 _crtMode = UnityEngine.GUILayout.Toggle(_crtMode, "CRT Mode");
 UnityEngine.GUILayout.EndHorizontal();
 if(Popup.List(new UnityEngine.Rect(200, 30, 150, 20), ref showList, ref listEntry, new UnityEngine.GUIContent("Set Screen Resolution"), list, listStyle) == true)
-UnityEngine.Screen.SetResolution(resolutions[listEntry].width, resolutions[listEntry].height, true);
+UnityEngine.Screen.SetResolution(resolutions[listEntry].width, resolutions[listEntry].height, !_windowed);
 }
 
 public virtual void DebugOptionsWindow ()

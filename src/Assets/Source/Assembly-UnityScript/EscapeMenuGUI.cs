@@ -41,6 +41,9 @@ public class EscapeMenuGUI : MonoBehaviour
 		if (GameStateMachine.instance.getstate() == GameState.EscapeMenu)
 		{
 			UI_Scale = PlayerPrefs.GetInt("UI_Scale", 2);
+			spacer = 10 * UI_Scale;
+			button_width = 80 * UI_Scale;
+			button_height = 20 * UI_Scale;
 			if (!skin)
 			{
 				skin = PrefabContainer.instance.getSolidSkin();

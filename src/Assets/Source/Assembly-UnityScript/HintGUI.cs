@@ -79,7 +79,8 @@ public class HintGUI : Photon.MonoBehaviour
 		}
 		GUI.backgroundColor = boxColor;
 		DisplayHints();
-		UpdateColor();
+		if (Event.current.type == EventType.Repaint)
+			UpdateColor();
 	}
 
 	private void CheckDisplayHints()
@@ -117,7 +118,8 @@ public class HintGUI : Photon.MonoBehaviour
 				obj = RuntimeServices.Coerce(obj, typeof(Hint));
 			}
 			Hint hint = (Hint)obj;
-			hint.timer = hint.timer + Time.deltaTime;
+			if (Event.current.type == EventType.Repaint)
+				hint.timer = hint.timer + Time.deltaTime;
 			if (hint.timer > hint.timeout)
 			{
 				_hints.Remove(hint);

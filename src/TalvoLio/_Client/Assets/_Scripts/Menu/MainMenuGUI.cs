@@ -86,7 +86,7 @@ public class MainMenuGUI : Photon.MonoBehaviour
 		_versionWWW = new WWW(VersionURL);
 		yield return _versionWWW;
 		string webVersion = _versionWWW.text;
-		if (!(string.IsNullOrEmpty(webVersion)) && webVersion != _version)
+		if (string.IsNullOrEmpty(_versionWWW.error) && !(string.IsNullOrEmpty(webVersion)) && webVersion != _version)
 		{
 			_updateAvailable = true;
 		}
@@ -556,9 +556,9 @@ public class MainMenuGUI : Photon.MonoBehaviour
 					ExitGames.Client.Photon.Hashtable properties = room_.customProperties;
 					string buttonLabel_ = room_.name + " " + room_.playerCount + "/" + room_.maxPlayers;
 					string roomPassword_ = string.Empty;
-					if (properties.ContainsKey("Password"))
+					if (properties.ContainsKey("PasswordHash"))
 					{
-						roomPassword_ = (string)RuntimeServices.Coerce(properties["Password"], typeof(string));
+						roomPassword_ = (string)RuntimeServices.Coerce(properties["PasswordHash"], typeof(string));
 						if (roomPassword_ != string.Empty)
 						{
 							buttonLabel_ = buttonLabel_ + " <PRIVATE>";
@@ -713,7 +713,7 @@ public class MainMenuGUI : Photon.MonoBehaviour
 		_passwordGuess = GUILayout.TextField(_passwordGuess, 25);
 		if (GUILayout.Button("Go", GUILayout.MinHeight(30)))
 		{
-			if (_passwordGuess == _passwordToMatch)
+			if (StringToInt(_selectedRoomName + _passwordGuess).ToString() == _passwordToMatch)
 			{
 				SoundManager.Play(MenuSound);
 				MainMenuGameStateMachine.instance.setState(MainMenuGameState.CharacterSelect);
@@ -755,6 +755,7 @@ public class MainMenuGUI : Photon.MonoBehaviour
 		PlayerPrefs.SetString("RoomToJoin", _selectedRoomName);
 		PlayerPrefs.SetInt("RoomSize", _customRoomSize);
 		PlayerPrefs.SetString("Password", _customPassword);
+		PlayerPrefs.SetString("PasswordHash", _customPassword == string.Empty ? string.Empty : StringToInt(_selectedRoomName + _customPassword).ToString());
 		PlayerPrefs.SetInt("HackDifficultyIncrease", _hackDifficultyIncrease);
 		PlayerPrefs.SetString("CurrentSave", slot);
 		if (!(loadCharacter))
