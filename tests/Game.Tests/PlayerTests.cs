@@ -157,6 +157,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AbilitiesManagerKeepsItsAbilitiesWhenAnEmptySlotIsAsked()
+		{
+			Play.NewCharacter("Neo");
+			var abilities = Player.GetComponent<AbilitiesManager>();
+			var ability = abilities.Abilities[3] = new Ability();
+			Assert.Null(abilities.getAbility((AbilityIndex)0));
+			Assert.Same(ability, abilities.getAbilities()[3]);
+		}
+
+		[Fact]
 		public void CameraOptionsSetFieldOfViewAndViewDistance()
 		{
 			var game = Play.NewCharacter("Neo");

@@ -27,11 +27,11 @@ public class AbilitiesManager : MonoBehaviour {
     }
 
     public virtual Ability getAbility(AbilityIndex index) {
-        if (object.ReferenceEquals(Abilities[(int) index], null)) SetupAvailableAbilities();
+        if (object.ReferenceEquals(Abilities, null)) SetupAvailableAbilities();
         return Abilities[(int) index];
     }
     public virtual Ability[] getAbilities() {
-        if (object.ReferenceEquals(Abilities[1], null)) SetupAvailableAbilities();
+        if (object.ReferenceEquals(Abilities, null)) SetupAvailableAbilities();
         return Abilities;
     }
     public virtual Ability[] getAvailableAbilities() {
