@@ -162,6 +162,41 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ValuesAreReadUnderACommaCultureAndAnUnknownModdedAffixIsSkipped()
+		{
+			Application.dataPath = Path.Combine(Path.GetTempPath(), "game-tests-mods-" + Guid.NewGuid());
+			Directory.CreateDirectory(Path.Combine(Application.dataPath, "Mods"));
+			File.WriteAllText(Path.Combine(Application.dataPath, "Mods", "affixes.csv"), "Affix,Base,Scale,Max,Variation,Rarity\nNoSuchAffix,1,1,1,1,1\nHackSpeed,5,5,100,0.2,1\n");
+			var culture = Thread.CurrentThread.CurrentCulture;
+			var comma = (System.Globalization.CultureInfo)culture.Clone(); // as de-DE writes numbers
+			comma.NumberFormat.NumberDecimalSeparator = ",";
+			comma.NumberFormat.NumberGroupSeparator = ".";
+			Thread.CurrentThread.CurrentCulture = comma;
+			try { Play.Run(Play.SkipTutorial(), "click Mods", "click Use Custom Affixes", "click Return", "click Single Player", "click Continue", "click New Character", "type Neo", "click I'm ready to jack in!"); }
+			finally { Thread.CurrentThread.CurrentCulture = culture; Application.dataPath = Directory.GetCurrentDirectory(); }
+			Assert.Equal(0.3f, ItemValuesManager.instance.CustomPayloads[0].variation);
+			Assert.Equal(0.2f, ((AffixAttribute)ItemValuesManager.instance.CustomAffixes[Affix.HackSpeed]).variation);
+		}
+
+		// The loader makes each saved item with its parameterless constructor: each such item has its Common values.
+		[Fact]
+		public void ItemsMadeWithoutArgumentsHaveTheirCommonValues()
+		{
+			Play.NewCharacter("Neo");
+			Item[] items = { new Jetpack(), new ChargeJump(), new InstantHeal(), new Scope(), new LennasInspection(), new Blink(), new Mod(), new DAM8350(),
+				new Disc(), new Shotgun(), new Sniper(), new Frostbiter(), new ValentynsLoveBeam() };
+			Assert.Equal(new[] { "Basic Jetpack", "Charge Jump", "Medkit", "Basic Scope", "Lenna's Inspection", "Basic Blink", "Grey Hat Modchip", "Rem's DAM-8350",
+				"Data Disc", "n00b Cannon", "n00b Cannon", "Frostbiter", "Valentyn's Love Beam" }, items.Select(i => i.getName()));
+			Assert.All(items.Take(6), i => Assert.True(i.getRamConsumed() > 0));
+			Assert.Equal(0.5f, items[4].getCooldown()); // the scope's, under Lenna's
+			Assert.True(((Weapon)items[9]).getProjectileCount() > 1);
+			Payload[] payloads = { new Payload(), new FireballPayload(), new FrostboltPayload(), new MissilePayload(), new PlasmaBallPayload(),
+				new RailgunPayload(), new RainbowShotPayload(), new SlowboltPayload() };
+			Assert.Equal(new[] { "n00b Cannon", "Fireball", "Icebolt", "Cybermissile", "Plasma Ball", "Piercegun", "Rainbow Bolt", "Chilling Bolt" }, payloads.Select(p => p.name));
+			Assert.Equal(new[] { 2f, 1.5f }, new[] { payloads[5].cooldownRatio, payloads[6].cooldownRatio });
+		}
+
+		[Fact]
 		public void QuitEndsTheProgramAfterOnApplicationQuitSavedThePreferences()
 		{
 			var game = Play.Start();

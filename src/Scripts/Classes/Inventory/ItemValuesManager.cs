@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 
 [System.Serializable]
 public class ItemValuesManager : MonoBehaviour {
@@ -209,11 +210,11 @@ public class ItemValuesManager : MonoBehaviour {
 				for (int neh = 0; neh <= 4; neh++)
 					newValues.names[neh] = fieldStrings[neh, i];
 			
-				newValues.baseDamage = float.Parse(fieldStrings[5,i]);
-				newValues.damageScale = float.Parse(fieldStrings[6,i]);
-				newValues.variation = float.Parse(fieldStrings[7,i]);
-				newValues.speedRatio = Mathf.Max(0.05f, float.Parse(fieldStrings[8,i]));
-				newValues.ramConsumed = float.Parse(fieldStrings[9,i]);
+				newValues.baseDamage = float.Parse(fieldStrings[5,i], CultureInfo.InvariantCulture);
+				newValues.damageScale = float.Parse(fieldStrings[6,i], CultureInfo.InvariantCulture);
+				newValues.variation = float.Parse(fieldStrings[7,i], CultureInfo.InvariantCulture);
+				newValues.speedRatio = Mathf.Max(0.05f, float.Parse(fieldStrings[8,i], CultureInfo.InvariantCulture));
+				newValues.ramConsumed = float.Parse(fieldStrings[9,i], CultureInfo.InvariantCulture);
 				newValues.projectileType = (PayloadIndex)System.Enum.Parse(typeof(PayloadIndex), fieldStrings[10,i]);
 				newValues.soundIndex = (LaserSoundIndex)System.Enum.Parse(typeof(LaserSoundIndex), fieldStrings[11,i]);
 				newValues.icon = (IconIndex)System.Enum.Parse(typeof(IconIndex), fieldStrings[12,i]);
@@ -228,11 +229,12 @@ public class ItemValuesManager : MonoBehaviour {
 					if (!string.IsNullOrEmpty(fieldStrings[neh,i])){
 						string[] numb = fieldStrings[neh, i].Split("-"[0]);
 						Affix affix = (Affix)System.Enum.Parse(typeof(Affix), numb[0]);
-						float value = float.Parse(numb[1]);
+						float value = float.Parse(numb[1], CultureInfo.InvariantCulture);
 						newValues.affixes.Add(affix, value);
 					}
 			}
 			catch (Exception e){
+				Debug.Log("Error on key " + fieldStrings[0,i]);
 				continue;
 			}
 			CustomPayloads.Add(newValues);
@@ -255,11 +257,11 @@ public class ItemValuesManager : MonoBehaviour {
 				for (int neh = 0; neh <= 4; neh++)
 					newValues.names[neh] = fieldStrings[1, i];
 			
-				newValues.baseDamage = float.Parse(fieldStrings[2,i]);
-				newValues.damageScale = float.Parse(fieldStrings[3,i]);
-				newValues.variation = float.Parse(fieldStrings[4,i]);
-				newValues.speedRatio = Mathf.Max(0.05f, float.Parse(fieldStrings[5,i]));
-				newValues.ramConsumed = float.Parse(fieldStrings[6,i]);
+				newValues.baseDamage = float.Parse(fieldStrings[2,i], CultureInfo.InvariantCulture);
+				newValues.damageScale = float.Parse(fieldStrings[3,i], CultureInfo.InvariantCulture);
+				newValues.variation = float.Parse(fieldStrings[4,i], CultureInfo.InvariantCulture);
+				newValues.speedRatio = Mathf.Max(0.05f, float.Parse(fieldStrings[5,i], CultureInfo.InvariantCulture));
+				newValues.ramConsumed = float.Parse(fieldStrings[6,i], CultureInfo.InvariantCulture);
 				newValues.projectileType = (PayloadIndex)System.Enum.Parse(typeof(PayloadIndex), fieldStrings[7,i]);
 				newValues.soundIndex = (LaserSoundIndex)System.Enum.Parse(typeof(LaserSoundIndex), fieldStrings[8,i]);
 				newValues.icon = (IconIndex)System.Enum.Parse(typeof(IconIndex), fieldStrings[9,i]);
@@ -273,11 +275,12 @@ public class ItemValuesManager : MonoBehaviour {
 					if (!string.IsNullOrEmpty(fieldStrings[neh,i])){
 						string[] numb = fieldStrings[neh, i].Split("-"[0]);
 						Affix affix = (Affix)System.Enum.Parse(typeof(Affix), numb[0]);
-						float value = float.Parse(numb[1]);
+						float value = float.Parse(numb[1], CultureInfo.InvariantCulture);
 						newValues.affixes.Add(affix, value);
 					}
 			}
 			catch (Exception e){
+				Debug.Log("Error on key " + name);
 				continue;
 			}
 			
@@ -305,11 +308,11 @@ public class ItemValuesManager : MonoBehaviour {
 				for (int neh = 1; neh <= 5; neh++)
 					newValues.names[neh-1] = fieldStrings[neh, i];
 			
-				newValues.baseDamage = float.Parse(fieldStrings[6,i]);
-				newValues.damageScale = float.Parse(fieldStrings[7,i]);
-				newValues.variation = float.Parse(fieldStrings[8,i]);
-				newValues.speedRatio = Mathf.Max(0.05f, float.Parse(fieldStrings[9,i]));
-				newValues.ramConsumed = float.Parse(fieldStrings[10,i]);
+				newValues.baseDamage = float.Parse(fieldStrings[6,i], CultureInfo.InvariantCulture);
+				newValues.damageScale = float.Parse(fieldStrings[7,i], CultureInfo.InvariantCulture);
+				newValues.variation = float.Parse(fieldStrings[8,i], CultureInfo.InvariantCulture);
+				newValues.speedRatio = Mathf.Max(0.05f, float.Parse(fieldStrings[9,i], CultureInfo.InvariantCulture));
+				newValues.ramConsumed = float.Parse(fieldStrings[10,i], CultureInfo.InvariantCulture);
 				newValues.projectileType = (PayloadIndex)System.Enum.Parse(typeof(PayloadIndex), fieldStrings[11,i]);
 				newValues.soundIndex = (LaserSoundIndex)System.Enum.Parse(typeof(LaserSoundIndex), fieldStrings[12,i]);
 				newValues.icon = (IconIndex)System.Enum.Parse(typeof(IconIndex), fieldStrings[13,i]);
@@ -323,7 +326,7 @@ public class ItemValuesManager : MonoBehaviour {
 					if (!string.IsNullOrEmpty(fieldStrings[neh,i])){
 						string[] numb = fieldStrings[neh, i].Split("-"[0]);
 						Affix affix = (Affix)System.Enum.Parse(typeof(Affix), numb[0]);
-						float value = float.Parse(numb[1]);
+						float value = float.Parse(numb[1], CultureInfo.InvariantCulture);
 						newValues.affixes.Add(affix, value);
 					}
 			}
@@ -355,11 +358,11 @@ public class ItemValuesManager : MonoBehaviour {
 				for (int neh = 1; neh <= 5; neh++)
 					newValues.names[neh-1] = fieldStrings[1, i];
 			
-				newValues.baseDamage = float.Parse(fieldStrings[2,i]);
-				newValues.damageScale = float.Parse(fieldStrings[3,i]);
-				newValues.variation = float.Parse(fieldStrings[4,i]);
-				newValues.speedRatio = Mathf.Max(0.05f, float.Parse(fieldStrings[5,i]));
-				newValues.ramConsumed = float.Parse(fieldStrings[6,i]);
+				newValues.baseDamage = float.Parse(fieldStrings[2,i], CultureInfo.InvariantCulture);
+				newValues.damageScale = float.Parse(fieldStrings[3,i], CultureInfo.InvariantCulture);
+				newValues.variation = float.Parse(fieldStrings[4,i], CultureInfo.InvariantCulture);
+				newValues.speedRatio = Mathf.Max(0.05f, float.Parse(fieldStrings[5,i], CultureInfo.InvariantCulture));
+				newValues.ramConsumed = float.Parse(fieldStrings[6,i], CultureInfo.InvariantCulture);
 				newValues.projectileType = (PayloadIndex)System.Enum.Parse(typeof(PayloadIndex), fieldStrings[7,i]);
 				newValues.soundIndex = (LaserSoundIndex)System.Enum.Parse(typeof(LaserSoundIndex), fieldStrings[8,i]);
 				newValues.icon = (IconIndex)System.Enum.Parse(typeof(IconIndex), fieldStrings[9,i]);
@@ -373,7 +376,7 @@ public class ItemValuesManager : MonoBehaviour {
 					if (!string.IsNullOrEmpty(fieldStrings[neh,i])){
 						string[] numb = fieldStrings[neh, i].Split("-"[0]);
 						Affix affix = (Affix)System.Enum.Parse(typeof(Affix), numb[0]);
-						float value = float.Parse(numb[1]);
+						float value = float.Parse(numb[1], CultureInfo.InvariantCulture);
 						newValues.affixes.Add(affix, value);
 					}
 			}
@@ -407,11 +410,11 @@ public class ItemValuesManager : MonoBehaviour {
 				for (int neh = 1; neh <= 5; neh++)
 					newValues.names[neh-1] = fieldStrings[neh, i];
 			
-				newValues.baseDamage = float.Parse(fieldStrings[6,i]);
-				newValues.damageScale = float.Parse(fieldStrings[7,i]);
-				newValues.variation = float.Parse(fieldStrings[8,i]);
-				newValues.speedRatio = Mathf.Max(0.05f, float.Parse(fieldStrings[9,i]));
-				newValues.ramConsumed = float.Parse(fieldStrings[10,i]);
+				newValues.baseDamage = float.Parse(fieldStrings[6,i], CultureInfo.InvariantCulture);
+				newValues.damageScale = float.Parse(fieldStrings[7,i], CultureInfo.InvariantCulture);
+				newValues.variation = float.Parse(fieldStrings[8,i], CultureInfo.InvariantCulture);
+				newValues.speedRatio = Mathf.Max(0.05f, float.Parse(fieldStrings[9,i], CultureInfo.InvariantCulture));
+				newValues.ramConsumed = float.Parse(fieldStrings[10,i], CultureInfo.InvariantCulture);
 				newValues.projectileType = PayloadIndex.Laser;
 				newValues.soundIndex = LaserSoundIndex.Laser;
 				newValues.icon = (IconIndex)System.Enum.Parse(typeof(IconIndex), fieldStrings[11,i]);
@@ -425,7 +428,7 @@ public class ItemValuesManager : MonoBehaviour {
 					if (!string.IsNullOrEmpty(fieldStrings[neh,i])){
 						string[] numb = fieldStrings[neh, i].Split("-"[0]);
 						Affix affix = (Affix)System.Enum.Parse(typeof(Affix), numb[0]);
-						float value = float.Parse(numb[1]);
+						float value = float.Parse(numb[1], CultureInfo.InvariantCulture);
 						newValues.affixes.Add(affix, value);
 					}
 			}
@@ -453,14 +456,15 @@ public class ItemValuesManager : MonoBehaviour {
 				continue;
 			}
 			AffixAttribute newValues = new AffixAttribute();
-			var affix = System.Enum.Parse(typeof(Affix), fieldStrings[0,i]);
-			newValues.affix = (Affix)affix;
+			object affix = fieldStrings[0,i];
 			try{
-				newValues.@base = float.Parse(fieldStrings[1,i]);
-				newValues.scale = float.Parse(fieldStrings[2,i]);
-				newValues.max = float.Parse(fieldStrings[3,i]);
-				newValues.variation = float.Parse(fieldStrings[4,i]);
-				newValues.rarity = float.Parse(fieldStrings[5,i]);
+				affix = System.Enum.Parse(typeof(Affix), fieldStrings[0,i]);
+				newValues.affix = (Affix)affix;
+				newValues.@base = float.Parse(fieldStrings[1,i], CultureInfo.InvariantCulture);
+				newValues.scale = float.Parse(fieldStrings[2,i], CultureInfo.InvariantCulture);
+				newValues.max = float.Parse(fieldStrings[3,i], CultureInfo.InvariantCulture);
+				newValues.variation = float.Parse(fieldStrings[4,i], CultureInfo.InvariantCulture);
+				newValues.rarity = float.Parse(fieldStrings[5,i], CultureInfo.InvariantCulture);
 			}
 			catch (Exception e){
 				Debug.Log("Error on key " + affix);
