@@ -89,8 +89,7 @@ public class Heal : Item{
 public class InstantHeal : Item{
 	[DoNotSerialize()]private GameObject _healObject;
 	
-	public InstantHeal(){
-		new InstantHeal(RarityType.Common,1);
+	public InstantHeal() : this(RarityType.Common,1){
 	}
 	public InstantHeal(RarityType rarity, int itemLevel){
 		_itemLevel = itemLevel;
@@ -145,8 +144,7 @@ public class InstantHeal : Item{
 
 [System.Serializable()][SerializeAll()]
 public class Scope : Item{
-	public Scope(){
-		new Scope(RarityType.Common,1);
+	public Scope() : this(RarityType.Common,1){
 	}
 	public Scope(RarityType rarity, int itemLevel){
 		_itemLevel = itemLevel;
@@ -299,8 +297,7 @@ public class Sprint : Item{
 
 [System.Serializable()][SerializeAll()]
 public class LennasInspection : Scope{
-	public LennasInspection(){
-		new LennasInspection(1);
+	public LennasInspection() : this(1){
 	}
 	public LennasInspection(int itemLevel){
 		_itemLevel = itemLevel;
@@ -330,8 +327,7 @@ public class LennasInspection : Scope{
 
 [System.Serializable()][SerializeAll()]
 public class Mod : Item{
-	public Mod(){
-		new Mod(RarityType.Common,1);
+	public Mod() : this(RarityType.Common,1){
 	}
 	public Mod(RarityType rarity, int itemLevel){
 		_itemLevel = itemLevel;
@@ -370,8 +366,7 @@ public class Mod : Item{
 
 [System.Serializable()][SerializeAll()]
 public class DAM8350 : Mod{
-	public DAM8350(){
-		new DAM8350(1);
+	public DAM8350() : this(1){
 	}
 	public DAM8350(int itemLevel){
 		_itemLevel = itemLevel;
@@ -395,8 +390,7 @@ public class DAM8350 : Mod{
 
 [System.Serializable()][SerializeAll()]
 public class Blink : Item{
-	public Blink(){
-		new Blink(RarityType.Common,1);
+	public Blink() : this(RarityType.Common,1){
 	}
 	public Blink(RarityType rarity, int itemLevel){
 		_itemLevel = itemLevel;

@@ -10,9 +10,8 @@ private float _charge = 0;
 private float _lastChargeTime = 0;
 private int _ramChargedUp = 0;
 
-public ChargeJump()
+public ChargeJump() : this(RarityType.Common, 1)
 {
-	new ChargeJump(RarityType.Common, 1);
 }
 
 public ChargeJump(RarityType rarity, int itemLevel)

@@ -7,9 +7,8 @@ public class Jetpack : Item
 	[DoNotSerialize]
 	private JetpackHelper _helper;
 
-	public Jetpack()
+	public Jetpack() : this(RarityType.Common, 1)
 	{
-		new Jetpack(RarityType.Common, 1);
 	}
 
 	public Jetpack(RarityType rarity, int itemLevel)

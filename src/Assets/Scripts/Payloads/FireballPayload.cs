@@ -3,9 +3,8 @@ using UnityEngine;
 [System.Serializable][SerializeAll]
 public class FireballPayload : Payload
 {
-	public FireballPayload()
+	public FireballPayload() : this(RarityType.Common)
 	{
-		new FireballPayload(RarityType.Common);
 	}
 	
 	public FireballPayload(RarityType rarity)

@@ -3,9 +3,8 @@ using UnityEngine;
 [System.Serializable][SerializeAll]
 public class FrostboltPayload : Payload
 {
-	public FrostboltPayload()
+	public FrostboltPayload() : this(RarityType.Common)
 	{
-		new FrostboltPayload(RarityType.Common);
 	}
 	
 	public FrostboltPayload(RarityType rarity)

@@ -3,9 +3,8 @@ using UnityEngine;
 [System.Serializable][SerializeAll]
 public class MissilePayload : Payload
 {
-	public MissilePayload()
+	public MissilePayload() : this(RarityType.Common)
 	{
-		new MissilePayload(RarityType.Common);
 	}
 	
 	public MissilePayload(RarityType rarity)

@@ -16,9 +16,8 @@ public class Payload
 	public float cooldownRatio = 1;
 	public int itemLevel = 1;
 	
-	public Payload()
+	public Payload() : this(RarityType.Common)
 	{
-		new Payload(RarityType.Common);
 	}
 	
 	public Payload(RarityType rarity)

@@ -3,9 +3,8 @@ using UnityEngine;
 [System.Serializable][SerializeAll]
 public class PlasmaBallPayload : Payload
 {
-	public PlasmaBallPayload()
+	public PlasmaBallPayload() : this(RarityType.Common)
 	{
-		new PlasmaBallPayload(RarityType.Common);
 	}
 	
 	public PlasmaBallPayload(RarityType rarity)

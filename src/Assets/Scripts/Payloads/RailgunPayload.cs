@@ -3,9 +3,8 @@ using UnityEngine;
 [System.Serializable][SerializeAll]
 public class RailgunPayload : Payload
 {
-	public RailgunPayload()
+	public RailgunPayload() : this(RarityType.Common)
 	{
-		new RailgunPayload(RarityType.Common);
 	}
 	
 	public RailgunPayload(RarityType rarity)

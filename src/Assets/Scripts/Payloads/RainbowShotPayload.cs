@@ -3,9 +3,8 @@ using UnityEngine;
 [System.Serializable][SerializeAll]
 public class RainbowShotPayload : Payload
 {
-	public RainbowShotPayload()
+	public RainbowShotPayload() : this(RarityType.Common)
 	{
-		new RainbowShotPayload(RarityType.Common);
 	}
 	
 	public RainbowShotPayload(RarityType rarity)

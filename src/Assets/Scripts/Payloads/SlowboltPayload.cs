@@ -3,9 +3,8 @@ using UnityEngine;
 [System.Serializable][SerializeAll]
 public class SlowboltPayload : Payload
 {
-	public SlowboltPayload()
+	public SlowboltPayload() : this(RarityType.Common)
 	{
-		new SlowboltPayload(RarityType.Common);
 	}
 	
 	public SlowboltPayload(RarityType rarity)

@@ -12,8 +12,7 @@ public class Disc : Weapon {
 	[DoNotSerialize]
 	private bool _doneButtonUp;
 	
-	public Disc(){
-		new Disc(RarityType.Common, 1);
+	public Disc() : this(RarityType.Common, 1){
 	}
 	
 	public Disc(RarityType rarity, int itemLevel){
@@ -356,8 +355,7 @@ public class Mine : Weapon {
 [SerializeAll]
 public class Shotgun : Weapon {
 	
-	public Shotgun(){
-		new Shotgun(RarityType.Common, new Payload());
+	public Shotgun() : this(RarityType.Common, new Payload()){
 	}
 	
 	public Shotgun(RarityType rarity, Payload payload){
@@ -400,8 +398,7 @@ public class Shotgun : Weapon {
 [SerializeAll]
 public class Sniper : Weapon {
 		
-	public Sniper(){
-		new Sniper(RarityType.Common, new Payload());
+	public Sniper() : this(RarityType.Common, new Payload()){
 	}
 	
 	public Sniper(RarityType rarity, Payload payload){
@@ -439,8 +436,7 @@ public class Sniper : Weapon {
 [SerializeAll]
 public class Frostbiter : Lasgun {
 	
-	public Frostbiter(){
-		new Frostbiter(1);
+	public Frostbiter() : this(1){
 	}
 	
 	public Frostbiter(int itemLevel){

@@ -6,8 +6,7 @@ using System.Collections.Generic;
 [SerializeAll]
 public class ValentynsLoveBeam : Lasgun {
 	
-	public ValentynsLoveBeam() {
-		new ValentynsLoveBeam(1);
+	public ValentynsLoveBeam() : this(1) {
 	}
 	
 	public ValentynsLoveBeam(int itemLevel) {
