@@ -98,6 +98,7 @@ public virtual void DoJump()
 		SetupLinks();
 		
 	inventory.AddRAM(_ramChargedUp);
+	_ramChargedUp = 0;
 	
 	//Requires that the person releases the jump button before jumping again
 	if(motor.inputJump == false)

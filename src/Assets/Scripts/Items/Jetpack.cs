@@ -85,9 +85,9 @@ public class Jetpack : Item
 	{
 		if(inventory)
 		{
-			int heatMultiplier = 1;
+			float heatMultiplier = 1;
 			if(_helper)
-				heatMultiplier = (int)_helper.GetHeat();
+				heatMultiplier = _helper.GetHeat();
 			
 			int ram = (int)Mathf.Round(heatMultiplier * _ramConsumed * 0.01f * inventory.GetMaxRAM());
 			ram = Mathf.Max(1, ram);

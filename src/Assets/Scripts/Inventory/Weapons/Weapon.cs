@@ -65,7 +65,7 @@ public class Weapon : Item {
 	public override DamagePacket getDamageFinal() {
 		float minDamage = getMinDamageFinal();
 		float maxDamage = getMaxDamageFinal();
-		float damage = Random.Range(minDamage, 1+maxDamage);
+		float damage = Random.Range(minDamage, maxDamage);
 		
 		bool critical = false;
 
