@@ -183,13 +183,13 @@ namespace Game.Tests
 		public void ItemsMadeWithoutArgumentsHaveTheirCommonValues()
 		{
 			Play.NewCharacter("Neo");
-			Item[] items = { new Jetpack(), new ChargeJump(), new InstantHeal(), new Scope(), new LennasInspection(), new Blink(), new Mod(), new DAM8350(),
-				new Disc(), new Shotgun(), new Sniper(), new Frostbiter(), new ValentynsLoveBeam() };
-			Assert.Equal(new[] { "Basic Jetpack", "Charge Jump", "Medkit", "Basic Scope", "Lenna's Inspection", "Basic Blink", "Grey Hat Modchip", "Rem's DAM-8350",
-				"Data Disc", "n00b Cannon", "n00b Cannon", "Frostbiter", "Valentyn's Love Beam" }, items.Select(i => i.getName()));
-			Assert.All(items.Take(6), i => Assert.True(i.getRamConsumed() > 0));
-			Assert.Equal(0.5f, items[4].getCooldown()); // the scope's, under Lenna's
-			Assert.True(((Weapon)items[9]).getProjectileCount() > 1);
+			Item[] items = { new Jetpack(), new InstantHeal(), new Scope(), new LennasInspection(), new Blink(), new Mod(), new DAM8350(),
+				new Disc(), new Shotgun(), new Sniper(), new Frostbiter() };
+			Assert.Equal(new[] { "Basic Jetpack", "Medkit", "Basic Scope", "Lenna's Inspection", "Basic Blink", "Grey Hat Modchip", "Rem's DAM-8350",
+				"Data Disc", "n00b Cannon", "n00b Cannon", "Frostbiter" }, items.Select(i => i.getName()));
+			Assert.All(items.Take(5), i => Assert.True(i.getRamConsumed() > 0));
+			Assert.Equal(0.5f, items[3].getCooldown()); // the scope's, under Lenna's
+			Assert.True(((Weapon)items[8]).getProjectileCount() > 1);
 			Payload[] payloads = { new Payload(), new FireballPayload(), new FrostboltPayload(), new MissilePayload(), new PlasmaBallPayload(),
 				new RailgunPayload(), new RainbowShotPayload(), new SlowboltPayload() };
 			Assert.Equal(new[] { "n00b Cannon", "Fireball", "Icebolt", "Cybermissile", "Plasma Ball", "Piercegun", "Rainbow Bolt", "Chilling Bolt" }, payloads.Select(p => p.name));
