@@ -123,7 +123,7 @@ public class LaserLinkController : LinkController
 		for(int i=0;i<hits.Length;i++)
 		{
 			RaycastHit hit=(RaycastHit)hits[i];
-			if(!isFriendly(hit.transform) && !targetsHit.Contains(hit.transform))
+			if(!isFriendly(hit.transform) && !targetsHit.Contains(hit.transform.gameObject.layer==LayerMask.NameToLayer("EnemySecondary") ? hit.transform.parent : hit.transform))
 			{
 				if(hit.transform.gameObject.layer==LayerMask.NameToLayer("Enemies"))
 					targetsHit[hit.transform]=true;

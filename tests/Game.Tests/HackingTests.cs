@@ -131,6 +131,14 @@ namespace Game.Tests
 			var spider = EnemySpawner.instance.SpawnThisEnemy(b.transform, player.transform.position + new Vector3(2f, 0f, 0f), spawn).GetComponent<EnemyAI>();
 			Run("frames 100");
 			Assert.True(spider.currentHealth < spider.maxHealth);
+			// Two parts on the EnemySecondary layer with rigidbodies of their own, both on the link: one hit a tick still.
+			var head = spider.transform.Find("Head");
+			var part = (GameObject)UnityEngine.Object.Instantiate(head.gameObject, head.position + new Vector3(0.6f, 0f, 0f), head.rotation);
+			part.transform.parent = spider.transform;
+			foreach (var p in new[] { head.gameObject, part }) ((Rigidbody)p.AddComponent(typeof(Rigidbody))).useGravity = false;
+			float hp = spider.currentHealth;
+			Run("frames 10");
+			Assert.Equal(1.5f * laser.getDPSFinal() * 0.2f, hp - spider.currentHealth, 3);
 			var seen = Run("axis Vertical -1", "frames 150", "axis Vertical 0");
 			Assert.Matches("Get back in range before time runs out! Seconds Remaining: [1-4]", seen);
 			Assert.Contains("Oops! You canceled the hack.", Run("frames 300"));
