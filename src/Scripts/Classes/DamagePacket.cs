@@ -22,6 +22,7 @@ public class DamagePacket{
 	public DamagePacket(float dmg, int whom, bool critical){
 		Damage = dmg;
 		Originator = whom;
+		Owner = whom;
 		Crit = critical;
 	}
 }

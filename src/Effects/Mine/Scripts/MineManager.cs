@@ -220,7 +220,7 @@ public class MineManager : Effect
 	public override void Die()
 	{	
 		if (_ramBeingUsed) { // Return any RAM left unused
-			InventoryControl controller = Originator.GetComponent(typeof(InventoryControl)) as InventoryControl;
+			InventoryControl controller = Originator ? Originator.GetComponent(typeof(InventoryControl)) as InventoryControl : null;
 			if (controller) controller.AddRAM(_ramConsumed);
 			_ramBeingUsed = false;
 		}
