@@ -89,7 +89,7 @@ public class EnemyAI : Photon.MonoBehaviour
     // True for a walker, which gravity holds on the ground (resting there when its fall stops); false for one that hovers.
     public virtual bool UpdateGrounded()
     {
-        IsGrounded = _climbing || rigidbody.velocity.y == 0;
+        IsGrounded = _climbing || Mathf.Abs(rigidbody.velocity.y) < 0.1f;
         return true;
     }
 

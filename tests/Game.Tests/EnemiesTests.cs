@@ -87,6 +87,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ASpiderWalksOverBumpsAtItsFootstepsPitch()
+		{
+			var game = Play.NewCharacter("Neo");
+			var building = UnityEngine.Object.FindObjectsOfType(typeof(BuildingManager)).Cast<BuildingManager>().First(b => b.GetType() == typeof(BuildingManager));
+			var spider = EnemySpawner.instance.SpawnThisEnemy(building.transform, Player.position + new Vector3(0, 0, 12), new EnemySpawner.EnemySpawn(EnemySpawner.EnemyIndex.Spider, 1));
+			game.Frames(10);
+			AudioSource.Played.Clear();
+			float z = spider.transform.position.z;
+			for (int i = 0; i < 50; i++)
+			{
+				var v = spider.rigidbody.velocity;
+				v.y = 0.001f; // the tiny vertical speed bumpy ground leaves
+				spider.rigidbody.velocity = v;
+				game.Frames(1);
+			}
+			Assert.True(z - spider.transform.position.z > 2);
+			Assert.Contains("once (pitch 1) Footstep", AudioSource.Played);
+			Assert.All(AudioSource.Played.Where(p => p.EndsWith("Footstep")), p => Assert.Equal("once (pitch 1) Footstep", p));
+		}
+
+		[Fact]
 		public void AGunnerFiresItsLaserAtThePlayerFromRange()
 		{
 			var game = Play.NewCharacter("Neo");

@@ -1,4 +1,5 @@
-// Stands in for UnityEngine.AudioSource and AudioClip: silent; every sound started is recorded in AudioSource.Played.
+// Stands in for UnityEngine.AudioSource and AudioClip: silent; every sound started is recorded in AudioSource.Played (a one-shot with
+// the source's pitch).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,7 +18,7 @@ namespace UnityEngine
 		public bool loop;
 		static void Record(AudioClip c, string how) { Played.Add(how + " " + (c ? c.name : "(none)")); }
 		public void Play() { Record(clip, loop ? "loop" : "play"); }
-		public void PlayOneShot(AudioClip c, float volumeScale) { Record(c, "once"); }
+		public void PlayOneShot(AudioClip c, float volumeScale) { Record(c, "once (pitch " + pitch + ")"); }
 		public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) { Record(c, "at " + position); }
 	}
 }

@@ -8,7 +8,7 @@ public class FootstepHandler : MonoBehaviour {
 	public float MaxPitch = 1f;		
  
 	public virtual void OnFootstep() {// this function is called by an AnimationEvent.
-		float pitch = Random.Range(2f, 3f);  // picks a random pitch, so that the footsteps arn't all identical.
+		float pitch = Random.Range(MinPitch, MaxPitch);  // picks a random pitch, so that the footsteps arn't all identical.
  
 		SoundManager.Play(audio, FootStepSounds[Random.Range(0, FootStepSounds.Length)], pitch);
 	}
