@@ -222,7 +222,7 @@ public class LaserManager : Photon.MonoBehaviour
 				continue;
 				
 			Vector3 directionTo=c.bounds.center - transform.position;
-			float dot=Vector3.Dot(directionTo,transform.forward);
+			float dot=Vector3.Dot(directionTo.normalized,transform.forward);
 			if(dot < 0.85f)
 				continue;
 			float distSquared=directionTo.sqrMagnitude;

@@ -1381,7 +1381,7 @@ public class InventoryControl : Photon.MonoBehaviour
 			this.Talents = new Hashtable();
 			this.MaxHealth = 100 + this.HEALTH_PER_LEVEL * this.Level;
 			this.MaxRAM = 30 + this.RAM_PER_LEVEL * this.Level;
-			this._ramPerSecond = 4.5f + this.RPS_PER_LEVEL * (float) this.Level;
+			this._ramPerSecond = 3.5f + this.RPS_PER_LEVEL * (float) this.Level;
 		}
 	}
 

@@ -758,7 +758,7 @@ public static class Randomizer {
   public static void Shuffle( int[] list ) {
     for ( var i = 0; i < list.Length; i++ ) {
       var val = list[i];
-      var random = Random.Range( 0, list.Length );
+      var random = Random.Range( i, list.Length );
       list[i] = list[random];
       list[random] = val;
     }
@@ -769,7 +769,7 @@ public static class Randomizer {
     
     for ( var i = 0; i < newList.Count; i++ ) {
       var val = newList[i];
-      var random = Random.Range( 0, newList.Count );
+      var random = Random.Range( i, newList.Count );
       newList[i] = newList[random];
       newList[random] = val;
     }

@@ -45,6 +45,7 @@ public class Slowing : Buff
 		CancelInvoke("Die");
 		_effect = buffPacket.Effect;
 		_originator = buffPacket.Originator;
+		base.transform.parent.SendMessage("UpdateMovementSpeed", SendMessageOptions.DontRequireReceiver);
 		DieAfterDuration();
 	}
 

@@ -83,7 +83,7 @@ public class BubbleShield : EnemyAffix
 
     public override void OnDrawGizmos()
     {
-        Gizmos.DrawWireSphere(transform.position, _radius);
+        if (DrawGizmos) Gizmos.DrawWireSphere(transform.position, _radius);
     }
 
     public override void Die()

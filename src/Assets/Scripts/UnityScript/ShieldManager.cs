@@ -48,7 +48,7 @@ public class ShieldManager : Photon.MonoBehaviour
     private DamagePacket DamageShieldreal(DamagePacket packet)
     {
         _nextRegenTime = Mathf.Max(_nextRegenTime, Time.time + _regenDelay);
-        int startValue = (int)_currentShield;
+        float startValue = _currentShield;
         _currentShield -= packet.Damage;
         float finalDamage = 0;
         if (_currentShield < 0)
