@@ -81,6 +81,7 @@ public class MainMenuGUI : Photon.MonoBehaviour
 	public virtual IEnumerator Start() //IEnumerator
 	{
 		ReadPlayerPrefs();
+		SetupServerList();
 		PlayerPrefs.SetString("Version", _version);
 		string VersionURL = "http://game-studio.example/BlackIce/version.txt";
 		_versionWWW = new WWW(VersionURL);
