@@ -93,7 +93,6 @@ public class MainMenuGUI : Photon.MonoBehaviour
 		}
 		PlayerPrefs.SetString("Version", _version);
 		ReadPlayerPrefs();
-		SetupServerList();
 		PhotonNetwork.RefreshCloudServerRating();
 		chosenRegion = PlayerPrefs.GetInt("Photon Server Region", ((int)(PingCloudRegions.closestRegion)));
 		PhotonNetwork.OverrideBestCloudServer(((CloudServerRegion)(chosenRegion)));
