@@ -49,7 +49,7 @@ namespace UnityEngine
 	{
 		public delegate void WindowFunction(int id);
 
-		sealed class Click { public string Text, Kind; public Vector2 Point; public bool ByPoint, Shift; public int Button, Occurrence; }
+		sealed class Click { public string Text, Kind; public Vector2 Point; public Rect Rect; public bool ByPoint, Shift; public int Button, Occurrence; }
 
 		static List<GUIRecord> frame = new List<GUIRecord>();
 		static readonly List<Click> clicks = new List<Click>();
@@ -87,7 +87,7 @@ namespace UnityEngine
 						: Recorded.FindIndex(r => (pass % 2 == 1 || Active(r.Kind)) && (pass < 2 ? r.Text == c.Text : r.Text.Contains(c.Text)));
 				if (i < 0) { Missed(c); continue; }
 				GUIRecord t = Recorded[i];
-				c.Kind = t.Kind; c.Text = t.Text; c.Occurrence = Recorded.GetRange(0, i + 1).FindAll(r => r.Kind == t.Kind && r.Text == t.Text).Count;
+				c.Kind = t.Kind; c.Text = t.Text; c.Rect = t.Rect; c.Occurrence = Recorded.GetRange(0, i + 1).FindAll(r => r.Kind == t.Kind && r.Text == t.Text).Count;
 				if (!c.ByPoint) c.Point = t.Rect.center;
 				armed = c;
 				Input.Click(c.Point, c.Button, c.Shift);
@@ -140,9 +140,11 @@ namespace UnityEngine
 			return rec;
 		}
 
+		// The armed control is found again by its text, or, as a player's click would find it, where it stood under another label.
 		internal static bool Hit(GUIRecord rec)
 		{
-			if (armed == null || rec.Kind != armed.Kind || rec.Text != armed.Text || ++seen != armed.Occurrence) return false;
+			if (armed == null || rec.Kind != armed.Kind) return false;
+			if (rec.Text == armed.Text ? ++seen != armed.Occurrence : !rec.Rect.Equals(armed.Rect)) return false;
 			clicks.Remove(armed);
 			armed = null;
 			return true;
