@@ -154,24 +154,24 @@ public class StoreBuilding : BuildingManager {
 			" Surplus"
 		};
 		
-		string foobar = "";
-		foobar += firstWords[Random.Range(0, firstWords.Length)];
-		foobar += middleWords[Random.Range(0, middleWords.Length)];
-		foobar += endWords[Random.Range(0, endWords.Length)];
+		string storeName = "";
+		storeName += firstWords[Random.Range(0, firstWords.Length)];
+		storeName += middleWords[Random.Range(0, middleWords.Length)];
+		storeName += endWords[Random.Range(0, endWords.Length)];
 		
-		if(foobar.Contains("Munitions"))
+		if(storeName.Contains("Munitions"))
 			SellPayloads = true;
-		else if(foobar.Contains("Software")) {
+		else if(storeName.Contains("Software")) {
 			SellPayloads = true;
 			SellIcebreakers = true;
 			SellMinions = true;
 		}
-		else if(foobar.Contains("Hardware") || foobar.Contains("Silicon"))
+		else if(storeName.Contains("Hardware") || storeName.Contains("Silicon"))
 			SellMods = true;
 		
-		else if(foobar.Contains("Daemon"))
+		else if(storeName.Contains("Daemon"))
 			SellMinions = true;
-		else if(foobar.Contains("Icebreaker"))
+		else if(storeName.Contains("Icebreaker"))
 			SellIcebreakers = true;
 		else {
 			SellPayloads = true;
@@ -185,35 +185,35 @@ public class StoreBuilding : BuildingManager {
 		int rng = Random.Range(0, RNG_MAX);
 		switch(rng) {
 			case 0:
-				foobar = "Nullbyte's Neural Boost";
+				storeName = "Nullbyte's Neural Boost";
 				SellPayloads = false;
 				SellIcebreakers = false;
 				SellMinions = false;
 				SellMods = true;
 				break;
 			case 1:
-				foobar = "Mister Armory";
+				storeName = "Mister Armory";
 				SellPayloads = true;
 				SellIcebreakers = false;
 				SellMinions = false;
 				SellMods = false;
 				break;
 			case 2:
-				foobar = "Dorvan's Bioimplants";
+				storeName = "Dorvan's Bioimplants";
 				SellPayloads = false;
 				SellIcebreakers = false;
 				SellMinions = false;
 				SellMods = true;
 				break;
 			case 3:
-				foobar = "Tamlin's Intrusion Kits";
+				storeName = "Tamlin's Intrusion Kits";
 				SellPayloads = false;
 				SellIcebreakers = true;
 				SellMinions = false;
 				SellMods = true;
 				break;
 			case 4:
-				foobar = "Vell Orran's Code Clinic";
+				storeName = "Vell Orran's Code Clinic";
 				SellPayloads = false;
 				SellIcebreakers = true;
 				SellMinions = false;
@@ -221,7 +221,7 @@ public class StoreBuilding : BuildingManager {
 				break;
 		}
 		
-		Name = foobar;
+		Name = storeName;
 		name = Name;
 	}
 }
