@@ -135,10 +135,10 @@ public class SharkEnemyAI : RangedEnemyAI
     
     protected virtual bool IsSharkSurfing(Transform other)
     {
-        int surfing;
+        bool surfing;
         if (!other)
         {
-            surfing = 0;
+            surfing = false;
         }
         else
         {
@@ -148,14 +148,14 @@ public class SharkEnemyAI : RangedEnemyAI
                 {
                     AchievementManager.instance.Achieve(AchievementIndex.JumpingTheShark);
                 }
-                surfing = 1;
+                surfing = true;
             }
             else
             {
-                surfing = 0;
+                surfing = false;
             }
         }
-        return surfing!=0;
+        return surfing;
     }
     
     public override void SetMaxHealth(int value)
@@ -169,13 +169,12 @@ public class SharkEnemyAI : RangedEnemyAI
     
     public override void Die()
     {
-        SharkEnemyAI enemyAI = this;
         base.Die();
         AchievementManager.instance.Achieve(AchievementIndex.SCRED);
         if (photonView.isMine)
         {
             int playerViewID = PhotonViewHelper.GetViewID(whoHitMe);
-            enemyAI.DropLoot(playerViewID);
+            DropLoot(playerViewID);
             photonView.RPC("DropLoot", PhotonTargets.Others, new object[]{playerViewID});
         }
         PlayingMusic = false;
