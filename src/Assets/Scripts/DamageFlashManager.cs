@@ -55,7 +55,7 @@ public class DamageFlashManager : Photon.MonoBehaviour
         instance = this;
         if (instance==null)
         {
-            Debug.Log(RuntimeServices.op_Addition("Could not locate a DamageFlashManager object. \n", "You must have exactly one DamageFlashManager in the scene."));
+            Debug.Log("Could not locate a DamageFlashManager object. \n" + "You must have exactly one DamageFlashManager in the scene.");
         }
         DamageTexture = PrefabContainer.instance.getDamageFlashTexture();
     }
@@ -136,9 +136,9 @@ public class DamageFlashManager : Photon.MonoBehaviour
         }
         else
         {
-            Vector3 enemyPosition = GameStateMachine.instance.GetPlayer().position;
-            float dx = enemyPosition.x-target.position.x;
-            float dz = enemyPosition.z-target.position.z;
+            Vector3 playerPosition = GameStateMachine.instance.GetPlayer().position;
+            float dx = playerPosition.x-target.position.x;
+            float dz = playerPosition.z-target.position.z;
             float angle = Mathf.Atan2(dx, dz)*57.29578f-270-GameStateMachine.instance.GetPlayer().eulerAngles.y;
             result = angle;
         }
@@ -155,8 +155,8 @@ public class DamageFlashManager : Photon.MonoBehaviour
         else
         {
             float angle = GetAngleToTarget(attacker);
-            float x = Mathf.Cos(angle*0.017453292f);
-            float y = Mathf.Sin(angle*0.017453292f);
+            float x = Mathf.Cos(angle*Mathf.Deg2Rad);
+            float y = Mathf.Sin(angle*Mathf.Deg2Rad);
             x = x*(Screen.width*0.5f-100);
             x = x+(Screen.width*0.5f-50);
             y = y*(Screen.height*0.5f-100);

@@ -14,7 +14,7 @@ public class EnemyNetworkDamage : Photon.MonoBehaviour
         instance = this;
         if (instance==null)
         {
-            Debug.Log(RuntimeServices.op_Addition("Could not locate a EnemyNetworkDamage object. \n", "You must have exactly one EnemyNetworkDamage in the scene."));
+            Debug.Log("Could not locate a EnemyNetworkDamage object. \n" + "You must have exactly one EnemyNetworkDamage in the scene.");
         }
     }
 
