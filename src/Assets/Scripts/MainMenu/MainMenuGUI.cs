@@ -78,7 +78,7 @@ public class MainMenuGUI : Photon.MonoBehaviour
 		_passwordGuess = string.Empty;
 	}
 
-	public virtual IEnumerator Start() //IEnumerator
+	public virtual IEnumerator Start()
 	{
 		ReadPlayerPrefs();
 		SetupServerList();
@@ -103,13 +103,9 @@ public class MainMenuGUI : Photon.MonoBehaviour
 		Array serverValues = Enum.GetValues(typeof(CloudServerRegion));
 		serverList = new GUIContent[serverValues.Length];
 		int serverListTracker = 0;
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(serverValues);
-		while (enumerator.MoveNext())
+		foreach (object item in serverValues)
 		{
-			object item = enumerator.Current;
-			string toString = System.Convert.ToString(item);
-			UnityRuntimeServices.Update(enumerator, item);
-			serverList[serverListTracker] = new GUIContent(toString);
+			serverList[serverListTracker] = new GUIContent(System.Convert.ToString(item));
 			serverListTracker++;
 		}
 		listStyle = new GUIStyle();
@@ -117,12 +113,9 @@ public class MainMenuGUI : Photon.MonoBehaviour
 		Texture2D listBgTexture = new Texture2D(2, 2);
 		Color[] pixels = new Color[4];
 		int i = 0;
-		Color[] gr_pixels = pixels;
-		int gr_pixels_Length = gr_pixels.Length;
-		while (i < gr_pixels_Length)
+		while (i < pixels.Length)
 		{
-			ref Color _temp0 = ref gr_pixels[i];
-			_temp0 = Color.white;
+			pixels[i] = Color.white;
 			i++;
 		}
 		listBgTexture.SetPixels(pixels);
@@ -140,42 +133,41 @@ public class MainMenuGUI : Photon.MonoBehaviour
 
 	public virtual void OnGUI()
 	{
-		if (((bool)(skin)))
+		if (skin)
 		{
 			GUI.skin = skin;
 		}
 		_event = Event.current;
 		MainMenuGameState gameState = MainMenuGameStateMachine.instance.getstate();
-		MainMenuGameState _switch2 = gameState;
-		if (_switch2 == MainMenuGameState.Main)
+		if (gameState == MainMenuGameState.Main)
 		{
 			MainMenu();
 		}
-		else if ((_switch2 == MainMenuGameState.CharacterSelect))
+		else if (gameState == MainMenuGameState.CharacterSelect)
 		{
 			CharacterSelect();
 		}
-		else if ((_switch2 == MainMenuGameState.NewCharacter))
+		else if (gameState == MainMenuGameState.NewCharacter)
 		{
 			NewCharacter();
 		}
-		else if ((_switch2 == MainMenuGameState.DeleteSave))
+		else if (gameState == MainMenuGameState.DeleteSave)
 		{
 			DeleteSave();
 		}
-		else if ((_switch2 == MainMenuGameState.Multiplayer))
+		else if (gameState == MainMenuGameState.Multiplayer)
 		{
 			Multiplayer();
 		}
-		else if ((_switch2 == MainMenuGameState.EnterPassword))
+		else if (gameState == MainMenuGameState.EnterPassword)
 		{
 			EnterPassword();
 		}
-		else if ((_switch2 == MainMenuGameState.Mods))
+		else if (gameState == MainMenuGameState.Mods)
 		{
 			Mods();
 		}
-		else if ((_switch2 == MainMenuGameState.SinglePlayerOptions))
+		else if (gameState == MainMenuGameState.SinglePlayerOptions)
 		{
 			SinglePlayerOptions();
 		}
@@ -198,7 +190,7 @@ public class MainMenuGUI : Photon.MonoBehaviour
 	{
 		UpdateModSettings();
 		PlayerPrefs.SetInt("HackDifficultyIncrease", _hackDifficultyIncrease);
-		PlayerPrefs.SetFloat("City Size", ((float)(_citySize)));
+		PlayerPrefs.SetFloat("City Size", _citySize);
 	}
 
 	public virtual void MainMenu()
@@ -307,8 +299,8 @@ public class MainMenuGUI : Photon.MonoBehaviour
 
 	public virtual void Mods()
 	{
-		GUIStyle quickBoxStyle = ((GUIStyle)("box"));
-		GUILayout.BeginArea(new Rect(((float)((Screen.width / 2) - 200)), ((float)((Screen.height / 2) - 150)), ((float)400), ((float)300)), quickBoxStyle);
+		GUIStyle quickBoxStyle = "box";
+		GUILayout.BeginArea(new Rect((Screen.width / 2) - 200, (Screen.height / 2) - 150, 400, 300), quickBoxStyle);
 		GUILayout.Label("Mods");
 		if (GUILayout.Button("Modding Guide"))
 		{
@@ -333,8 +325,8 @@ public class MainMenuGUI : Photon.MonoBehaviour
 
 	public virtual void SinglePlayerOptions()
 	{
-		GUIStyle quickBoxStyle = ((GUIStyle)("box"));
-		GUILayout.BeginArea(new Rect(((float)((Screen.width / 2) - 200)), ((float)((Screen.height / 2) - 150)), ((float)400), ((float)300)), quickBoxStyle);
+		GUIStyle quickBoxStyle = "box";
+		GUILayout.BeginArea(new Rect((Screen.width / 2) - 200, (Screen.height / 2) - 150, 400, 300), quickBoxStyle);
 		GUILayout.Label("Single Player Game Options");
 		GUILayout.BeginHorizontal();
 		_singlePlayerAdvancedOptions = GUILayout.Toggle(_singlePlayerAdvancedOptions, "Advanced Options");
@@ -350,21 +342,21 @@ public class MainMenuGUI : Photon.MonoBehaviour
 			{
 				diff_ = Mathf.Clamp((diff_ - 1), 0, 50);
 			}
-			_hackDifficultyIncrease = ((int)(100 * Mathf.Round(GUILayout.HorizontalSlider(diff_, 0, 50, GUILayout.Width(150)))));
+			_hackDifficultyIncrease = (int)(100 * Mathf.Round(GUILayout.HorizontalSlider(diff_, 0, 50, GUILayout.Width(150))));
 			if (GUILayout.Button(" + ", GUILayout.Width(20)))
 			{
 				_hackDifficultyIncrease = Mathf.Clamp((_hackDifficultyIncrease + 100), 0, 5000);
 			}
 			GUILayout.EndHorizontal();
 			GUILayout.BeginHorizontal();
-			_citySize = ((int)(Mathf.Round(((float)(_citySize)))));
+			_citySize = (int)Mathf.Round(_citySize);
 			string _citySizeString = _citySize.ToString();
 			if (_citySize == 25)
 			{
 				_citySizeString = "Infinite";
 			}
 			GUILayout.Label("City Size: " + _citySizeString);
-			_citySize = ((int)(GUILayout.HorizontalSlider(((float)(_citySize)), 1, 25, GUILayout.Width(150))));
+			_citySize = (int)GUILayout.HorizontalSlider(_citySize, 1, 25, GUILayout.Width(150));
 			GUILayout.EndHorizontal();
 		}
 		GUILayout.FlexibleSpace();
@@ -385,8 +377,8 @@ public class MainMenuGUI : Photon.MonoBehaviour
 
 	public virtual void NewCharacter()
 	{
-		GUIStyle quickBoxStyle = ((GUIStyle)("box"));
-		GUILayout.BeginArea(new Rect(((float)((Screen.width / 2) - 200)), ((float)((Screen.height / 2) - 150)), ((float)400), ((float)300)), quickBoxStyle);
+		GUIStyle quickBoxStyle = "box";
+		GUILayout.BeginArea(new Rect((Screen.width / 2) - 200, (Screen.height / 2) - 150, 400, 300), quickBoxStyle);
 		GUILayout.BeginVertical();
 		GUILayout.FlexibleSpace();
 		GUILayout.BeginHorizontal();
@@ -426,8 +418,8 @@ public class MainMenuGUI : Photon.MonoBehaviour
 
 	public virtual void CharacterSelect()
 	{
-		GUIStyle quickBoxStyle = ((GUIStyle)("box"));
-		GUILayout.BeginArea(new Rect(((float)((Screen.width / 2) - 200)), ((float)((Screen.height / 2) - 150)), ((float)400), ((float)300)), quickBoxStyle);
+		GUIStyle quickBoxStyle = "box";
+		GUILayout.BeginArea(new Rect((Screen.width / 2) - 200, (Screen.height / 2) - 150, 400, 300), quickBoxStyle);
 		GUILayout.BeginVertical();
 		GUILayout.FlexibleSpace();
 		GUILayout.BeginHorizontal();
@@ -454,7 +446,7 @@ public class MainMenuGUI : Photon.MonoBehaviour
 			GUILayout.EndHorizontal();
 		}
 		GUILayout.EndScrollView();
-		if (((keys.Count == 0)))
+		if (keys.Count == 0)
 		{
 			GUILayout.Box("No Save Games Detected");
 		}
@@ -484,8 +476,8 @@ public class MainMenuGUI : Photon.MonoBehaviour
 
 	public virtual void DeleteSave()
 	{
-		GUIStyle quickBoxStyle = ((GUIStyle)("box"));
-		GUILayout.BeginArea(new Rect(((float)((Screen.width / 2) - 200)), ((float)((Screen.height / 2) - 150)), ((float)400), ((float)300)), quickBoxStyle);
+		GUIStyle quickBoxStyle = "box";
+		GUILayout.BeginArea(new Rect((Screen.width / 2) - 200, (Screen.height / 2) - 150, 400, 300), quickBoxStyle);
 		GUILayout.BeginVertical();
 		GUILayout.FlexibleSpace();
 		GUILayout.BeginHorizontal();
@@ -526,8 +518,8 @@ public class MainMenuGUI : Photon.MonoBehaviour
 
 	public virtual void Multiplayer()
 	{
-		GUIStyle quickBoxStyle = ((GUIStyle)("box"));
-		GUILayout.BeginArea(new Rect(((float)((Screen.width / 2) - 200)), ((float)((Screen.height / 2) - 224)), ((float)400), ((float)448)), quickBoxStyle);
+		GUIStyle quickBoxStyle = "box";
+		GUILayout.BeginArea(new Rect((Screen.width / 2) - 200, (Screen.height / 2) - 224, 400, 448), quickBoxStyle);
 		if (Input.GetButtonDown("Menu"))
 		{
 			SoundManager.Play(MenuSound);
@@ -540,7 +532,7 @@ public class MainMenuGUI : Photon.MonoBehaviour
 			GUILayout.BeginVertical();
 			GUILayout.Label("Multiplayer");
 			string roomState_ = PhotonNetwork.connectionStateDetailed.ToString();
-			if ((roomState_ != "JoinedLobby"))
+			if (roomState_ != "JoinedLobby")
 			{
 				GUILayout.Label(roomState_);
 			}
@@ -572,7 +564,7 @@ public class MainMenuGUI : Photon.MonoBehaviour
 							buttonLabel_ = buttonLabel_ + " [+" + diffIncrease_ + "]";
 						}
 					}
-					if (((room_.playerCount == room_.maxPlayers)))
+					if (room_.playerCount == room_.maxPlayers)
 					{
 						if (GUILayout.Button("Full Game: " + buttonLabel_))
 						{
@@ -599,7 +591,7 @@ public class MainMenuGUI : Photon.MonoBehaviour
 					GUILayout.EndHorizontal();
 				}
 				GUILayout.EndScrollView();
-				if (((rooms_.Length == 0)))
+				if (rooms_.Length == 0)
 				{
 					GUILayout.Box("No Public Games Detected");
 				}
@@ -637,7 +629,7 @@ public class MainMenuGUI : Photon.MonoBehaviour
 					{
 						_customRoomSize = Mathf.Clamp((_customRoomSize - 1), 2, 10);
 					}
-					_customRoomSize = ((int)(Mathf.Round(GUILayout.HorizontalSlider(((float)(_customRoomSize)), 2, 10, GUILayout.Width(150)))));
+					_customRoomSize = (int)Mathf.Round(GUILayout.HorizontalSlider(_customRoomSize, 2, 10, GUILayout.Width(150)));
 					if (GUILayout.Button(" + ", GUILayout.Width(20)))
 					{
 						_customRoomSize = Mathf.Clamp((_customRoomSize + 1), 2, 10);
@@ -651,7 +643,7 @@ public class MainMenuGUI : Photon.MonoBehaviour
 					{
 						diff_ = Mathf.Clamp((diff_ - 1), 0, 50);
 					}
-					_hackDifficultyIncrease = ((int)(100 * Mathf.Round(GUILayout.HorizontalSlider(diff_, 0, 50, GUILayout.Width(150)))));
+					_hackDifficultyIncrease = (int)(100 * Mathf.Round(GUILayout.HorizontalSlider(diff_, 0, 50, GUILayout.Width(150))));
 					if (GUILayout.Button(" + ", GUILayout.Width(20)))
 					{
 						_hackDifficultyIncrease = Mathf.Clamp((_hackDifficultyIncrease + 100), 0, 5000);
@@ -678,11 +670,11 @@ public class MainMenuGUI : Photon.MonoBehaviour
 			GUILayout.EndVertical();
 			Array serverValues = Enum.GetValues(typeof(CloudServerRegion));
 			string serverLabel_ = "Choose Server (" + ((IList)(serverValues))[chosenRegion] + ")";
-			if (Popup.List(new Rect(((float)(230)), ((float)(30)), ((float)(150)), ((float)(20))), ref showList, ref chosenRegion, new GUIContent(serverLabel_), serverList, listStyle))
+			if (Popup.List(new Rect(230, 30, 150, 20), ref showList, ref chosenRegion, new GUIContent(serverLabel_), serverList, listStyle))
 			{
 				object region = ((IList)(serverValues))[chosenRegion];
 				Debug.Log("Switched to cloud server region: " + region);
-				PhotonNetwork.OverrideBestCloudServer(((CloudServerRegion)(region)));
+				PhotonNetwork.OverrideBestCloudServer((CloudServerRegion)region);
 				PhotonNetwork.Disconnect();
 				PhotonNetwork.ConnectUsingSettings(_version);
 				PlayerPrefs.SetInt("Photon Server Region", chosenRegion);
@@ -703,8 +695,8 @@ public class MainMenuGUI : Photon.MonoBehaviour
 
 	public virtual void EnterPassword()
 	{
-		GUIStyle quickBoxStyle = ((GUIStyle)("box"));
-		GUILayout.BeginArea(new Rect(((float)((Screen.width / 2) - 200)), ((float)((Screen.height / 2) - 150)), ((float)400), ((float)300)), quickBoxStyle);
+		GUIStyle quickBoxStyle = "box";
+		GUILayout.BeginArea(new Rect((Screen.width / 2) - 200, (Screen.height / 2) - 150, 400, 300), quickBoxStyle);
 		GUILayout.BeginVertical();
 		GUILayout.FlexibleSpace();
 		GUILayout.BeginHorizontal();
@@ -741,7 +733,7 @@ public class MainMenuGUI : Photon.MonoBehaviour
 	{
 		PhotonNetwork.isMessageQueueRunning = false;
 		SoundManager.Play(MenuSound);
-		if (((bool)(MusicPlayer.instance)))
+		if (MusicPlayer.instance)
 		{
 			MusicPlayer.instance.PlayJackingInMusic();
 		}
@@ -769,7 +761,7 @@ public class MainMenuGUI : Photon.MonoBehaviour
 	{
 		byte[] bytes = Encoding.UTF8.GetBytes(str);
 		SHA256 sha256 = new SHA256Managed();
-		byte[] hashKeyData = ((HashAlgorithm)(sha256)).ComputeHash(bytes);
+		byte[] hashKeyData = sha256.ComputeHash(bytes);
 		int sum = 0;
 		int i = 0;
 		while (i < 4)
