@@ -210,14 +210,14 @@ public static class ItemGenerator {
 			
 			float[] weightings = new float[ChosenTypes.Count];
 			for (int i = 0; i < ChosenTypes.Count; i++) {
-				if ((string)ChosenTypes[i] == "Mod") {
+				if (ChosenTypes[i] == "Mod") {
 					weightings[i] = 2;
 				} else {
 					int mods = 0;
-					List<PayloadValues> payloads = (List<PayloadValues>) ItemValuesManager.instance.CustomAbilities[(string)ChosenTypes[i]];
+					List<PayloadValues> payloads = (List<PayloadValues>) ItemValuesManager.instance.CustomAbilities[ChosenTypes[i]];
 					if (payloads != null) mods = payloads.Count;
 					weightings[i] = mods;
-					if ((string)ChosenTypes[i] == "Scope") weightings[i] = weightings[i] * 0.25f;
+					if (ChosenTypes[i] == "Scope") weightings[i] = weightings[i] * 0.25f;
 				}
 			}
 			
