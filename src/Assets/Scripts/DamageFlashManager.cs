@@ -69,7 +69,7 @@ public class DamageFlashManager : Photon.MonoBehaviour
     {
         for (int i = 0; i<_flashes.length; i++)
         {
-            DamageFlashManager.Flash flash = (DamageFlashManager.Flash)_flashes[i];
+            Flash flash = (Flash)_flashes[i];
             if (flash.timer>0)
             {
                 if (flash.DestroyIfNoTarget && !flash.target)
@@ -104,7 +104,7 @@ public class DamageFlashManager : Photon.MonoBehaviour
     {
         for (int i = 0; i<_flashes.length; i++)
         {
-            DamageFlashManager.Flash flash = (DamageFlashManager.Flash)_flashes[i];
+            Flash flash = (Flash)_flashes[i];
             if (flash.timer>0)
             {
                 flash.timer = flash.timer-Time.deltaTime;
@@ -119,11 +119,11 @@ public class DamageFlashManager : Photon.MonoBehaviour
     
     public virtual void FlashDamage(Transform attacker)
     {
-        _flashes.Add((new DamageFlashManager.Flash(new Rect(0, 0, Screen.width, Screen.height), DamageTexture)));
+        _flashes.Add(new Flash(new Rect(0, 0, Screen.width, Screen.height), DamageTexture));
         if (attacker)
         {
             Rect location = GetLocationToPointAtTarget(attacker);
-            _flashes.Add((new DamageFlashManager.Flash(location, 1, DamageDirectionTexture, attacker)));
+            _flashes.Add(new Flash(location, 1, DamageDirectionTexture, attacker));
         }
     }
     
@@ -169,12 +169,12 @@ public class DamageFlashManager : Photon.MonoBehaviour
     public virtual void FlashHackTime()
     {
         Rect location = RamDisplay.instance.GetHackRect();
-        _flashes.Add((new DamageFlashManager.Flash(location, 1, DamageTexture)));
+        _flashes.Add(new Flash(location, 1, DamageTexture));
     }
     
     public virtual void FlashRam()
     {
         Rect location = RamDisplay.instance.GetEmptyRamRect();
-        _flashes.Add((new DamageFlashManager.Flash(location, 1, DamageTexture)));
+        _flashes.Add(new Flash(location, 1, DamageTexture));
     }
 }

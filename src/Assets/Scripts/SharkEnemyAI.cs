@@ -99,7 +99,7 @@ public class SharkEnemyAI : RangedEnemyAI
     
     protected override bool TryTarget(Collider other)
     {
-        return (IsSharkSurfing(other.transform)) ? (false) : base.TryTarget(other);
+        return IsSharkSurfing(other.transform) ? false : base.TryTarget(other);
     }
     
     public override void SetState(EnemyAI.EnemyState newState)
