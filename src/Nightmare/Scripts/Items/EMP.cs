@@ -52,8 +52,8 @@ public class EMP : Item {
 			_affixes[entry.Key] = entry.Value;
 		}
 		
-		float massiveSpeed = 1 / values.speedRatio;
-		_cooldown *= massiveSpeed;
+		float cooldownRatio = 1 / values.speedRatio;
+		_cooldown *= cooldownRatio;
 		
 		DetermineValue();
 	}
