@@ -55,7 +55,7 @@ public class DamageFlashManager : Photon.MonoBehaviour
         instance = this;
         if (instance==null)
         {
-            Debug.Log(RuntimeServices.op_Addition("Could not locate a DamageFlashManager object. \n", "You must have exactly one DamageFlashManager in the scene."));
+            Debug.Log("Could not locate a DamageFlashManager object. \n" + "You must have exactly one DamageFlashManager in the scene.");
         }
         DamageTexture = PrefabContainer.instance.getDamageFlashTexture();
     }
@@ -69,7 +69,7 @@ public class DamageFlashManager : Photon.MonoBehaviour
     {
         for (int i = 0; i<_flashes.length; i++)
         {
-            DamageFlashManager.Flash flash = (DamageFlashManager.Flash)_flashes[i];
+            Flash flash = (Flash)_flashes[i];
             if (flash.timer>0)
             {
                 if (flash.DestroyIfNoTarget && !flash.target)
@@ -104,7 +104,7 @@ public class DamageFlashManager : Photon.MonoBehaviour
     {
         for (int i = 0; i<_flashes.length; i++)
         {
-            DamageFlashManager.Flash flash = (DamageFlashManager.Flash)_flashes[i];
+            Flash flash = (Flash)_flashes[i];
             if (flash.timer>0)
             {
                 flash.timer = flash.timer-Time.deltaTime;
@@ -119,11 +119,11 @@ public class DamageFlashManager : Photon.MonoBehaviour
     
     public virtual void FlashDamage(Transform attacker)
     {
-        _flashes.Add((new DamageFlashManager.Flash(new Rect(0, 0, Screen.width, Screen.height), DamageTexture)));
+        _flashes.Add(new Flash(new Rect(0, 0, Screen.width, Screen.height), DamageTexture));
         if (attacker)
         {
             Rect location = GetLocationToPointAtTarget(attacker);
-            _flashes.Add((new DamageFlashManager.Flash(location, 1, DamageDirectionTexture, attacker)));
+            _flashes.Add(new Flash(location, 1, DamageDirectionTexture, attacker));
         }
     }
     
@@ -136,9 +136,9 @@ public class DamageFlashManager : Photon.MonoBehaviour
         }
         else
         {
-            Vector3 enemyPosition = GameStateMachine.instance.GetPlayer().position;
-            float dx = enemyPosition.x-target.position.x;
-            float dz = enemyPosition.z-target.position.z;
+            Vector3 playerPosition = GameStateMachine.instance.GetPlayer().position;
+            float dx = playerPosition.x-target.position.x;
+            float dz = playerPosition.z-target.position.z;
             float angle = Mathf.Atan2(dx, dz)*57.29578f-270-GameStateMachine.instance.GetPlayer().eulerAngles.y;
             result = angle;
         }
@@ -155,8 +155,8 @@ public class DamageFlashManager : Photon.MonoBehaviour
         else
         {
             float angle = GetAngleToTarget(attacker);
-            float x = Mathf.Cos(angle*0.017453292f);
-            float y = Mathf.Sin(angle*0.017453292f);
+            float x = Mathf.Cos(angle*Mathf.Deg2Rad);
+            float y = Mathf.Sin(angle*Mathf.Deg2Rad);
             x = x*(Screen.width*0.5f-100);
             x = x+(Screen.width*0.5f-50);
             y = y*(Screen.height*0.5f-100);
@@ -169,12 +169,12 @@ public class DamageFlashManager : Photon.MonoBehaviour
     public virtual void FlashHackTime()
     {
         Rect location = RamDisplay.instance.GetHackRect();
-        _flashes.Add((new DamageFlashManager.Flash(location, 1, DamageTexture)));
+        _flashes.Add(new Flash(location, 1, DamageTexture));
     }
     
     public virtual void FlashRam()
     {
         Rect location = RamDisplay.instance.GetEmptyRamRect();
-        _flashes.Add((new DamageFlashManager.Flash(location, 1, DamageTexture)));
+        _flashes.Add(new Flash(location, 1, DamageTexture));
     }
 }
