@@ -113,8 +113,8 @@ public class BuildingManager : Photon.MonoBehaviour {
 
 		byte[] idBytes = new byte[enemyViewIDs.Count * sizeof(int)];
 		Buffer.BlockCopy(enemyViewIDs.ToArray(), 0, idBytes, 0, idBytes.Length);
-		System.String mString = Convert.ToBase64String(idBytes);
-		photonView.RPC ("AddSpawnedEnemies", PhotonTargets.Others, mString);
+		System.String encodedViewIDs = Convert.ToBase64String(idBytes);
+		photonView.RPC ("AddSpawnedEnemies", PhotonTargets.Others, encodedViewIDs);
 
         return SpawnedEnemies;
     }
@@ -130,9 +130,9 @@ public class BuildingManager : Photon.MonoBehaviour {
     }
 
     [RPC]
-	protected virtual void AddSpawnedEnemies(String mString)
+	protected virtual void AddSpawnedEnemies(String encodedViewIDs)
     {
-        byte[] idBytes = Convert.FromBase64String(mString);
+        byte[] idBytes = Convert.FromBase64String(encodedViewIDs);
         int[] enemyViewIDs = new int[idBytes.Length / sizeof(int)];
         Buffer.BlockCopy(idBytes, 0, enemyViewIDs, 0, enemyViewIDs.Length * sizeof(int));
 
@@ -388,8 +388,6 @@ public class BuildingManager : Photon.MonoBehaviour {
 	
     public virtual void Die()
     {
-        BuildingManager This = this;
-
         AchievementManager.instance.Achieve(AchievementIndex.ScriptKiddie);
         if (LootLevel >= 50)
             AchievementManager.instance.Achieve(AchievementIndex.HD50);
@@ -414,7 +412,7 @@ public class BuildingManager : Photon.MonoBehaviour {
 
         State = BuildingState.Dead;
         DropLoot();
-        This.GhostIntangible();
+        GhostIntangible();
     }
     private void GhostIntangible()
     {
@@ -453,7 +451,7 @@ public class BuildingManager : Photon.MonoBehaviour {
     {
         return LootLevel;
     }
-    public virtual void getLootLevel(int value)
+    public virtual void setLootLevel(int value)
     {
         LootLevel = value;
     }
@@ -551,7 +549,7 @@ public class BuildingManager : Photon.MonoBehaviour {
 
         //Merge the finished product into a single mesh (this does merge our infoterminal buttons too)
         //building will not be updated after this call (no more colorizing)
-        MeshMerger mergeScript = (MeshMerger)transform.transform.GetComponent(typeof(MeshMerger));
+        MeshMerger mergeScript = (MeshMerger)transform.GetComponent(typeof(MeshMerger));
         if (mergeScript)
             mergeScript.enabled = true;
     }
@@ -597,7 +595,7 @@ public class BuildingManager : Photon.MonoBehaviour {
         //Always let X be the smaller value and Y the bigger one
         xcoords.y = Mathf.Max(xcoords.x, xcoords.y);
         ycoords.y = Mathf.Max(ycoords.x, ycoords.y);
-        ycoords.y = ycoords.y + (int)UnityEngine.Random.Range(0, 3);
+        ycoords.y = ycoords.y + UnityEngine.Random.Range(0, 3);
         zcoords.y = Mathf.Max(zcoords.x, zcoords.y);
 
 		// Randomize the number of components for towers
