@@ -118,7 +118,7 @@ public class LinkController : Photon.MonoBehaviour
 		start.y = 0.1f;
 		Line1.SetPosition(0,start);
 		
-		(Package.renderer).enabled = true;
+		Package.renderer.enabled = true;
 		
 		var progress = Mathf.Min(1,_hackTimer / _hackLength);
 		var end = start + (EndPoint-start)*progress;
@@ -255,13 +255,12 @@ public class LinkController : Photon.MonoBehaviour
 	{
 		var segments = 50;
 		var radius = _range;
-		var float_pi = Mathf.PI;
 		
 		RangeIndicator.SetVertexCount(segments+1);
 		
 		for (var i = 0; i < segments+1; i++) 
 		{
-			var angle = (float)i / (float)segments * float_pi * 2.0f;
+			var angle = (float)i / segments * Mathf.PI * 2.0f;
 			var vert = new Vector3(Mathf.Cos(angle),0,Mathf.Sin(angle));
 			vert *= radius;
 			vert += EndPoint;
@@ -269,7 +268,7 @@ public class LinkController : Photon.MonoBehaviour
 			RangeIndicator.SetPosition(i,vert);
 			
 		}
-		RangeIndicator.material.SetTextureScale("_MainTex",new Vector2(float_pi*2.0f*radius,-1.0f));
+		RangeIndicator.material.SetTextureScale("_MainTex",new Vector2(Mathf.PI*2.0f*radius,-1.0f));
 		
 		RangeIndicator.material.SetColor("_TintColor",TargetBuilding.getColor());
 	}
