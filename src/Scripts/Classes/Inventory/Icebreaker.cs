@@ -73,17 +73,17 @@ public class Icebreaker : Item {
 	}
 
 	public override string ToolTip(){
-		string oY = _name + "\n" + _rarity + " <color=lime>[Icebreaker]</color>\n";
-		oY += GetSpecialPropertiesTooltip();
-		if(_link) oY += "<color=red>Can't unequip: Hacking!</color>\n"; 
-		oY += "----------\n";
+		string toolTip = _name + "\n" + _rarity + " <color=lime>[Icebreaker]</color>\n";
+		toolTip += GetSpecialPropertiesTooltip();
+		if(_link) toolTip += "<color=red>Can't unequip: Hacking!</color>\n"; 
+		toolTip += "----------\n";
 		var Damage = _effect*10;
-		oY += "Hacking Speed: " + Damage + "\n";
-		oY += "Range: " + _range + ", ";
-		oY += GetRAMToolTip();
-		oY += GetAffixTooltip();
-		oY += GetValueTooltip();
-		return oY;
+		toolTip += "Hacking Speed: " + Damage + "\n";
+		toolTip += "Range: " + _range + ", ";
+		toolTip += GetRAMToolTip();
+		toolTip += GetAffixTooltip();
+		toolTip += GetValueTooltip();
+		return toolTip;
 	}
 	
 	public override void DetermineValue(){

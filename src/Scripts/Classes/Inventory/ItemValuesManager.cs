@@ -207,8 +207,8 @@ public class ItemValuesManager : MonoBehaviour {
 			
 			try{
 				//Name is in 0-4.
-				for (int neh = 0; neh <= 4; neh++)
-					newValues.names[neh] = fieldStrings[neh, i];
+				for (int column = 0; column <= 4; column++)
+					newValues.names[column] = fieldStrings[column, i];
 			
 				newValues.baseDamage = float.Parse(fieldStrings[5,i], CultureInfo.InvariantCulture);
 				newValues.damageScale = float.Parse(fieldStrings[6,i], CultureInfo.InvariantCulture);
@@ -225,11 +225,11 @@ public class ItemValuesManager : MonoBehaviour {
 				//Handle affixes
 				//Affixes are from 14-18, in the format of Name-Value.
 				//			Ex:  Totally Robust, worth 3 damage, is entered as "RobustDamage-3"
-				for (int neh = 14; neh <= 18; neh++)
-					if (!string.IsNullOrEmpty(fieldStrings[neh,i])){
-						string[] numb = fieldStrings[neh, i].Split("-"[0]);
-						Affix affix = (Affix)System.Enum.Parse(typeof(Affix), numb[0]);
-						float value = float.Parse(numb[1], CultureInfo.InvariantCulture);
+				for (int column = 14; column <= 18; column++)
+					if (!string.IsNullOrEmpty(fieldStrings[column,i])){
+						string[] affixAndValue = fieldStrings[column, i].Split('-');
+						Affix affix = (Affix)System.Enum.Parse(typeof(Affix), affixAndValue[0]);
+						float value = float.Parse(affixAndValue[1], CultureInfo.InvariantCulture);
 						newValues.affixes.Add(affix, value);
 					}
 			}
@@ -254,8 +254,8 @@ public class ItemValuesManager : MonoBehaviour {
 			string name = fieldStrings[0,i];
 			try{
 				//Name is in 0-4.
-				for (int neh = 0; neh <= 4; neh++)
-					newValues.names[neh] = fieldStrings[1, i];
+				for (int n = 0; n <= 4; n++)
+					newValues.names[n] = fieldStrings[1, i];
 			
 				newValues.baseDamage = float.Parse(fieldStrings[2,i], CultureInfo.InvariantCulture);
 				newValues.damageScale = float.Parse(fieldStrings[3,i], CultureInfo.InvariantCulture);
@@ -271,11 +271,11 @@ public class ItemValuesManager : MonoBehaviour {
 				
 				//Affixes are from 11-15, in the format of Name-Value.
 				//			Ex:  Totally Robust, worth 3 damage, is entered as "RobustDamage-3"
-				for (int neh = 11; neh <= 15; neh++)
-					if (!string.IsNullOrEmpty(fieldStrings[neh,i])){
-						string[] numb = fieldStrings[neh, i].Split("-"[0]);
-						Affix affix = (Affix)System.Enum.Parse(typeof(Affix), numb[0]);
-						float value = float.Parse(numb[1], CultureInfo.InvariantCulture);
+				for (int column = 11; column <= 15; column++)
+					if (!string.IsNullOrEmpty(fieldStrings[column,i])){
+						string[] affixAndValue = fieldStrings[column, i].Split('-');
+						Affix affix = (Affix)System.Enum.Parse(typeof(Affix), affixAndValue[0]);
+						float value = float.Parse(affixAndValue[1], CultureInfo.InvariantCulture);
 						newValues.affixes.Add(affix, value);
 					}
 			}
@@ -305,8 +305,8 @@ public class ItemValuesManager : MonoBehaviour {
 			string category = fieldStrings[0,i];
 			try{
 				//Name is in 0-4.
-				for (int neh = 1; neh <= 5; neh++)
-					newValues.names[neh-1] = fieldStrings[neh, i];
+				for (int column = 1; column <= 5; column++)
+					newValues.names[column-1] = fieldStrings[column, i];
 			
 				newValues.baseDamage = float.Parse(fieldStrings[6,i], CultureInfo.InvariantCulture);
 				newValues.damageScale = float.Parse(fieldStrings[7,i], CultureInfo.InvariantCulture);
@@ -322,11 +322,11 @@ public class ItemValuesManager : MonoBehaviour {
 				
 				//Affixes are from 15-19, in the format of Name-Value.
 				//			Ex:  Totally Robust, worth 3 damage, is entered as "RobustDamage-3"
-				for (int neh = 15; neh <= 19; neh++)
-					if (!string.IsNullOrEmpty(fieldStrings[neh,i])){
-						string[] numb = fieldStrings[neh, i].Split("-"[0]);
-						Affix affix = (Affix)System.Enum.Parse(typeof(Affix), numb[0]);
-						float value = float.Parse(numb[1], CultureInfo.InvariantCulture);
+				for (int column = 15; column <= 19; column++)
+					if (!string.IsNullOrEmpty(fieldStrings[column,i])){
+						string[] affixAndValue = fieldStrings[column, i].Split('-');
+						Affix affix = (Affix)System.Enum.Parse(typeof(Affix), affixAndValue[0]);
+						float value = float.Parse(affixAndValue[1], CultureInfo.InvariantCulture);
 						newValues.affixes.Add(affix, value);
 					}
 			}
@@ -355,8 +355,8 @@ public class ItemValuesManager : MonoBehaviour {
 			string category = fieldStrings[0,i];
 			try{
 				//Name is in 0-4.
-				for (int neh = 1; neh <= 5; neh++)
-					newValues.names[neh-1] = fieldStrings[1, i];
+				for (int n = 1; n <= 5; n++)
+					newValues.names[n-1] = fieldStrings[1, i];
 			
 				newValues.baseDamage = float.Parse(fieldStrings[2,i], CultureInfo.InvariantCulture);
 				newValues.damageScale = float.Parse(fieldStrings[3,i], CultureInfo.InvariantCulture);
@@ -372,11 +372,11 @@ public class ItemValuesManager : MonoBehaviour {
 				
 				//Affixes are from 11-15, in the format of Name-Value.
 				//			Ex:  Totally Robust, worth 3 damage, is entered as "RobustDamage-3"
-				for (int neh = 11; neh <= 15; neh++)
-					if (!string.IsNullOrEmpty(fieldStrings[neh,i])){
-						string[] numb = fieldStrings[neh, i].Split("-"[0]);
-						Affix affix = (Affix)System.Enum.Parse(typeof(Affix), numb[0]);
-						float value = float.Parse(numb[1], CultureInfo.InvariantCulture);
+				for (int column = 11; column <= 15; column++)
+					if (!string.IsNullOrEmpty(fieldStrings[column,i])){
+						string[] affixAndValue = fieldStrings[column, i].Split('-');
+						Affix affix = (Affix)System.Enum.Parse(typeof(Affix), affixAndValue[0]);
+						float value = float.Parse(affixAndValue[1], CultureInfo.InvariantCulture);
 						newValues.affixes.Add(affix, value);
 					}
 			}
@@ -407,8 +407,8 @@ public class ItemValuesManager : MonoBehaviour {
 			string category = fieldStrings[0,i];
 			try{
 				//Name is in 0-4.
-				for (int neh = 1; neh <= 5; neh++)
-					newValues.names[neh-1] = fieldStrings[neh, i];
+				for (int column = 1; column <= 5; column++)
+					newValues.names[column-1] = fieldStrings[column, i];
 			
 				newValues.baseDamage = float.Parse(fieldStrings[6,i], CultureInfo.InvariantCulture);
 				newValues.damageScale = float.Parse(fieldStrings[7,i], CultureInfo.InvariantCulture);
@@ -424,11 +424,11 @@ public class ItemValuesManager : MonoBehaviour {
 				
 				//Affixes are from 13-17, in the format of Name-Value.
 				//			Ex:  Totally Robust, worth 3 damage, is entered as "RobustDamage-3"
-				for (int neh = 13; neh <= 17; neh++)
-					if (!string.IsNullOrEmpty(fieldStrings[neh,i])){
-						string[] numb = fieldStrings[neh, i].Split("-"[0]);
-						Affix affix = (Affix)System.Enum.Parse(typeof(Affix), numb[0]);
-						float value = float.Parse(numb[1], CultureInfo.InvariantCulture);
+				for (int column = 13; column <= 17; column++)
+					if (!string.IsNullOrEmpty(fieldStrings[column,i])){
+						string[] affixAndValue = fieldStrings[column, i].Split('-');
+						Affix affix = (Affix)System.Enum.Parse(typeof(Affix), affixAndValue[0]);
+						float value = float.Parse(affixAndValue[1], CultureInfo.InvariantCulture);
 						newValues.affixes.Add(affix, value);
 					}
 			}
@@ -471,7 +471,7 @@ public class ItemValuesManager : MonoBehaviour {
 				continue;
 			}
 			
-			CustomAffixes[(affix)] = newValues;
+			CustomAffixes[affix] = newValues;
 			if(_useCustomAffixes)
 				Debug.Log(newValues);
 		}
