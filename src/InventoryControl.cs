@@ -153,16 +153,15 @@ public class InventoryControl : Photon.MonoBehaviour
 
 	public virtual void Awake()
 	{
-		InventoryControl inventoryControl = this;
-		inventoryControl.MainInventory = new Item[inventoryControl.INVENTORY_SIZE];
-		inventoryControl.Equipment = new Item[inventoryControl.NUM_EQUIP];
-		inventoryControl.motor = (CharacterMotor) this.gameObject.GetComponent("CharacterMotor");
-		inventoryControl._buffManager = (BuffManager) this.transform.GetComponent(typeof(BuffManager));
-		inventoryControl.SetupItems();
+		this.MainInventory = new Item[this.INVENTORY_SIZE];
+		this.Equipment = new Item[this.NUM_EQUIP];
+		this.motor = (CharacterMotor) this.gameObject.GetComponent("CharacterMotor");
+		this._buffManager = (BuffManager) this.transform.GetComponent(typeof(BuffManager));
+		this.SetupItems();
 		this.transform.parent = GameObject.Find("Players").transform;
 		this.gameObject.name = this.photonView.owner.name;
-		inventoryControl.UpdateMovementSpeed();
-		inventoryControl.TurnOffCheats();
+		this.UpdateMovementSpeed();
+		this.TurnOffCheats();
 		this._demo = PlayerPrefsX.GetBool("Demo", false);
 		if (this.photonView.isMine)
 		{
@@ -180,12 +179,11 @@ public class InventoryControl : Photon.MonoBehaviour
 
 	private void SetupItems()
 	{
-		InventoryControl inventoryControl = this;
 		this.GodMode = PlayerPrefsX.GetBool("God Mode", false) ? Convert.ToBoolean(PhotonNetwork.offlineMode) : false;
-		inventoryControl.Equipment[0] = new Weapon(RarityType.Common, new Payload(RarityType.Common));
-		inventoryControl.Equipment[1] = new Icebreaker();
-		inventoryControl.Equipment[7] = new Sprint();
-		inventoryControl.Equipment[8] = new Jump();
+		this.Equipment[0] = new Weapon(RarityType.Common, new Payload(RarityType.Common));
+		this.Equipment[1] = new Icebreaker();
+		this.Equipment[7] = new Sprint();
+		this.Equipment[8] = new Jump();
 		for (int num = 0; num < this.Equipment.Length; num++)
 		{
 			Item item = this.Equipment[num];
@@ -198,9 +196,8 @@ public class InventoryControl : Photon.MonoBehaviour
 
 	public virtual void Start()
 	{
-		InventoryControl inventoryControl = this;
-		inventoryControl.CheckXPCurve();
-		inventoryControl.SetupAllEquippedItems();
+		this.CheckXPCurve();
+		this.SetupAllEquippedItems();
 		if (this.photonView.isMine)
 		{
 			this.InvokeRepeating("SpawnDamageNotifications", 0.5f, 0.5f);
@@ -217,7 +214,7 @@ public class InventoryControl : Photon.MonoBehaviour
 			{
 				this._color = Color.blue;
 			}
-			inventoryControl.Colorize(this._color, new PhotonMessageInfo());
+			this.Colorize(this._color, new PhotonMessageInfo());
 		}
 		else
 		{
@@ -228,12 +225,11 @@ public class InventoryControl : Photon.MonoBehaviour
 
 	public virtual void Update()
 	{
-		InventoryControl inventoryControl = this;
 		if (!this.photonView.isMine)
 		{
 			return;
 		}
-		inventoryControl.CheckDebugOptions();
+		this.CheckDebugOptions();
 		if (this.transform.position.y < -100f)
 		{
 			this.Die();
@@ -562,7 +558,6 @@ public class InventoryControl : Photon.MonoBehaviour
 
 	public virtual void PauseItems()
 	{
-		InventoryControl inventoryControl = this;
 		for (int num = 0; num < this.Equipment.Length; num++)
 		{
 			Item item = this.Equipment[num];
@@ -571,7 +566,7 @@ public class InventoryControl : Photon.MonoBehaviour
 				item.ButtonUp();
 				if (item.DeactivateTimer() != 0f)
 				{
-					inventoryControl.StartCoroutine(inventoryControl.DeactivateAfterTime(item));
+					this.StartCoroutine(this.DeactivateAfterTime(item));
 				}
 				if (item is Weapon)
 				{
@@ -767,7 +762,6 @@ public class InventoryControl : Photon.MonoBehaviour
 	[RPC]
 	public virtual void AddXPRPC(int value, bool shareXP)
 	{
-		InventoryControl inventoryControl = this;
 		if (!this.photonView.isMine)
 		{
 			return;
@@ -806,7 +800,7 @@ public class InventoryControl : Photon.MonoBehaviour
 		XP += value;
 		if (XP >= NextLevelXP)
 		{
-			inventoryControl.LevelUp();
+			this.LevelUp();
 		}
 	}
 
@@ -1363,12 +1357,11 @@ public class InventoryControl : Photon.MonoBehaviour
 
 	private void CheckXPCurve()
 	{
-		InventoryControl inventoryControl = this;
 		if (this.NextLevelXP >= 2076314000)
 		{
 			return;
 		}
-		int num = inventoryControl.CalculateNextLevelXP();
+		int num = this.CalculateNextLevelXP();
 		if (this.NextLevelXP != num)
 		{
 			Debug.Log("XP curve has changed. Refunding talents!");
@@ -1401,7 +1394,6 @@ public class InventoryControl : Photon.MonoBehaviour
 
 	public virtual void AddImpact(ImpactPacket packet)
 	{
-		InventoryControl inventoryControl = this;
 		Transform transform = PhotonViewHelper.GetTransform(packet.originator);
 		if (transform && transform.CompareTag("Player") && transform != this.transform)
 		{
@@ -1409,7 +1401,7 @@ public class InventoryControl : Photon.MonoBehaviour
 		}
 		if (this.photonView.isMine)
 		{
-			inventoryControl.AddImpactNetwork(packet.direction, packet.force, packet.shake);
+			this.AddImpactNetwork(packet.direction, packet.force, packet.shake);
 		}
 		else
 		{
