@@ -380,7 +380,7 @@ public class InventoryControl : Photon.MonoBehaviour
 		for (int num = 0; num < this._hackLinks.length; num++)
 		{
 			object obj = this._hackLinks[num];
-			LinkController linkController = (LinkController) ((!(obj is LinkController)) ? RuntimeServices.Coerce(obj, typeof(LinkController)) : obj);
+			LinkController linkController = (LinkController) obj;
 			if (RuntimeServices.EqualityOperator(targetBuilding, linkController.GetTargetBuilding()))
 			{
 				return true;
@@ -421,7 +421,7 @@ public class InventoryControl : Photon.MonoBehaviour
 		for (int num = this._hackLinks.length - 1; num >= 0; num--)
 		{
 			object obj = this._hackLinks[num];
-			LinkController linkController = (LinkController) ((!(obj is LinkController)) ? RuntimeServices.Coerce(obj, typeof(LinkController)) : obj);
+			LinkController linkController = (LinkController) obj;
 			linkController.CancelHack();
 		}
 	}
@@ -433,15 +433,15 @@ public class InventoryControl : Photon.MonoBehaviour
 		{
 			return;
 		}
-		BuildingManager buildingManager = (BuildingManager) ((Component) transform).GetComponent(typeof(BuildingManager));
+		BuildingManager buildingManager = (BuildingManager) transform.GetComponent(typeof(BuildingManager));
 		if (!buildingManager)
 		{
-			buildingManager = (BuildingManager) ((Component) transform.parent).GetComponent(typeof(BuildingManager));
+			buildingManager = (BuildingManager) transform.parent.GetComponent(typeof(BuildingManager));
 		}
 		for (int num = 0; num < this._hackLinks.length; num++)
 		{
 			object obj = this._hackLinks[num];
-			LinkController linkController = (LinkController) ((!(obj is LinkController)) ? RuntimeServices.Coerce(obj, typeof(LinkController)) : obj);
+			LinkController linkController = (LinkController) obj;
 			if (RuntimeServices.EqualityOperator(buildingManager, linkController.GetTargetBuilding()))
 			{
 				linkController.ReduceHackTimeRemaining(1f);
@@ -634,7 +634,7 @@ public class InventoryControl : Photon.MonoBehaviour
 			num = 0;
 			for (int num2 = 0; num2 < this.INVENTORY_SIZE; num2++)
 			{
-				if (!RuntimeServices.EqualityOperator(this.MainInventory[num2], null))
+				if (this.MainInventory[num2] != null)
 				{
 					continue;
 				}
@@ -931,7 +931,7 @@ public class InventoryControl : Photon.MonoBehaviour
 		float num = 0f;
 		for (int num2 = 0; num2 < this.NUM_EQUIP; num2++)
 		{
-			if (!RuntimeServices.EqualityOperator(this.Equipment[num2], null))
+			if (this.Equipment[num2] != null)
 			{
 				num += this.Equipment[num2].getAffix(affix);
 			}
@@ -949,11 +949,11 @@ public class InventoryControl : Photon.MonoBehaviour
 		float num = 0f;
 		for (int num2 = 0; num2 < this.NUM_EQUIP; num2++)
 		{
-			if (RuntimeServices.EqualityOperator(this.Equipment[num2], null))
+			if (this.Equipment[num2] == null)
 			{
 				continue;
 			}
-			if (RuntimeServices.EqualityOperator(this.Equipment[num2], item) || ItemGenerator.IsAffixGlobal(affix) || !(this.Equipment[num2] is Weapon))
+			if (this.Equipment[num2] == item || ItemGenerator.IsAffixGlobal(affix) || !(this.Equipment[num2] is Weapon))
 			{
 				num += this.Equipment[num2].getAffix(affix);
 			}
@@ -1037,7 +1037,7 @@ public class InventoryControl : Photon.MonoBehaviour
 			FloatingTextManager.instance.SpawnNotificationText("Error! Not high enough level to use " + item.getName());
 			num = 0;
 		}
-		else if (RuntimeServices.EqualityOperator(this.Equipment[slot], null))
+		else if (this.Equipment[slot] == null)
 		{
 			if (origin == ItemOrigin.Equipment || origin == ItemOrigin.Inventory)
 			{
@@ -1095,7 +1095,7 @@ public class InventoryControl : Photon.MonoBehaviour
 	{
 		for (int num = 0; num < this.Equipment.Length; num++)
 		{
-			if (RuntimeServices.EqualityOperator(item, this.Equipment[num]))
+			if (item == this.Equipment[num])
 			{
 				return true;
 			}
@@ -1108,7 +1108,7 @@ public class InventoryControl : Photon.MonoBehaviour
 		for (int num = 0; num < this.Equipment.Length; num++)
 		{
 			Item item = this.Equipment[num];
-			if (item != null && (RuntimeServices.EqualityOperator(item.GetType(), typeof(Icebreaker)) || RuntimeServices.EqualityOperator(item.GetType(), typeof(Lasbreaker))))
+			if (item != null && (item.GetType() == typeof(Icebreaker) || item.GetType() == typeof(Lasbreaker)))
 			{
 				return (Icebreaker) item;
 			}
@@ -1118,7 +1118,7 @@ public class InventoryControl : Photon.MonoBehaviour
 
 	public virtual Item PickUpEquippedItem(int EquipIndex)
 	{
-		if (RuntimeServices.EqualityOperator(this.Equipment[EquipIndex], null))
+		if (this.Equipment[EquipIndex] == null)
 		{
 			return null;
 		}
@@ -1149,7 +1149,7 @@ public class InventoryControl : Photon.MonoBehaviour
 
 	public virtual Item PickUpInventoryItem(int index)
 	{
-		if (RuntimeServices.EqualityOperator(this.MainInventory[index], null))
+		if (this.MainInventory[index] == null)
 		{
 			return null;
 		}
@@ -1169,7 +1169,7 @@ public class InventoryControl : Photon.MonoBehaviour
 		else
 		{
 			ItemOrigin origin = ItemLastPosition.Origin;
-			if (RuntimeServices.EqualityOperator(this.MainInventory[index], null))
+			if (this.MainInventory[index] == null)
 			{
 				if (origin == ItemOrigin.Equipment || origin == ItemOrigin.Inventory)
 				{
@@ -1241,7 +1241,7 @@ public class InventoryControl : Photon.MonoBehaviour
 		int num = 0;
 		while (num < this.MainInventory.Length)
 		{
-			if (RuntimeServices.EqualityOperator(this.MainInventory[num], null))
+			if (this.MainInventory[num] == null)
 			{
 				return this.AddItem(item, num, ItemLastPosition);
 			}
@@ -1290,7 +1290,7 @@ public class InventoryControl : Photon.MonoBehaviour
 	{
 		if (this.Talents.ContainsKey(affix))
 		{
-			float num = (float) RuntimeServices.UnboxSingle(this.Talents[affix]);
+			float num = RuntimeServices.UnboxSingle(this.Talents[affix]);
 			this.Talents[affix] = num + value;
 		}
 		else
@@ -1304,7 +1304,7 @@ public class InventoryControl : Photon.MonoBehaviour
 		float result = 0f;
 		if (this.Talents.ContainsKey(affix))
 		{
-			result = (float) RuntimeServices.UnboxSingle(this.Talents[affix]);
+			result = RuntimeServices.UnboxSingle(this.Talents[affix]);
 		}
 		return result;
 	}
