@@ -257,7 +257,7 @@ public class InventoryControl : Photon.MonoBehaviour
 
 	public virtual bool SubRAM(float sub_RAM)
 	{
-		int num;
+		bool enoughRAM;
 		if (this.UsedRAM + sub_RAM > this.GetMaxRAM())
 		{
 			if (!this._haveDisplayedRamHint)
@@ -266,14 +266,14 @@ public class InventoryControl : Photon.MonoBehaviour
 				HintGUI.instance.NewHint("Protip:\nEverything you do launches a program, and programs use RAM until they are done.");
 			}
 			DamageFlashManager.instance.FlashRam();
-			num = 0;
+			enoughRAM = false;
 		}
 		else
 		{
 			this.UsedRAM += sub_RAM;
-			num = 1;
+			enoughRAM = true;
 		}
-		return num != 0;
+		return enoughRAM;
 	}
 
 	private void UpdateRAM()
@@ -282,17 +282,17 @@ public class InventoryControl : Photon.MonoBehaviour
 		{
 			return;
 		}
-		float num = Mathf.Min(this.GetRAMPerSecond() * 0.25f, this._ramToReturn);
-		this._ramRemainder += num;
+		float ramReturned = Mathf.Min(this.GetRAMPerSecond() * 0.25f, this._ramToReturn);
+		this._ramRemainder += ramReturned;
 		if (!(this._ramRemainder > 1f))
 		{
 			return;
 		}
-		int num2 = (int) this._ramRemainder;
-		num2 = (int) Mathf.Min((float) num2, this._ramToReturn);
-		this._ramRemainder -= (float) num2;
-		this._ramToReturn -= (float) num2;
-		this.UsedRAM = Mathf.Max(0f, this.UsedRAM - (float) num2);
+		int wholeRAM = (int) this._ramRemainder;
+		wholeRAM = (int) Mathf.Min(wholeRAM, this._ramToReturn);
+		this._ramRemainder -= wholeRAM;
+		this._ramToReturn -= wholeRAM;
+		this.UsedRAM = Mathf.Max(0f, this.UsedRAM - wholeRAM);
 	}
 
 	public virtual void TakeDamage(DamagePacket packet)
@@ -317,27 +317,27 @@ public class InventoryControl : Photon.MonoBehaviour
 		{
 			return;
 		}
-		Transform transform = PhotonViewHelper.GetTransform(damageOriginator);
+		Transform originator = PhotonViewHelper.GetTransform(damageOriginator);
 		if (damage <= 0f)
 		{
 			this.DamageTaken += damage;
 		}
 		else
 		{
-			if (transform && transform.CompareTag("Player"))
+			if (originator && originator.CompareTag("Player"))
 			{
 				return;
 			}
-			float num2 = Mathf.Min(75f, 15f * Mathf.Log(this.GetAffixTotal(Affix.Defense) + 1f)) * 0.01f;
-			this.DamageTaken += damage * (1f - num2);
-			if (this.GetAffixTotal(Affix.Thorns) > 0f && transform && Vector3.Distance(this.transform.position, transform.position) < 3f)
+			float defenseReduction = Mathf.Min(75f, 15f * Mathf.Log(this.GetAffixTotal(Affix.Defense) + 1f)) * 0.01f;
+			this.DamageTaken += damage * (1f - defenseReduction);
+			if (this.GetAffixTotal(Affix.Thorns) > 0f && originator && Vector3.Distance(this.transform.position, originator.position) < 3f)
 			{
-				transform.SendMessage("TakeDamage", new DamagePacket(this.GetAffixTotal(Affix.Thorns), this.GetViewID()), SendMessageOptions.DontRequireReceiver);
+				originator.SendMessage("TakeDamage", new DamagePacket(this.GetAffixTotal(Affix.Thorns), this.GetViewID()), SendMessageOptions.DontRequireReceiver);
 			}
-			if (this.DamageTaken < (float) this.GetMaxHealth())
+			if (this.DamageTaken < this.GetMaxHealth())
 			{
 				SoundManager.Play(PrefabContainer.instance.getPlayerDamagedSound());
-				DamageFlashManager.instance.FlashDamage(transform);
+				DamageFlashManager.instance.FlashDamage(originator);
 				this.transform.SendMessage("ShortRollShake", 0.05f, SendMessageOptions.DontRequireReceiver);
 			}
 		}
@@ -345,7 +345,7 @@ public class InventoryControl : Photon.MonoBehaviour
 		{
 			this.DamageTaken = 0f;
 		}
-		else if (this.DamageTaken >= (float) this.GetMaxHealth())
+		else if (this.DamageTaken >= this.GetMaxHealth())
 		{
 			this.Die();
 		}
@@ -358,14 +358,14 @@ public class InventoryControl : Photon.MonoBehaviour
 
 	public virtual void SpawnDamageNotifications()
 	{
-		int num = (int) (this.DamageTaken - this._lastDamageTaken);
-		if (num > 0)
+		int healthChange = (int) (this.DamageTaken - this._lastDamageTaken);
+		if (healthChange > 0)
 		{
-			FloatingTextManager.instance.SpawnNotificationText("-" + num + " Health");
+			FloatingTextManager.instance.SpawnNotificationText("-" + healthChange + " Health");
 		}
-		else if (num < 0)
+		else if (healthChange < 0)
 		{
-			FloatingTextManager.instance.SpawnNotificationText("+" + (-1 * num) + " Health");
+			FloatingTextManager.instance.SpawnNotificationText("+" + (-1 * healthChange) + " Health");
 		}
 		this._lastDamageTaken = this.DamageTaken;
 	}
@@ -428,15 +428,15 @@ public class InventoryControl : Photon.MonoBehaviour
 
 	public virtual void ReduceHackTime(int enemyOriginatorViewID)
 	{
-		Transform transform = PhotonViewHelper.GetTransform(enemyOriginatorViewID);
-		if (!transform)
+		Transform originator = PhotonViewHelper.GetTransform(enemyOriginatorViewID);
+		if (!originator)
 		{
 			return;
 		}
-		BuildingManager buildingManager = (BuildingManager) transform.GetComponent(typeof(BuildingManager));
+		BuildingManager buildingManager = (BuildingManager) originator.GetComponent(typeof(BuildingManager));
 		if (!buildingManager)
 		{
-			buildingManager = (BuildingManager) transform.parent.GetComponent(typeof(BuildingManager));
+			buildingManager = (BuildingManager) originator.parent.GetComponent(typeof(BuildingManager));
 		}
 		for (int num = 0; num < this._hackLinks.length; num++)
 		{
@@ -478,7 +478,7 @@ public class InventoryControl : Photon.MonoBehaviour
 		this._buffManager.RemoveAllBuffs();
 		this.DeactivateAllItems();
 		this.CancelAllHacks();
-		this._creditsLost = (int) ((float) this.Credits * 0.1f);
+		this._creditsLost = (int) (this.Credits * 0.1f);
 		this._creditsLost = Mathf.Clamp(this._creditsLost, 0, 250000);
 		this.Credits -= this._creditsLost;
 		this.UsedRAM = 0f;
@@ -600,29 +600,29 @@ public class InventoryControl : Photon.MonoBehaviour
 
 	public virtual bool PickupItem(Item item)
 	{
-		int num;
+		bool pickedUp;
 		if (this.AddItem(item))
 		{
 			FloatingTextManager.instance.SpawnNotificationText("Picked up: " + item.getName());
-			num = 1;
+			pickedUp = true;
 		}
 		else
 		{
-			num = 0;
+			pickedUp = false;
 		}
-		return num != 0;
+		return pickedUp;
 	}
 
 	public virtual bool AddItem(Item item)
 	{
-		int num;
+		bool added;
 		if (!this.photonView.isMine)
 		{
-			num = 0;
+			added = false;
 		}
 		else if (item == null)
 		{
-			num = 0;
+			added = false;
 		}
 		else
 		{
@@ -631,70 +631,70 @@ public class InventoryControl : Photon.MonoBehaviour
 				this._haveDisplayedItemHint = true;
 				HintGUI.instance.NewHint("Protip:\nYou found an item! Press I or E to open your inventory.");
 			}
-			num = 0;
-			for (int num2 = 0; num2 < this.INVENTORY_SIZE; num2++)
+			added = false;
+			for (int i = 0; i < this.INVENTORY_SIZE; i++)
 			{
-				if (this.MainInventory[num2] != null)
+				if (this.MainInventory[i] != null)
 				{
 					continue;
 				}
-				this.MainInventory[num2] = item;
+				this.MainInventory[i] = item;
 				if (item.getRarity() == RarityType.Unique)
 				{
 					AchievementManager.instance.Achieve(AchievementIndex.Unique);
 				}
-				num = 1;
+				added = true;
 				break;
 			}
 		}
-		return num != 0;
+		return added;
 	}
 
 	public virtual bool PickupCredits(int creds)
 	{
-		int num;
+		bool pickedUp;
 		if (this.AddCredits(creds))
 		{
 			FloatingTextManager.instance.SpawnNotificationText("Picked up " + creds + " credits");
-			num = 1;
+			pickedUp = true;
 		}
 		else
 		{
-			num = 0;
+			pickedUp = false;
 		}
-		return num != 0;
+		return pickedUp;
 	}
 
 	public virtual bool AddCredits(int creds)
 	{
-		int num;
+		bool added;
 		if (!this.photonView.isMine)
 		{
-			num = 0;
+			added = false;
 		}
 		else
 		{
-			bool flag = false;
+			bool largePayment = false;
 			if (creds <= -100000)
 			{
-				flag = true;
+				largePayment = true;
 			}
 			this.Credits += creds;
 			if (this.Credits < 0)
 			{
 				this.Credits -= creds;
-				num = 0;
+				added = false;
 			}
 			else
 			{
-				if (flag)
+				if (largePayment)
 				{
 					AchievementManager.instance.Achieve(AchievementIndex.PayPal);
 				}
-				num = 1;
+				added = true;
 			}
 		}
-		return num != 0;
+		return added;
 	}
 
 	public virtual int GetCredits()
@@ -723,7 +723,7 @@ public class InventoryControl : Photon.MonoBehaviour
 
 	public virtual float GetMaxRAM()
 	{
-		return Mathf.Round((float) (this.MaxRAM + this.GetAffixTotal(Affix.RAM)) * (1f + 0.01f * this.GetAffixTotal(Affix.PercentRAM)));
+		return Mathf.Round((this.MaxRAM + this.GetAffixTotal(Affix.RAM)) * (1f + 0.01f * this.GetAffixTotal(Affix.PercentRAM)));
 	}
 
 	public virtual int GetXP()
@@ -768,32 +768,30 @@ public class InventoryControl : Photon.MonoBehaviour
 		}
 		if (shareXP)
 		{
-			Transform transform = PlayerListManager.instance.transform;
-			List<Transform> list = new List<Transform>();
-			foreach (Transform item in transform)
+			Transform players = PlayerListManager.instance.transform;
+			List<Transform> others = new List<Transform>();
+			foreach (Transform player in players)
 			{
-				Transform transform2 = item;
-				if (transform2 == this.transform)
+				if (player == this.transform)
 				{
 					continue;
 				}
-				if (Vector3.Distance(transform2.position, this.transform.position) == 0)
+				if (Vector3.Distance(player.position, this.transform.position) == 0)
 				{
 					continue;
 				}
-				list.Add(transform2);
+				others.Add(player);
 			}
-			int num = list.Count + 1;
-			value = (int) Mathf.Round(value / num);
+			int sharers = others.Count + 1;
+			value = (int) Mathf.Round(value / sharers);
 			if (value < 0)
 			{
 				Debug.Log("ERROR: XP VALUE IS NEGATIVE");
 				value = Mathf.Max(1, value);
 			}
-			foreach (Transform item2 in list)
+			foreach (Transform other in others)
 			{
-				Transform transform3 = item2;
-				transform3.SendMessage("AddXP", new XPPacket(value, false), SendMessageOptions.DontRequireReceiver);
+				other.SendMessage("AddXP", new XPPacket(value, false), SendMessageOptions.DontRequireReceiver);
 			}
 		}
 		FloatingTextManager.instance.SpawnNotificationText("Gained " + value + " XP!");
@@ -864,17 +862,17 @@ public class InventoryControl : Photon.MonoBehaviour
 	{
 		if (this.photonView.isMine)
 		{
-			float num = (float) this.MaxHealth + this.GetAffixTotal(Affix.MaxHealth);
-			num *= 1f + this.GetAffixTotal(Affix.MaxHealthPercentage) * 0.01f;
-			return (int) num;
+			float maxHealth = this.MaxHealth + this.GetAffixTotal(Affix.MaxHealth);
+			maxHealth *= 1f + this.GetAffixTotal(Affix.MaxHealthPercentage) * 0.01f;
+			return (int) maxHealth;
 		}
 		return this._networkMaxHealth;
 	}
 
 	public virtual int GetHealth()
 	{
-		int num = (int) this.DamageTaken;
-		return this.GetMaxHealth() - num;
+		int damage = (int) this.DamageTaken;
+		return this.GetMaxHealth() - damage;
 	}
 
 	public virtual float GetCritChance(Item item)
@@ -889,13 +887,13 @@ public class InventoryControl : Photon.MonoBehaviour
 
 	public virtual float GetMovementSpeed()
 	{
-		float num = this.BASE_MOVEMENT_SPEED;
-		float num2 = this.GetAffixTotal(Affix.MovementSpeed);
-		float num3 = 1f - this._buffManager.SlowAmount();
-		num *= 1f + num2 * 0.01f;
-		num *= num3;
-		num = Mathf.Min(2.5f * this.BASE_MOVEMENT_SPEED, num);
-		return num;
+		float speed = this.BASE_MOVEMENT_SPEED;
+		float speedBonus = this.GetAffixTotal(Affix.MovementSpeed);
+		float slowFactor = 1f - this._buffManager.SlowAmount();
+		speed *= 1f + speedBonus * 0.01f;
+		speed *= slowFactor;
+		speed = Mathf.Min(2.5f * this.BASE_MOVEMENT_SPEED, speed);
+		return speed;
 	}
 
 	public virtual Item GetEquippedItem(EquipmentSlot index)
@@ -905,9 +903,9 @@ public class InventoryControl : Photon.MonoBehaviour
 
 	public virtual float GetRAMPerSecond()
 	{
-		float num = this._ramPerSecond + this.GetAffixTotal(Affix.RAMPerSecond);
-		num *= 1f + 0.01f * this.GetAffixTotal(Affix.RAMPerSecondPercentage);
-		return Mathf.Round(num * 10f) / 10f;
+		float ramPerSecond = this._ramPerSecond + this.GetAffixTotal(Affix.RAMPerSecond);
+		ramPerSecond *= 1f + 0.01f * this.GetAffixTotal(Affix.RAMPerSecondPercentage);
+		return Mathf.Round(ramPerSecond * 10f) / 10f;
 	}
 
 	public virtual BuffManager GetBuffManager()
@@ -917,53 +915,53 @@ public class InventoryControl : Photon.MonoBehaviour
 
 	public virtual float GetDPS()
 	{
-		float dPSFinal = 0f;
+		float dps = 0f;
 		Item item = this.Equipment[0];
 		if (item != null)
 		{
-			dPSFinal = item.getDPSFinal();
+			dps = item.getDPSFinal();
 		}
-		return dPSFinal;
+		return dps;
 	}
 
 	public virtual float GetAffixTotal(Affix affix)
 	{
-		float num = 0f;
-		for (int num2 = 0; num2 < this.NUM_EQUIP; num2++)
+		float total = 0f;
+		for (int i = 0; i < this.NUM_EQUIP; i++)
 		{
-			if (this.Equipment[num2] != null)
+			if (this.Equipment[i] != null)
 			{
-				num += this.Equipment[num2].getAffix(affix);
+				total += this.Equipment[i].getAffix(affix);
 			}
 		}
-		num += this.GetTalent(affix);
+		total += this.GetTalent(affix);
 		if (affix == Affix.LootFind && DifficultyManager.instance != null)
 		{
-			num += DifficultyManager.instance.GetAdditionalLootFind();
+			total += DifficultyManager.instance.GetAdditionalLootFind();
 		}
-		return num;
+		return total;
 	}
 
 	public virtual float GetAffixTotal(Affix affix, Item item)
 	{
-		float num = 0f;
-		for (int num2 = 0; num2 < this.NUM_EQUIP; num2++)
+		float total = 0f;
+		for (int i = 0; i < this.NUM_EQUIP; i++)
 		{
-			if (this.Equipment[num2] == null)
+			if (this.Equipment[i] == null)
 			{
 				continue;
 			}
-			if (this.Equipment[num2] == item || ItemGenerator.IsAffixGlobal(affix) || !(this.Equipment[num2] is Weapon))
+			if (this.Equipment[i] == item || ItemGenerator.IsAffixGlobal(affix) || !(this.Equipment[i] is Weapon))
 			{
-				num += this.Equipment[num2].getAffix(affix);
+				total += this.Equipment[i].getAffix(affix);
 			}
 		}
-		num += this.GetTalent(affix);
+		total += this.GetTalent(affix);
 		if (affix == Affix.LootFind && DifficultyManager.instance != null)
 		{
-			num += DifficultyManager.instance.GetAdditionalLootFind();
+			total += DifficultyManager.instance.GetAdditionalLootFind();
 		}
-		return num;
+		return total;
 	}
 
 	public virtual void TryItemAbility(EquipmentSlot index)
@@ -998,17 +996,17 @@ public class InventoryControl : Photon.MonoBehaviour
 
 	public virtual float GetItemDeactivateTimer(EquipmentSlot index)
 	{
-		float num;
+		float timer;
 		if (this.Equipment[(int) index] == null)
 		{
-			num = 0f;
+			timer = 0f;
 		}
 		else
 		{
 			Item item = this.Equipment[(int) index];
-			num = item.DeactivateTimer();
+			timer = item.DeactivateTimer();
 		}
-		return num;
+		return timer;
 	}
 
 	public virtual void SetupAllEquippedItems()
@@ -1026,16 +1024,16 @@ public class InventoryControl : Photon.MonoBehaviour
 	{
 		ItemOrigin origin = ItemLastPosition.Origin;
 		int slot = (int) index;
-		int num;
+		bool equipped;
 		if (item.getRamConsumed() > this.GetMaxRAM())
 		{
 			FloatingTextManager.instance.SpawnNotificationText("Error! Not enough RAM to use " + item.getName());
-			num = 0;
+			equipped = false;
 		}
 		else if (item.getLevelRequirement() > this.Level)
 		{
 			FloatingTextManager.instance.SpawnNotificationText("Error! Not high enough level to use " + item.getName());
-			num = 0;
+			equipped = false;
 		}
 		else if (this.Equipment[slot] == null)
 		{
@@ -1043,52 +1041,52 @@ public class InventoryControl : Photon.MonoBehaviour
 			{
 				this.Equipment[slot] = item;
 				this.Equipment[slot].Equip(this.transform);
-				num = 1;
+				equipped = true;
 			}
 			else if ((origin == ItemOrigin.Store || origin == ItemOrigin.Buyback) && this.AddCredits(-this.BUY_MULTIPLIER * item.getValue()))
 			{
 				this.Equipment[slot] = item;
 				this.Equipment[slot].Equip(this.transform);
-				num = 1;
+				equipped = true;
 			}
 			else
 			{
-				num = 0;
+				equipped = false;
 			}
 		}
 		else
 		{
 			this.Equipment[slot].Deactivate();
-			Item item2;
+			Item swappedItem;
 			if (origin == ItemOrigin.Equipment)
 			{
-				item2 = this.Equipment[slot];
+				swappedItem = this.Equipment[slot];
 				this.Equipment[slot] = item;
 				this.Equipment[slot].Equip(this.transform);
-				this.Equipment[ItemLastPosition.Index] = item2;
+				this.Equipment[ItemLastPosition.Index] = swappedItem;
 				this.Equipment[ItemLastPosition.Index].Equip(this.transform);
-				num = 1;
+				equipped = true;
 			}
 			else if (origin == ItemOrigin.Inventory)
 			{
-				item2 = this.Equipment[slot];
+				swappedItem = this.Equipment[slot];
 				this.Equipment[slot] = item;
 				this.Equipment[slot].Equip(this.transform);
-				this.MainInventory[ItemLastPosition.Index] = item2;
+				this.MainInventory[ItemLastPosition.Index] = swappedItem;
 				this.MainInventory[ItemLastPosition.Index].Unequip();
-				num = 1;
+				equipped = true;
 			}
 			else if (origin == ItemOrigin.Store || origin == ItemOrigin.Buyback)
 			{
-				num = 0;
+				equipped = false;
 			}
 			else
 			{
 				Debug.Log("Error equipping item from unknown source");
-				num = 0;
+				equipped = false;
 			}
 		}
-		return num != 0;
+		return equipped;
 	}
 
 	public virtual bool IsEquipped(Item item)
@@ -1122,13 +1120,13 @@ public class InventoryControl : Photon.MonoBehaviour
 		{
 			return null;
 		}
-		float affix = this.Equipment[EquipIndex].getAffix(Affix.MaxHealth);
-		if (affix >= (float) this.GetHealth())
+		float healthBonus = this.Equipment[EquipIndex].getAffix(Affix.MaxHealth);
+		if (healthBonus >= this.GetHealth())
 		{
 			return null;
 		}
-		float affix2 = this.Equipment[EquipIndex].getAffix(Affix.RAM);
-		if (affix2 > this.GetRAM())
+		float ramBonus = this.Equipment[EquipIndex].getAffix(Affix.RAM);
+		if (ramBonus > this.GetRAM())
 		{
 			return null;
 		}
@@ -1161,10 +1159,10 @@ public class InventoryControl : Photon.MonoBehaviour
 
 	public virtual bool AddItem(Item item, int index, ItemPosition ItemLastPosition)
 	{
-		int num;
+		bool added;
 		if (item == null)
 		{
-			num = 0;
+			added = false;
 		}
 		else
 		{
@@ -1174,66 +1172,66 @@ public class InventoryControl : Photon.MonoBehaviour
 				if (origin == ItemOrigin.Equipment || origin == ItemOrigin.Inventory)
 				{
 					this.MainInventory[index] = item;
-					num = 1;
+					added = true;
 				}
 				else if (origin == ItemOrigin.Buyback && this.AddCredits(-1 * item.getValue()))
 				{
 					this.MainInventory[index] = item;
-					num = 1;
+					added = true;
 				}
 				else if (origin == ItemOrigin.Store && this.AddCredits(-this.BUY_MULTIPLIER * item.getValue()))
 				{
 					this.MainInventory[index] = item;
-					num = 1;
+					added = true;
 				}
 				else
 				{
-					num = 0;
+					added = false;
 				}
 			}
 			else
 			{
-				Item item2;
+				Item swappedItem;
 				if (origin == ItemOrigin.Equipment)
 				{
-					item2 = this.MainInventory[index];
-					if (item2.getRamConsumed() > this.GetMaxRAM())
+					swappedItem = this.MainInventory[index];
+					if (swappedItem.getRamConsumed() > this.GetMaxRAM())
 					{
-						FloatingTextManager.instance.SpawnNotificationText("Error! Not enough RAM to use " + item2.getName());
-						num = 0;
+						FloatingTextManager.instance.SpawnNotificationText("Error! Not enough RAM to use " + swappedItem.getName());
+						added = false;
 					}
-					else if (item2.getLevelRequirement() > this.Level)
+					else if (swappedItem.getLevelRequirement() > this.Level)
 					{
-						FloatingTextManager.instance.SpawnNotificationText("Error! Not high enough level to use " + item2.getName());
-						num = 0;
+						FloatingTextManager.instance.SpawnNotificationText("Error! Not high enough level to use " + swappedItem.getName());
+						added = false;
 					}
 					else
 					{
 						this.MainInventory[index] = item;
-						this.Equipment[ItemLastPosition.Index] = item2;
+						this.Equipment[ItemLastPosition.Index] = swappedItem;
 						this.Equipment[ItemLastPosition.Index].Equip(this.transform);
-						num = 1;
+						added = true;
 					}
 				}
 				else if (origin == ItemOrigin.Inventory)
 				{
-					item2 = this.MainInventory[index];
+					swappedItem = this.MainInventory[index];
 					this.MainInventory[index] = item;
-					this.MainInventory[ItemLastPosition.Index] = item2;
-					num = 1;
+					this.MainInventory[ItemLastPosition.Index] = swappedItem;
+					added = true;
 				}
 				else if (origin == ItemOrigin.Store || origin == ItemOrigin.Buyback)
 				{
-					num = 0;
+					added = false;
 				}
 				else
 				{
 					Debug.Log("Error equipping item from unknown source");
-					num = 0;
+					added = false;
 				}
 			}
 		}
-		return num != 0;
+		return added;
 	}
 
 	public virtual bool AddItem(Item item, ItemPosition ItemLastPosition)
@@ -1290,8 +1288,8 @@ public class InventoryControl : Photon.MonoBehaviour
 	{
 		if (this.Talents.ContainsKey(affix))
 		{
-			float num = RuntimeServices.UnboxSingle(this.Talents[affix]);
-			this.Talents[affix] = num + value;
+			float points = RuntimeServices.UnboxSingle(this.Talents[affix]);
+			this.Talents[affix] = points + value;
 		}
 		else
 		{
@@ -1345,14 +1343,14 @@ public class InventoryControl : Photon.MonoBehaviour
 
 	private int CalculateNextLevelXP()
 	{
-		float num = 200f * Mathf.Pow(1.05f, (float) Mathf.Max(this.Level - 1, 0));
-		float num2 = 100f * Mathf.Max(Mathf.Pow((float) this.Level, 1.15f) - 1f, 0f);
-		int val = (int) Mathf.Round(num + num2);
-		if (val < 0)
+		float baseXP = 200f * Mathf.Pow(1.05f, Mathf.Max(this.Level - 1, 0));
+		float levelXP = 100f * Mathf.Max(Mathf.Pow(this.Level, 1.15f) - 1f, 0f);
+		int nextLevelXP = (int) Mathf.Round(baseXP + levelXP);
+		if (nextLevelXP < 0)
 		{
-			val = 2076314996;
+			nextLevelXP = 2076314996;
 		}
-		return Mathf.Max(200, val);
+		return Mathf.Max(200, nextLevelXP);
 	}
 
 	private void CheckXPCurve()
@@ -1361,11 +1359,11 @@ public class InventoryControl : Photon.MonoBehaviour
 		{
 			return;
 		}
-		int num = this.CalculateNextLevelXP();
-		if (this.NextLevelXP != num)
+		int nextLevelXP = this.CalculateNextLevelXP();
+		if (this.NextLevelXP != nextLevelXP)
 		{
 			Debug.Log("XP curve has changed. Refunding talents!");
-			this.NextLevelXP = num;
+			this.NextLevelXP = nextLevelXP;
 			if (this.XP > this.NextLevelXP)
 			{
 				this.XP = this.NextLevelXP - 1;
@@ -1374,7 +1372,7 @@ public class InventoryControl : Photon.MonoBehaviour
 			this.Talents = new Hashtable();
 			this.MaxHealth = 100 + this.HEALTH_PER_LEVEL * this.Level;
 			this.MaxRAM = 30 + this.RAM_PER_LEVEL * this.Level;
-			this._ramPerSecond = 3.5f + this.RPS_PER_LEVEL * (float) this.Level;
+			this._ramPerSecond = 3.5f + this.RPS_PER_LEVEL * this.Level;
 		}
 	}
 
@@ -1394,8 +1392,8 @@ public class InventoryControl : Photon.MonoBehaviour
 
 	public virtual void AddImpact(ImpactPacket packet)
 	{
-		Transform transform = PhotonViewHelper.GetTransform(packet.originator);
-		if (transform && transform.CompareTag("Player") && transform != this.transform)
+		Transform originator = PhotonViewHelper.GetTransform(packet.originator);
+		if (originator && originator.CompareTag("Player") && originator != this.transform)
 		{
 			return;
 		}
@@ -1429,8 +1427,8 @@ public class InventoryControl : Photon.MonoBehaviour
 		this._impact += direction.normalized * force / this._mass;
 		if (shake)
 		{
-			float num = 0.25f * force / this._mass;
-			this.transform.SendMessage("RollShake", num, SendMessageOptions.DontRequireReceiver);
+			float shakeAmount = 0.25f * force / this._mass;
+			this.transform.SendMessage("RollShake", shakeAmount, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
