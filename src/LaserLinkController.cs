@@ -116,13 +116,12 @@ public class LaserLinkController : LinkController
 		Ray ray=new Ray(StartTransform.position,EndPoint-StartTransform.position);
 		float dist=Vector3.Distance(EndPoint,StartTransform.position);
 		LayerMask layerMask=(1<<LayerMask.NameToLayer("Enemies")|1<<LayerMask.NameToLayer("EnemySecondary"));
-		RaycastHit[] hits=null;
-		hits=Physics.SphereCastAll(ray,0.125f,dist,layerMask);
+		RaycastHit[] hits=Physics.SphereCastAll(ray,0.125f,dist,layerMask);
 		
 		Hashtable targetsHit=new Hashtable();
 		for(int i=0;i<hits.Length;i++)
 		{
-			RaycastHit hit=(RaycastHit)hits[i];
+			RaycastHit hit=hits[i];
 			if(!isFriendly(hit.transform) && !targetsHit.Contains(hit.transform.gameObject.layer==LayerMask.NameToLayer("EnemySecondary") ? hit.transform.parent : hit.transform))
 			{
 				if(hit.transform.gameObject.layer==LayerMask.NameToLayer("Enemies"))

@@ -164,9 +164,9 @@ public class LasgunLaser : LaserManager
 		
 		InvokeRepeating("PlayInFlightSound",0,0.15f);
 		
-		float tR=_lasgun.getTickRate();
+		float tickRate=_lasgun.getTickRate();
 		CheckLasgunCollision();
-		InvokeRepeating("CheckLasgunCollision",tR,tR);
+		InvokeRepeating("CheckLasgunCollision",tickRate,tickRate);
 		Sway();
 		InvokeRepeating("Sway",0.25f,0.25f);
 	}

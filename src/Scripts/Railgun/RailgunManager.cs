@@ -44,8 +44,7 @@ public class RailgunManager : LaserManager
 		var direction = transform.forward;
 		var mask = ~((1 << LayerMask.NameToLayer("Sensors")) | (1 <<
 				                      LayerMask.NameToLayer("EnemySensors")));
-		RaycastHit[] hits = null;
-		hits = Physics.RaycastAll(transform.position,direction,_range,mask);
+		RaycastHit[] hits = Physics.RaycastAll(transform.position,direction,_range,mask);
 		
 		for (var i=0;i<hits.Length;i++)
 		{
