@@ -28,8 +28,7 @@ public class CameraShakeManager : Photon.MonoBehaviour {
 	}
 	
 	void UpdateCameraPosition() {
-		Quaternion foo = Quaternion.Lerp(transform.localRotation, _targetRotation, GetCenterRatio(riseSpeed));
-		transform.localRotation = foo;
+		transform.localRotation = Quaternion.Lerp(transform.localRotation, _targetRotation, GetCenterRatio(riseSpeed));
 	}
 	
 	void DecayTargetRotation() {
