@@ -200,9 +200,9 @@ public class ShopGUI : MonoBehaviour {
                     icon = PrefabContainer.instance.getIcon(0);
                 }
 
-                Rect buttonPos = new Rect(45 * Col + 15, 45 * Row + 55, 45, 45);
+                Rect buttonPos = new Rect(_buttonWidth * Col + 15, _buttonHeight * Row + 55, _buttonWidth, _buttonHeight);
 
-                bool Unused_Variable_1 = GUI.Button(buttonPos, new GUIContent(icon, toolTip));
+                GUI.Button(buttonPos, new GUIContent(icon, toolTip));
 
                 if (buttonPos.Contains(Event.current.mousePosition))
                 {
@@ -278,9 +278,9 @@ public class ShopGUI : MonoBehaviour {
                     icon = PrefabContainer.instance.getIcon(0);
                 }
 
-                Rect buttonPos = new Rect(45 * Col + 15, 45 * Row + 55, 45, 45);
+                Rect buttonPos = new Rect(_buttonWidth * Col + 15, _buttonHeight * Row + 55, _buttonWidth, _buttonHeight);
 
-                bool Unused_Variable_1 = GUI.Button(buttonPos, new GUIContent(icon, toolTip));
+                GUI.Button(buttonPos, new GUIContent(icon, toolTip));
 
                 if (buttonPos.Contains(Event.current.mousePosition))
                 {
@@ -370,9 +370,9 @@ public class ShopGUI : MonoBehaviour {
                 icon = PrefabContainer.instance.getIcon(0);
             }
 
-            Rect buttonPos = new Rect(45 * i + 15, 20, 45, 45);
+            Rect buttonPos = new Rect(_buttonWidth * i + 15, 20, _buttonWidth, _buttonHeight);
 
-            bool Unused_Variable_1 = GUI.Button(buttonPos, new GUIContent(icon, toolTip));
+            GUI.Button(buttonPos, new GUIContent(icon, toolTip));
 
             if (buttonPos.Contains(Event.current.mousePosition))
             {
@@ -500,9 +500,9 @@ public class ShopGUI : MonoBehaviour {
                 icon = PrefabContainer.instance.getIcon(0);
             }
 
-            Rect buttonPos = new Rect(45 * Col + 15, 45 * Row + 130, 45, 45);
+            Rect buttonPos = new Rect(_buttonWidth * Col + 15, _buttonHeight * Row + 130, _buttonWidth, _buttonHeight);
 
-            bool Unused_Variable_1 = GUI.Button(buttonPos, new GUIContent(icon, toolTip));
+            GUI.Button(buttonPos, new GUIContent(icon, toolTip));
 
             if (buttonPos.Contains(Event.current.mousePosition))
             {
