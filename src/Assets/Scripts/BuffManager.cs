@@ -17,10 +17,10 @@ public class BuffManager : Photon.MonoBehaviour
 	{
 		_buffTransform = base.transform.FindChild("Buffs");
 
-		if ((bool)(UnityEngine.Object)(InventoryControl)(object)base.transform.GetComponent(typeof(InventoryControl)))
+		if (base.transform.GetComponent(typeof(InventoryControl)))
 			_isPlayer = true;
 
-		if (!(UnityEngine.Object)_buffTransform)
+		if (!_buffTransform)
 		{
 			_buffTransform = new GameObject("Buffs").transform;
 			_buffTransform.position = base.transform.position;
@@ -37,7 +37,7 @@ public class BuffManager : Photon.MonoBehaviour
 		for (int index = 0; index < _buffs.Count; index++)
 		{
 			Buff buff = _buffs[index];
-			if ((UnityEngine.Object)buff == (UnityEngine.Object)null)
+			if (buff == null)
 			{
 				_buffs.Remove(buff);
 				index--;
@@ -52,9 +52,9 @@ public class BuffManager : Photon.MonoBehaviour
 		if (!base.photonView.isMine)
 		{
 			if (_isPlayer)
-				base.photonView.RPC("AddBuffRPC", ((InventoryControl)(object)base.transform.GetComponent(typeof(InventoryControl))).GetNetworkPlayer(), buffPacket.WhichBuff, (int)buffPacket.Originator, (float)buffPacket.Effect);
+				base.photonView.RPC("AddBuffRPC", ((InventoryControl)base.transform.GetComponent(typeof(InventoryControl))).GetNetworkPlayer(), buffPacket.WhichBuff, buffPacket.Originator, buffPacket.Effect);
 			else
-				base.photonView.RPC("AddBuffRPC", PhotonTargets.MasterClient, buffPacket.WhichBuff, (int)buffPacket.Originator, (float)buffPacket.Effect);
+				base.photonView.RPC("AddBuffRPC", PhotonTargets.MasterClient, buffPacket.WhichBuff, buffPacket.Originator, buffPacket.Effect);
 			result = new BuffPacket();
 		}
 		else
@@ -97,9 +97,9 @@ public class BuffManager : Photon.MonoBehaviour
 
 		Buff currentBuff = GetBuff(type);
 
-		if (!(UnityEngine.Object)currentBuff)
+		if (!currentBuff)
 		{
-			result = (Buff)(object)(_buffTransform.gameObject.AddComponent(type));
+			result = (Buff)_buffTransform.gameObject.AddComponent(type);
 			result.Initialize(buffPacket);
 			_buffs.Add(result);
 		}
@@ -129,7 +129,7 @@ public class BuffManager : Photon.MonoBehaviour
 		for (int index = 0; index < _buffs.Count; index++)
 		{
 			Buff buff = _buffs[index];
-			if ((UnityEngine.Object)buff == (UnityEngine.Object)null)
+			if (buff == null)
 			{
 				_buffs.Remove(buff);
 				index--;
@@ -146,7 +146,7 @@ public class BuffManager : Photon.MonoBehaviour
 		for (int index = 0; index < _buffs.Count; index++)
 		{
 			Buff buff = _buffs[index];
-			if ((UnityEngine.Object)buff == (UnityEngine.Object)null)
+			if (buff == null)
 			{
 				_buffs.Remove(buff);
 				index--;
@@ -163,7 +163,7 @@ public class BuffManager : Photon.MonoBehaviour
 		for (int index = 0; index < _buffs.Count; index++)
 		{
 			Buff buff = _buffs[index];
-			if ((UnityEngine.Object)buff == (UnityEngine.Object)null)
+			if (buff == null)
 			{
 				_buffs.Remove(buff);
 				index--;
@@ -177,20 +177,20 @@ public class BuffManager : Photon.MonoBehaviour
 
 	public virtual float SlowAmount()
 	{
-		float num = default(float);
+		float slow = 0;
 		for (int index = 0; index < _buffs.Count; index++)
 		{
 			Buff buff = _buffs[index];
-			if ((UnityEngine.Object)buff == (UnityEngine.Object)null)
+			if (buff == null)
 			{
 				_buffs.Remove(buff);
 				index--;
 			}
 			else
-				num += buff.Slows();
+				slow += buff.Slows();
 		}
-		num *= 0.01f;
-		num = Mathf.Clamp(num, -2, 0.95f);
-		return num;
+		slow *= 0.01f;
+		slow = Mathf.Clamp(slow, -2, 0.95f);
+		return slow;
 	}
 }

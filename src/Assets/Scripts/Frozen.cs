@@ -24,7 +24,7 @@ public class Frozen : Buff
 	public override void Start()
 	{
 		base.Start();
-		_particle = (GameObject)(object)UnityEngine.Object.Instantiate(PrefabContainer.instance.getParticle(ParticleIndex.Ice), base.transform.position, base.transform.rotation);
+		_particle = (GameObject)UnityEngine.Object.Instantiate(PrefabContainer.instance.getParticle(ParticleIndex.Ice), base.transform.position, base.transform.rotation);
 		_particle.transform.localScale = base.transform.parent.localScale;
 		_particle.transform.parent = base.transform;
 		base.transform.parent.SendMessage("Colorize", Color.blue, SendMessageOptions.DontRequireReceiver);

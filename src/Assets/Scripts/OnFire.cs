@@ -30,15 +30,15 @@ public class OnFire : Buff
 		base.Start();
 		InvokeRepeating("DealDamage", 0.1f, _period);
 		Vector3 particlePosition = base.transform.position;
-		if ((bool)(UnityEngine.Object)base.transform.parent.collider)
+		if (base.transform.parent.collider)
 			particlePosition = base.transform.parent.collider.bounds.center;
-		_particle = (GameObject)(object)(UnityEngine.Object.Instantiate(PrefabContainer.instance.getParticle(ParticleIndex.Fire), particlePosition, base.transform.rotation));
+		_particle = (GameObject)UnityEngine.Object.Instantiate(PrefabContainer.instance.getParticle(ParticleIndex.Fire), particlePosition, base.transform.rotation);
 		_particle.transform.parent = base.transform;
 	}
 
 	public virtual void DealDamage()
 	{
-		if (!(bool)(UnityEngine.Object)base.transform.parent)
+		if (!base.transform.parent)
 			return;
 		DamagePacket damagePacket = new DamagePacket(_effect, _originator);
 		base.transform.parent.SendMessage("TakeDamage", damagePacket, SendMessageOptions.DontRequireReceiver);

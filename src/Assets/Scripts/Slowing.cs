@@ -25,7 +25,7 @@ public class Slowing : Buff
 	{
 		base.Start();
 		base.transform.parent.SendMessage("UpdateMovementSpeed", SendMessageOptions.DontRequireReceiver);
-		_particle = (GameObject)(object)(UnityEngine.Object.Instantiate(PrefabContainer.instance.getParticle(ParticleIndex.Slowed), base.transform.position, base.transform.rotation));
+		_particle = (GameObject)UnityEngine.Object.Instantiate(PrefabContainer.instance.getParticle(ParticleIndex.Slowed), base.transform.position, base.transform.rotation);
 		_particle.transform.localScale = base.transform.parent.localScale;
 		_particle.transform.parent = base.transform;
 		base.transform.parent.SendMessage("Colorize", Color.blue, SendMessageOptions.DontRequireReceiver);

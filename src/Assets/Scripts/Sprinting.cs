@@ -25,13 +25,13 @@ public class Sprinting : Buff
 	{
 		base.Start();
 		base.transform.parent.SendMessage("UpdateMovementSpeed", SendMessageOptions.DontRequireReceiver);
-		if (!(bool)(UnityEngine.Object)Camera.main)
+		if (!Camera.main)
 			return;
-		_cameraOptions = (CameraOptions)(object)(Camera.main.GetComponent(typeof(CameraOptions)));
-		if (!(bool)(UnityEngine.Object)_cameraOptions)
-			_cameraOptions = (CameraOptions)(object)((Camera.main).transform.parent.GetComponent(typeof(CameraOptions)));
-		if (!(bool)(UnityEngine.Object)_cameraOptions)
-			Debug.Log((object)"Couldn't find camera options");
+		_cameraOptions = (CameraOptions)Camera.main.GetComponent(typeof(CameraOptions));
+		if (!_cameraOptions)
+			_cameraOptions = (CameraOptions)Camera.main.transform.parent.GetComponent(typeof(CameraOptions));
+		if (!_cameraOptions)
+			Debug.Log("Couldn't find camera options");
 		else
 			_cameraOptions.AddFOVOffset(5);
 	}
@@ -42,7 +42,7 @@ public class Sprinting : Buff
 		base.transform.parent.SendMessage("UpdateMovementSpeed", SendMessageOptions.DontRequireReceiver);
 		base.transform.parent.SendMessage("ResetColor", SendMessageOptions.DontRequireReceiver);
 		base.Die();
-		if ((bool)(UnityEngine.Object)_cameraOptions)
+		if (_cameraOptions)
 			_cameraOptions.AddFOVOffset(-5);
 	}
 

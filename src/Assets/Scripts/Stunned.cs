@@ -23,7 +23,7 @@ public class Stunned : Buff
 	public override void Start()
 	{
 		base.Start();
-		_particle = (GameObject)(object)(UnityEngine.Object.Instantiate(PrefabContainer.instance.getParticle(ParticleIndex.Stunned), base.transform.position, base.transform.rotation));
+		_particle = (GameObject)UnityEngine.Object.Instantiate(PrefabContainer.instance.getParticle(ParticleIndex.Stunned), base.transform.position, base.transform.rotation);
 		_particle.transform.localScale = base.transform.parent.localScale;
 		_particle.transform.parent = base.transform;
 	}
