@@ -36,8 +36,7 @@ public class LootCubeManager : Powerup
 
     public virtual void Start()
     {
-        var local = this;
-        local.Randomize();
+        Randomize();
         _name = "Loot Cube";
     }
 
@@ -83,16 +82,15 @@ public class LootCubeManager : Powerup
 
     public virtual void SetRarity(RarityType rar, int ilevel)
     {
-        var local = this;
         rarity = rar;
         itemLevel = ilevel;
-        local.Randomize();
+        Randomize();
     }
 
     public virtual void Colorize()
     {
         if (item == null) return;
         var individualcolor = GUIHelper.TintByRarity(item);
-        body.renderer.material.SetColor("_Color", (Color) individualcolor);
+        body.renderer.material.SetColor("_Color", individualcolor);
     }
 }

@@ -29,7 +29,6 @@ public class PlayerInputControl : MonoBehaviour
 
     public virtual void Update()
     {
-        var local = this;
         if (photonView && !photonView.isMine) return;
         var gameState = GameStateMachine.instance.getstate();
         if (Input.GetKeyDown(KeyCode.F1))
@@ -101,7 +100,7 @@ public class PlayerInputControl : MonoBehaviour
         if (Input.GetButtonDown("Fire1"))
         {
             Screen.lockCursor = true;
-            local.click();
+            click();
         }
 
         if (Input.GetButton("Fire1"))
@@ -112,7 +111,7 @@ public class PlayerInputControl : MonoBehaviour
         {
             inventory.TryButtonUp(EquipmentSlot.LeftClick);
             if (inventory.GetItemDeactivateTimer(EquipmentSlot.LeftClick) != 0)
-                StartCoroutine(local.DeactivateAfterTime(EquipmentSlot.LeftClick));
+                StartCoroutine(DeactivateAfterTime(EquipmentSlot.LeftClick));
         }
         if (Input.GetButton("Fire2"))
         {
@@ -122,7 +121,7 @@ public class PlayerInputControl : MonoBehaviour
         {
             inventory.TryButtonUp(EquipmentSlot.RightClick);
             if (inventory.GetItemDeactivateTimer(EquipmentSlot.RightClick) != 0)
-                StartCoroutine(local.DeactivateAfterTime(EquipmentSlot.RightClick));
+                StartCoroutine(DeactivateAfterTime(EquipmentSlot.RightClick));
         }
         if (Input.GetButton("Ability 1"))
         {
@@ -132,7 +131,7 @@ public class PlayerInputControl : MonoBehaviour
         {
             inventory.TryButtonUp(EquipmentSlot.Button1);
             if (inventory.GetItemDeactivateTimer(EquipmentSlot.Button1) != 0)
-                StartCoroutine(local.DeactivateAfterTime(EquipmentSlot.Button1));
+                StartCoroutine(DeactivateAfterTime(EquipmentSlot.Button1));
         }
         if (Input.GetButton("Ability 2"))
         {
@@ -142,7 +141,7 @@ public class PlayerInputControl : MonoBehaviour
         {
             inventory.TryButtonUp(EquipmentSlot.Button2);
             if (inventory.GetItemDeactivateTimer(EquipmentSlot.Button2) != 0)
-                StartCoroutine(local.DeactivateAfterTime(EquipmentSlot.Button2));
+                StartCoroutine(DeactivateAfterTime(EquipmentSlot.Button2));
         }
         if (Input.GetButton("Ability 3"))
         {
@@ -152,7 +151,7 @@ public class PlayerInputControl : MonoBehaviour
         {
             inventory.TryButtonUp(EquipmentSlot.Button3);
             if (inventory.GetItemDeactivateTimer(EquipmentSlot.Button3) != 0)
-                StartCoroutine(local.DeactivateAfterTime(EquipmentSlot.Button3));
+                StartCoroutine(DeactivateAfterTime(EquipmentSlot.Button3));
         }
         if (Input.GetButton("Ability 4"))
         {
@@ -162,7 +161,7 @@ public class PlayerInputControl : MonoBehaviour
         {
             inventory.TryButtonUp(EquipmentSlot.Button4);
             if (inventory.GetItemDeactivateTimer(EquipmentSlot.Button4) != 0)
-                StartCoroutine(local.DeactivateAfterTime(EquipmentSlot.Button4));
+                StartCoroutine(DeactivateAfterTime(EquipmentSlot.Button4));
         }
         if (Input.GetButton("Ability 5"))
         {
@@ -172,7 +171,7 @@ public class PlayerInputControl : MonoBehaviour
         {
             inventory.TryButtonUp(EquipmentSlot.Button5);
             if (inventory.GetItemDeactivateTimer(EquipmentSlot.Button5) != 0)
-                StartCoroutine(local.DeactivateAfterTime(EquipmentSlot.Button5));
+                StartCoroutine(DeactivateAfterTime(EquipmentSlot.Button5));
         }
         if (Input.GetButton("Sprint"))
         {
@@ -182,7 +181,7 @@ public class PlayerInputControl : MonoBehaviour
         {
             inventory.TryButtonUp(EquipmentSlot.Shift);
             if (inventory.GetItemDeactivateTimer(EquipmentSlot.Shift) != 0)
-                StartCoroutine(local.DeactivateAfterTime(EquipmentSlot.Shift));
+                StartCoroutine(DeactivateAfterTime(EquipmentSlot.Shift));
         }
         if (Input.GetButton("Jump"))
         {
@@ -192,21 +191,19 @@ public class PlayerInputControl : MonoBehaviour
         {
             inventory.TryButtonUp(EquipmentSlot.Space);
             if (inventory.GetItemDeactivateTimer(EquipmentSlot.Space) != 0)
-                StartCoroutine(local.DeactivateAfterTime(EquipmentSlot.Space));
+                StartCoroutine(DeactivateAfterTime(EquipmentSlot.Space));
         }
         if (PlayerPrefsX.GetBool("Flight Mode") && PhotonNetwork.offlineMode)
         {
             if (Input.GetButton("Jump"))
             {
-                var r = Player.position.y + 10*Time.deltaTime;
                 var upPosition = Player.position;
-                upPosition.y = r;
+                upPosition.y += 10*Time.deltaTime;
                 Player.position = upPosition;
             } else if (Input.GetKey(KeyCode.LeftControl))
             {
-                var d = Player.position.y - 10*Time.deltaTime;
                 var downPosition = Player.position;
-                downPosition.y = d;
+                downPosition.y -= 10*Time.deltaTime;
                 Player.position = downPosition;
             }
         }
