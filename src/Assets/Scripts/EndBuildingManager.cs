@@ -59,14 +59,14 @@ public class EndBuildingManager : BuildingManager
 
     public virtual void SpawnRooftopLootCube()
     {
-        var position1 = new Vector3(transform.position.x, _boundingBox.size.y + 1,
+        var cubePosition = new Vector3(transform.position.x, _boundingBox.size.y + 1,
             transform.position.z);
-        cube = SpawnManager.LocalSpawn(PrefabContainer.instance.getPowerup(0), position1, Quaternion.identity);
+        cube = SpawnManager.LocalSpawn(PrefabContainer.instance.getPowerup(0), cubePosition, Quaternion.identity);
         var component = (LootCubeManager) cube.GetComponent(typeof (LootCubeManager));
         component.SetRarity(RarityType.Epic, 100);
         component.DontDie();
         cube.transform.parent = transform;
-        holo = SpawnManager.LocalSpawn(PrefabContainer.instance.getHologram(), position1, Quaternion.identity);
+        holo = SpawnManager.LocalSpawn(PrefabContainer.instance.getHologram(), cubePosition, Quaternion.identity);
         holo.transform.parent = transform;
     }
 

@@ -11,9 +11,9 @@ public class JumpBuildingManager : BuildingManager
     public override void Start()
     {
         var position = transform.position;
-        var position1 = new Vector3(position.x, _boundingBox.size.y + 1,
+        var cubePosition = new Vector3(position.x, _boundingBox.size.y + 1,
             position.z);
-        cube = SpawnManager.LocalSpawn(PrefabContainer.instance.getPowerup(0), position1, Quaternion.identity);
+        cube = SpawnManager.LocalSpawn(PrefabContainer.instance.getPowerup(0), cubePosition, Quaternion.identity);
         var component = (LootCubeManager) cube.GetComponent(typeof (LootCubeManager));
         component.SetRarity(RarityType.Uncommon, 25);
         component.DontDie();
@@ -26,21 +26,15 @@ public class JumpBuildingManager : BuildingManager
         transform.position = new Vector3(rect.center.x, 0.001f, rect.center.y);
         if (transform.position.x%2.0 == 0.0)
         {
-            var num = transform.position.x + 0.5f;
-            var vector3 = this.transform.position;
-            var f1 = num;
-            Vector3 vector31;
-            vector3.x = f1;
-            transform.position = vector31 = vector3;
+            var position = this.transform.position;
+            position.x += 0.5f;
+            transform.position = position;
         }
         if (transform.position.z%2.0 == 0.0)
         {
-            var num = this.transform.position.z + 0.5f;
-            var vector3 = this.transform.position;
-            var f2 = num;
-            Vector3 vector31;
-            vector3.z = f2;
-            transform.position = vector31 = vector3;
+            var position = this.transform.position;
+            position.z += 0.5f;
+            transform.position = position;
         }
         var bounds = new Bounds(transform.position, Vector3.zero);
         var componentsInChildren = GetComponentsInChildren(typeof (Transform));
