@@ -15,18 +15,18 @@ public class LotMaker : MonoBehaviour
     public virtual UnityScript.Lang.Array CreateLotsOnTerrain(Terrain terrain)
     {
         this.lots = new UnityScript.Lang.Array();
-        var num1 = terrain.transform.position.x;
-        var num2 = terrain.transform.position.z;
+        var x = terrain.transform.position.x;
+        var z = terrain.transform.position.z;
         var width = terrain.terrainData.size.x;
         var height = terrain.terrainData.size.z;
-        CreateLotsFromRoads(new Rect(num1, num2, width, height));
+        CreateLotsFromRoads(new Rect(x, z, width, height));
         return lots;
     }
 
     private void CreateLotsOnRect(Rect rect)
     {
-        var num1 = 30f;
-        if (rect.width < num1 || rect.height < num1)
+        var minSize = 30f;
+        if (rect.width < minSize || rect.height < minSize)
         {
             rect.width = rect.width - 4f;
             rect.height = rect.height - 4f;
@@ -34,29 +34,29 @@ public class LotMaker : MonoBehaviour
         }
         else
         {
-            var num2 = UnityEngine.Random.Range(0, 2);
+            var axis = UnityEngine.Random.Range(0, 2);
             if (rect.width > rect.height)
-                num2 = 0;
+                axis = 0;
             else if (rect.height > rect.width)
-                num2 = 1;
-            var num3 = 5;
-            if (num2 == 0)
+                axis = 1;
+            var jitter = 5;
+            if (axis == 0)
             {
-                var num4 = (int) (rect.width*0.5);
-                var num5 = UnityEngine.Random.Range(num4 - num3, num4 + num3);
-                var rect1 = new Rect(rect.x, rect.y, num5, rect.height);
-                var rect2 = new Rect(rect.x + num5, rect.y, rect.width - num5, rect.height);
+                var half = (int) (rect.width*0.5);
+                var split = UnityEngine.Random.Range(half - jitter, half + jitter);
+                var rect1 = new Rect(rect.x, rect.y, split, rect.height);
+                var rect2 = new Rect(rect.x + split, rect.y, rect.width - split, rect.height);
                 CreateLotsOnRect(rect1);
                 CreateLotsOnRect(rect2);
             }
             else
             {
-                if (num2 != 1)
+                if (axis != 1)
                     return;
-                var num4 = (int) (rect.height*0.5);
-                var num5 = UnityEngine.Random.Range(num4 - num3, num4 + num3);
-                var rect1 = new Rect(rect.x, rect.y, rect.width, num5);
-                var rect2 = new Rect(rect.x, rect.y + num5, rect.width, rect.height - num5);
+                var half = (int) (rect.height*0.5);
+                var split = UnityEngine.Random.Range(half - jitter, half + jitter);
+                var rect1 = new Rect(rect.x, rect.y, rect.width, split);
+                var rect2 = new Rect(rect.x, rect.y + split, rect.width, rect.height - split);
                 CreateLotsOnRect(rect1);
                 CreateLotsOnRect(rect2);
             }
@@ -65,41 +65,41 @@ public class LotMaker : MonoBehaviour
 
     private void CreateLotsFromRoads(Rect rect)
     {
-        var num1 = 10;
-        var num2 = 33;
-        var num3 = 5;
+        var roadWidth = 10;
+        var minSize = 33;
+        var minLotSize = 5;
         if (Mathf.Abs(rect.x) < 30.0 || Mathf.Abs(rect.y) < 30.0)
-            num2 = 20;
-        if (rect.width < num2 || rect.height < num2)
+            minSize = 20;
+        if (rect.width < minSize || rect.height < minSize)
         {
-            rect.width = rect.width - num1;
-            rect.height = rect.height - num1;
-            if (rect.width < num3 || rect.height < num3)
+            rect.width = rect.width - roadWidth;
+            rect.height = rect.height - roadWidth;
+            if (rect.width < minLotSize || rect.height < minLotSize)
                 return;
             lots.Add(rect);
         }
         else
         {
-            var num4 = UnityEngine.Random.Range(0, 2);
+            var axis = UnityEngine.Random.Range(0, 2);
             if (rect.width > rect.height)
-                num4 = 0;
+                axis = 0;
             else if (rect.height > rect.width)
-                num4 = 1;
-            if (num4 == 0)
+                axis = 1;
+            if (axis == 0)
             {
-                var num5 = (int) (rect.width*0.5);
-                var rect1 = new Rect(rect.x, rect.y, num5, rect.height);
-                var rect2 = new Rect(rect.x + num5, rect.y, rect.width - num5, rect.height);
+                var half = (int) (rect.width*0.5);
+                var rect1 = new Rect(rect.x, rect.y, half, rect.height);
+                var rect2 = new Rect(rect.x + half, rect.y, rect.width - half, rect.height);
                 CreateLotsFromRoads(rect1);
                 CreateLotsFromRoads(rect2);
             }
             else
             {
-                if (num4 != 1)
+                if (axis != 1)
                     return;
-                var num5 = (int) (rect.height*0.5);
-                var rect1 = new Rect(rect.x, rect.y, rect.width, num5);
-                var rect2 = new Rect(rect.x, rect.y + num5, rect.width, rect.height - num5);
+                var half = (int) (rect.height*0.5);
+                var rect1 = new Rect(rect.x, rect.y, rect.width, half);
+                var rect2 = new Rect(rect.x, rect.y + half, rect.width, rect.height - half);
                 CreateLotsFromRoads(rect1);
                 CreateLotsFromRoads(rect2);
             }
@@ -117,10 +117,10 @@ public class LotMaker : MonoBehaviour
 
     private void CreateLineRenderer(Rect rect)
     {
-        var num = 4;
+        var corners = 4;
         var gameObject = new GameObject("rect");
         var lineRenderer = (LineRenderer) gameObject.AddComponent(typeof (LineRenderer));
-        lineRenderer.SetVertexCount(num + 1);
+        lineRenderer.SetVertexCount(corners + 1);
         lineRenderer.SetPosition(0, new Vector3(rect.x, 0.25f, rect.y));
         lineRenderer.SetPosition(1, new Vector3(rect.x + rect.width, 0.25f, rect.y));
         lineRenderer.SetPosition(2, new Vector3(rect.x + rect.width, 0.25f, rect.y + rect.height));
