@@ -8,15 +8,15 @@ public class NameMeaning
     public string text;
     public UnityScript.Lang.Array meanings;
     public bool plural;
-    private bool br;
+    private bool _initialized;
 
     public NameMeaning(string name, Meaning what1)
     {
-        if (br)
+        if (_initialized)
         {
         }
         else
-            br = true;
+            _initialized = true;
         text = name;
         meanings = new UnityScript.Lang.Array();
         if (what1 == Meaning.nothing)
@@ -26,11 +26,11 @@ public class NameMeaning
 
     public NameMeaning(string name, Meaning what1, Meaning what2)
     {
-        if (br)
+        if (_initialized)
         {
         }
         else
-            br = true;
+            _initialized = true;
         text = name;
         meanings = new UnityScript.Lang.Array();
         if (what1 != Meaning.nothing)
@@ -42,11 +42,11 @@ public class NameMeaning
 
     public NameMeaning(string name, Meaning what1, bool isPlural)
     {
-        if (br)
+        if (_initialized)
         {
         }
         else
-            br = true;
+            _initialized = true;
         text = name;
         meanings = new UnityScript.Lang.Array();
         if (what1 != Meaning.nothing)
@@ -56,11 +56,11 @@ public class NameMeaning
 
     public NameMeaning(string name, Meaning what1, Meaning what2, bool isPlural)
     {
-        if (br)
+        if (_initialized)
         {
         }
         else
-            br = true;
+            _initialized = true;
         text = name;
         meanings = new UnityScript.Lang.Array();
         if (what1 != Meaning.nothing)
