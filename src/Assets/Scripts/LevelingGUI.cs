@@ -232,8 +232,8 @@ public class LevelingGUI : MonoBehaviour {
 		}
 		GUILayout.EndHorizontal();
 		var currentSave = PlayerPrefs.GetString("CurrentSave", string.Empty);
-		var _name = PlayerPrefs.GetString(currentSave + "SaveName", string.Empty);
-		GUILayout.Label("Handle: " + _name);
+		var handle = PlayerPrefs.GetString(currentSave + "SaveName", string.Empty);
+		GUILayout.Label("Handle: " + handle);
 		if (_maximizeAffixWindow){
 			GUILayout.Label("Level: " + inventory.GetLevel());
 			Item weapon = inventory.Equipment[0];
