@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
 
@@ -61,114 +60,111 @@ public class InfoTerminalManager : MonoBehaviour
     {
         if (!_parentBuilding)
             return;
-        var str1 = _parentBuilding.getName();
+        var buildingName = _parentBuilding.getName();
         _text = string.Empty;
         if (!_parentBuilding.getNameIsPlural())
             _text = "The ";
-        _text = (string) RuntimeServices.op_Addition(_text, RuntimeServices.op_Addition(str1, " specializes in "));
+        _text += buildingName + " specializes in ";
         var meanings = _parentBuilding.getNameMeanings();
         var index1 = UnityEngine.Random.Range(0, 10)%meanings.length;
         var meaning1 = (Meaning) meanings[index1];
         if (meaning1 == Meaning.nothing)
             meaning1 = (Meaning) UnityEngine.Random.Range(0, 6);
-        string[] strArray1 = {string.Empty};
+        string[] verbs = {string.Empty};
         switch (meaning1)
         {
             case Meaning.space:
-                strArray1 = new[] {"constructing", "building", "orbiting", "launching"};
+                verbs = new[] {"constructing", "building", "orbiting", "launching"};
                 break;
             case Meaning.weapons:
-                strArray1 = new[] {"weaponizing", "fabbing", "creating", "manufacturing"};
+                verbs = new[] {"weaponizing", "fabbing", "creating", "manufacturing"};
                 break;
             case Meaning.country:
-                strArray1 = new[] {"nationalizing", "seizing", "defending"};
+                verbs = new[] {"nationalizing", "seizing", "defending"};
                 break;
             case Meaning.tech:
-                strArray1 = new[] {"designing", "fabbing", "constructing", "assembling", "3D printing"};
+                verbs = new[] {"designing", "fabbing", "constructing", "assembling", "3D printing"};
                 break;
             case Meaning.biology:
-                strArray1 = new[] {"growing", "splicing", "generating"};
+                verbs = new[] {"growing", "splicing", "generating"};
                 break;
             case Meaning.bank:
-                strArray1 = new[]
+                verbs = new[]
                 {
                     "purchasing", "hoarding", "selling", "uncovering", "discovering", "hiding"
                 };
                 break;
         }
-        _text = (string) RuntimeServices.op_Addition(_text,
-            RuntimeServices.op_Addition(strArray1[UnityEngine.Random.Range(0, strArray1.Length)], " "));
+        _text += verbs[UnityEngine.Random.Range(0, verbs.Length)] + " ";
         var index2 = (index1 + 1)%meanings.length;
         var meaning2 = (Meaning) meanings[index2];
         if (meaning2 == Meaning.nothing)
             meaning2 = (Meaning) UnityEngine.Random.Range(0, 6);
-        string[] strArray2 = {string.Empty};
+        string[] adjectives = {string.Empty};
         switch (meaning2)
         {
             case Meaning.space:
-                strArray2 = new[]
+                adjectives = new[]
                 {"epic", "spaced-based", "orbital", "flying", "Zero-G", "giant", "enormous", "gigantic"};
                 break;
             case Meaning.weapons:
-                strArray2 = new[] {"lethal", "deadly", "'non-lethal'"};
+                adjectives = new[] {"lethal", "deadly", "'non-lethal'"};
                 break;
             case Meaning.country:
-                strArray2 = new[] {"government", "national", "private"};
+                adjectives = new[] {"government", "national", "private"};
                 break;
             case Meaning.tech:
-                strArray2 = new[]
+                adjectives = new[]
                 {"epic", "high-tech", "cutting-edge", "quantum", "tiny", "miniature", "quantum"};
                 break;
             case Meaning.biology:
-                strArray2 = new[] {"biological", "human", "animal", "hybrid"};
+                adjectives = new[] {"biological", "human", "animal", "hybrid"};
                 break;
             case Meaning.bank:
-                strArray2 = new[]
+                adjectives = new[]
                 {"lucrative", "expensive", "valuable", "sensitive", "secret", "hidden", "cryptographic"};
                 break;
         }
-        _text = (string) RuntimeServices.op_Addition(_text,
-            RuntimeServices.op_Addition(strArray2[UnityEngine.Random.Range(0, strArray2.Length)], " "));
+        _text += adjectives[UnityEngine.Random.Range(0, adjectives.Length)] + " ";
         var index3 = (index2 + 1)%meanings.length;
         var meaning3 = (Meaning) meanings[index3];
         if (meaning3 == Meaning.nothing)
             meaning3 = (Meaning) UnityEngine.Random.Range(0, 6);
-        string[] strArray3 = {string.Empty};
+        string[] products = {string.Empty};
         switch (meaning3)
         {
             case Meaning.space:
-                strArray3 = new[]
+                products = new[]
                 {"space stations", "orbital fortresses", "dwarf planets", "satellites", "megaconstructs"};
                 break;
             case Meaning.weapons:
-                strArray3 = new[] {"arms", "munitions", "weapons"};
+                products = new[] {"arms", "munitions", "weapons"};
                 break;
             case Meaning.tech:
-                strArray3 = new[]
+                products = new[]
                 {"circuitry", "mechanisms", "mechs", "bots", "robots", "androids", "devices", "nanites"};
                 break;
             case Meaning.biology:
-                strArray3 = new[] {"wetware", "organs", "body parts", "eyes", "musculature", "DNA"};
+                products = new[] {"wetware", "organs", "body parts", "eyes", "musculature", "DNA"};
                 break;
             case Meaning.bank:
-                strArray3 = new[] {"assets", "stocks", "bonds", "advertisements", "information", "info", "biz"};
+                products = new[] {"assets", "stocks", "bonds", "advertisements", "information", "info", "biz"};
                 break;
             case Meaning.country:
-                strArray3 = new[] {"territory", "citizens", "phyles"};
+                products = new[] {"territory", "citizens", "phyles"};
                 break;
         }
-        _text = (string) RuntimeServices.op_Addition(_text,
-            RuntimeServices.op_Addition(strArray3[UnityEngine.Random.Range(0, strArray3.Length)], ". "));
-        _text = (string) RuntimeServices.op_Addition(_text, "They are also rumored to ");
+        _text += products[UnityEngine.Random.Range(0, products.Length)] + ". ";
+        _text += "They are also rumored to ";
         var index4 = (index3 + 1)%meanings.length;
         var meaning4 = (Meaning) meanings[index4];
         if (meaning4 == Meaning.nothing)
             meaning4 = (Meaning) UnityEngine.Random.Range(0, 6);
-        string[] strArray4 = {string.Empty};
+        string[] rumors = {string.Empty};
         switch (meaning4)
         {
             case Meaning.space:
-                strArray4 = new[]
+                rumors = new[]
                 {
                     "cause large-scale environmental devastation.", "be building an ion cannon.",
                     "be getting reeeeeal weird up there in space.", "have secretly been in contact with aliens.",
@@ -176,7 +172,7 @@ public class InfoTerminalManager : MonoBehaviour
                 };
                 break;
             case Meaning.weapons:
-                strArray4 = new[]
+                rumors = new[]
                 {
                     "provide assassins for hire.", "create weapons outlawed by the Protocol.",
                     "test their inventions on transients.", "have invented the vuvuzela.",
@@ -185,7 +181,7 @@ public class InfoTerminalManager : MonoBehaviour
                 };
                 break;
             case Meaning.tech:
-                strArray4 = new[]
+                rumors = new[]
                 {
                     "be hiding a facility constructing giant robots.", "tinker with outlawed AI.",
                     "focus entirely on copying other corporation's technology.",
@@ -197,7 +193,7 @@ public class InfoTerminalManager : MonoBehaviour
                 };
                 break;
             case Meaning.biology:
-                strArray4 = new[]
+                rumors = new[]
                 {
                     "attempt to control people via neuroimplants.", "cause large-scale environmental devastation.",
                     "harvest orphan organs.", "be controlled by gene-spliced lizard people.",
@@ -207,7 +203,7 @@ public class InfoTerminalManager : MonoBehaviour
                 };
                 break;
             case Meaning.bank:
-                strArray4 = new[]
+                rumors = new[]
                 {
                     "require that people use their bodies as loan collateral.",
                     "cause 'Natural' disasters in order to gouge nearby populations.",
@@ -218,7 +214,7 @@ public class InfoTerminalManager : MonoBehaviour
                 };
                 break;
             case Meaning.country:
-                strArray4 = new[]
+                rumors = new[]
                 {
                     "foment rebellion in unfriendly nations and corporations.",
                     "research horrifing new medical procedures on their own citizens.",
@@ -227,46 +223,45 @@ public class InfoTerminalManager : MonoBehaviour
                 };
                 break;
         }
-        _text = (string) RuntimeServices.op_Addition(_text,
-            strArray4[UnityEngine.Random.Range(0, strArray4.Length)]);
-        if (str1.Contains("Lizzip"))
-            _text = (string) RuntimeServices.op_Addition(str1,
+        _text += rumors[UnityEngine.Random.Range(0, rumors.Length)];
+        if (buildingName.Contains("Lizzip"))
+            _text = string.Concat(buildingName,
                 " specializes in creating top-of-the-line human-machine interfaces and cybernetics. This corporation has nearly cornered the market, which is not surprising given the rumor that they reportedly control people's buying habits via their implants.");
-        else if (str1.Contains("Vinhcorp Pharma"))
-            _text = (string) RuntimeServices.op_Addition(str1,
+        else if (buildingName.Contains("Vinhcorp Pharma"))
+            _text = string.Concat(buildingName,
                 " is known primarily for P-H03N1X, a high demand drug that invigorates the body but sometimes turns people ginger. And evil.");
-        else if (str1.Contains("Nap"))
-            _text = (string) RuntimeServices.op_Addition(str1,
+        else if (buildingName.Contains("Nap"))
+            _text = string.Concat(buildingName,
                 " serves advertisements to people against their will while they sleep. They are also rumored to be training sleeper agents disguised as cooks.");
-        else if (str1.Contains("Marestorm"))
-            _text = (string) RuntimeServices.op_Addition(str1,
+        else if (buildingName.Contains("Marestorm"))
+            _text = string.Concat(buildingName,
                 " started off as Marestorm Games in the early '10s, but quickly transitioned to creating training simulations for private military corporations. Rumor has it their murderous work contains code untouched since 2014.");
-        else if (str1.Contains("Smash/Riot"))
-            _text = (string) RuntimeServices.op_Addition(str1,
+        else if (buildingName.Contains("Smash/Riot"))
+            _text = string.Concat(buildingName,
                 " specializes in hostile cyberbrain takeovers utilizing their advanced Trisector module, which is rumored to now include accelerated cyberbrain defense piercing and control.");
-        else if (str1.Contains("Pelagic"))
-            _text = (string) RuntimeServices.op_Addition(str1,
+        else if (buildingName.Contains("Pelagic"))
+            _text = string.Concat(buildingName,
                 " specializes both cyberpsace and high seas piracy. Their flagship is called The Luminux. Despite being cheerfully colorful, it is exceedingly dangerous.");
-        else if (str1.Contains("W01Fx10"))
-            _text = (string) RuntimeServices.op_Addition(str1,
+        else if (buildingName.Contains("W01Fx10"))
+            _text = string.Concat(buildingName,
                 "'s androids are rumored to contain secret assassination protocols. Supposedly, the stealthy androids will reduce their victims to piles of ash.");
-        else if (str1.Contains("RhyssCorp"))
-            _text = (string) RuntimeServices.op_Addition(str1,
+        else if (buildingName.Contains("RhyssCorp"))
+            _text = string.Concat(buildingName,
                 " is a weapon manufacturing group specializing in exotic weaponry. These weapons are rumored to be unreliable, sometimes killing the user and anyone around them, but no hard evidence of this exists");
-        else if (str1.Contains("Iwasa"))
-            _text = (string) RuntimeServices.op_Addition(str1,
+        else if (buildingName.Contains("Iwasa"))
+            _text = string.Concat(buildingName,
                 " deals in ancient Japanese weapons. They are also reported to be working on hush-projects cloning Musashi Miyamoto and other samurai for use as assassins.");
-        else if (str1.Contains("Made in DNA"))
-            _text = (string) RuntimeServices.op_Addition(str1,
+        else if (buildingName.Contains("Made in DNA"))
+            _text = string.Concat(buildingName,
                 " started as an adult science fiction focusing on transhuman themes, but quickly moved into making posthuman escort androids a reality.");
-        else if (str1.Contains("Kactus"))
+        else if (buildingName.Contains("Kactus"))
             _text =
                 "Kactus Organizational Terrorism Protection! Do your Employees keep going Rogue? Gamify your workplace now! Reward menial tasks with our ‘XP’ system, monitor key strokes with our ‘Cheat prevention’ software then combine it with our automated hallway turrets and ‘Whack the mole’ corporate enforcement program and you can say goodbye to industrial espionage for good! Come try Kactus Games. A psych evaluation has never been so much fun!";
-        else if (str1.Contains("Channel 4047"))
+        else if (buildingName.Contains("Channel 4047"))
             _text =
                 "Channel 4047 started on distributors like Youtube, but quickly moved to the EyeTron and CyberNet. Theories of exotic retention technology have been supported by anecdotes of people sitting mindlessly, staring Channel 4047 for hours, as if hypnotized.";
-        else if (str1.Contains("Toma-Bot"))
-            _text = (string) RuntimeServices.op_Addition(str1,
+        else if (buildingName.Contains("Toma-Bot"))
+            _text = string.Concat(buildingName,
                 " specializes in creating semi-sentient mechanical lifeforms designed to take over menial tasks. Unfortunately, they sometimes attempt to replace their owners entirely.");
     }
 }
