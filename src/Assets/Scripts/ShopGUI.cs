@@ -421,7 +421,7 @@ public class ShopGUI : MonoBehaviour {
 
             GUI.skin.label.alignment = TextAnchor.MiddleCenter;
 
-            GUI.Label(new Rect(15 + (45 * i), 63, 45, 30), numbers[i]);
+            GUI.Label(new Rect(15 + (_buttonWidth * i), 63, _buttonWidth, 30), numbers[i]);
 
             GUI.skin.label.alignment = oldAlignment;
         }
