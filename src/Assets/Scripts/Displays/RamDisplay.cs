@@ -42,7 +42,7 @@ public class RamDisplay : MonoBehaviour {
 	}
 	
 	public virtual void Awake () {
-		instance = (RamDisplay)FindObjectOfType(typeof(RamDisplay)) as RamDisplay;
+		instance = (RamDisplay)FindObjectOfType(typeof(RamDisplay));
 		if(instance == null) 
 			Debug.Log("Could not locate a RamDisplay object. \n" +
 				"You must have exactly one RamDisplay in the scene.");
@@ -217,7 +217,7 @@ public class RamDisplay : MonoBehaviour {
 		int ww = w - spacer*2;
 		int wh = 15;
 		
-		float percent = Mathf.Clamp(((float)link.GetTimeElapsed() / (float)link.GetHackLength()), 0, 1);
+		float percent = Mathf.Clamp((link.GetTimeElapsed() / link.GetHackLength()), 0, 1);
 		float raw_seconds = link.GetTimeRemaining();
 		float seconds = Mathf.Floor(raw_seconds / 60);
 		float ms_seconds = Mathf.Floor(raw_seconds % 60);

@@ -34,7 +34,7 @@ public class FPSGUI : MonoBehaviour
 		box_width = 110 * UI_Scale;
 		box_height = 40 * UI_Scale;
 		spacer = 10 * UI_Scale;
-		bar_width = box_width - 2.50f * (float)spacer;
+		bar_width = box_width - 2.50f * spacer;
 		bar_height = 15 * UI_Scale;
 		updateInterval = 0.5f;
 		_fpsText = string.Empty;

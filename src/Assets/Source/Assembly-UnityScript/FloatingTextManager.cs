@@ -128,7 +128,7 @@ public class FloatingTextManager : MonoBehaviour
 
 	public virtual void spawnCritText(float points, Vector3 location)
 	{
-		spawnFloatingText(points, location, Color.red, (int)((float)DefaultTextSize * 1.50f));
+		spawnFloatingText(points, location, Color.red, (int)(DefaultTextSize * 1.50f));
 	}
 
 	public virtual void spawnFloatingText(float points, Vector3 location, Color color, int fontSize)

@@ -77,7 +77,7 @@ public static class GUIHelper
 		int num = 45;
 		GUI.depth = 0;
 		GUI.backgroundColor = TintByRarity(item);
-		Rect position = ClampToScreen(new Rect(Input.mousePosition.x - (float)num * 0.50f, Screen.height - Input.mousePosition.y - (float)num * 0.50f, num, num));
+		Rect position = ClampToScreen(new Rect(Input.mousePosition.x - num * 0.50f, Screen.height - Input.mousePosition.y - num * 0.50f, num, num));
 		GUILayout.BeginArea(position);
 		GUILayout.Box(item.getIcon());
 		GUILayout.EndArea();

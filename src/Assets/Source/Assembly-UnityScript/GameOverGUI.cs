@@ -77,7 +77,7 @@ public class GameOverGUI : MonoBehaviour
 			_haveFlavorText = true;
 		}
 		GUISkin solidSkin = PrefabContainer.instance.getSolidSkin();
-		if ((bool)solidSkin)
+		if (solidSkin)
 		{
 			GUI.skin = solidSkin;
 		}

@@ -73,7 +73,7 @@ public class HintGUI : Photon.MonoBehaviour
 		{
 			skin = PrefabContainer.instance.getSolidSkin();
 		}
-		if ((bool)skin)
+		if (skin)
 		{
 			GUI.skin = skin;
 		}

@@ -39,7 +39,7 @@ public class Kokinator : Shotgun {
 		
 		var payloads = ItemValuesManager.instance.CustomUniquePayloads["Kokinator"] as System.Collections.Generic.List<PayloadValues>;
 		var randIndex = Random.Range(0, payloads.Count);
-		var payload = payloads[randIndex] as PayloadValues;
+		var payload = payloads[randIndex];
 		
 		var speedRatio = 1/payload.speedRatio;
 		_cooldown *= speedRatio;

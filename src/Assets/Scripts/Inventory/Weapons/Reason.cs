@@ -25,7 +25,7 @@ public class Reason : Weapon {
 		
 		var payloads = ItemValuesManager.instance.CustomUniquePayloads["Reason"] as System.Collections.Generic.List<PayloadValues>;
 		var randIndex = Random.Range(0, payloads.Count);
-		var payload = payloads[randIndex] as PayloadValues;
+		var payload = payloads[randIndex];
 		
 		_projectileType = payload.projectileType;
 		_icon = payload.icon;

@@ -28,7 +28,7 @@ public class SilverHammer : Weapon {
 		
 		var payloads = ItemValuesManager.instance.CustomUniquePayloads["SilverHammer"] as System.Collections.Generic.List<PayloadValues>;
 		var randIndex = Random.Range(0, payloads.Count);
-		var payload = payloads[randIndex] as PayloadValues;
+		var payload = payloads[randIndex];
 		
 		_projectileType = payload.projectileType;
 		_icon = payload.icon;

@@ -26,7 +26,7 @@ public class SpiderMine : Mine {
 		
 		var payloads = ItemValuesManager.instance.CustomUniqueWeapons["SpiderMine"] as System.Collections.Generic.List<PayloadValues>;
 		var randIndex = Random.Range(0, payloads.Count);
-		var payload = payloads[randIndex] as PayloadValues;
+		var payload = payloads[randIndex];
 
 		_icon = payload.icon;
 		_name = payload.names[(int)_rarity];

@@ -19,7 +19,7 @@ public class ValentynsLoveBeam : Lasgun {
 
 		var payloads = ItemValuesManager.instance.CustomUniqueWeapons["FireLasgun"] as System.Collections.Generic.List<PayloadValues>;
 		var randIndex = Random.Range(0, payloads.Count);
-		var payload = payloads[randIndex] as PayloadValues;
+		var payload = payloads[randIndex];
 
 		_name = payload.names[(int)_rarity];
 		_projectileType = payload.projectileType;
