@@ -251,9 +251,8 @@ _windowed = UnityEngine.GUILayout.Toggle(_windowed, "Windowed Mode");
 UnityEngine.GUILayout.EndHorizontal();
 if (!_vsync) {
 	UnityEngine.GUILayout.BeginHorizontal();
-	float _tR = _targetFrameRate;
 	UnityEngine.GUILayout.Label(Boo.Lang.Runtime.RuntimeServices.op_Addition("Max Frame Rate: ",_targetFrameRate));
-	_targetFrameRate = UnityEngine.Mathf.RoundToInt(UnityEngine.GUILayout.HorizontalSlider(_tR, 10.0f, 240.0f, UnityEngine.GUILayout.Width(150)));
+	_targetFrameRate = UnityEngine.Mathf.RoundToInt(UnityEngine.GUILayout.HorizontalSlider(_targetFrameRate, 10.0f, 240.0f, UnityEngine.GUILayout.Width(150)));
 	UnityEngine.GUILayout.EndHorizontal();
 }
 UnityEngine.GUILayout.BeginHorizontal();

@@ -77,9 +77,7 @@ public class FPSGUI : MonoBehaviour
 
 	public virtual void DisplayFPS()
 	{
-		int num = spacer;
-		int num2 = spacer;
-		GUI.Box(new Rect(num2, num, box_width, spacer + 5), _fpsText);
+		GUI.Box(new Rect(spacer, spacer, box_width, spacer + 5), _fpsText);
 	}
 
 	public virtual void UpdateFPS()

@@ -36,9 +36,8 @@ public class FloatingText : MonoBehaviour
 			position.y = position.y + scroll * Time.deltaTime;
 			transform.position = position;
 			alpha -= Time.deltaTime / duration;
-			float a = alpha;
 			Color color = guiText.material.color;
-			color.a = a;
+			color.a = alpha;
 			guiText.material.color = color;
 		}
 		else

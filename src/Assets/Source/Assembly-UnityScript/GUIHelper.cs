@@ -22,8 +22,7 @@ public static class GUIHelper
 
 	public static Color TintByRarity(RarityType rarity)
 	{
-		RarityType rarityType = rarity;
-		return (rarityType == RarityType.Common) ? Color.green : ((rarityType == RarityType.Uncommon) ? new Color(0.05f, 0.29f, 1.00f) : ((rarityType == RarityType.Rare) ? Color.yellow : ((rarityType == RarityType.Epic) ? new Color(0.90f, 0.34f, 0.00f) : ((rarityType != RarityType.Unique) ? Color.cyan : new Color(0.95f, 0.00f, 1.00f)))));
+		return (rarity == RarityType.Common) ? Color.green : ((rarity == RarityType.Uncommon) ? new Color(0.05f, 0.29f, 1.00f) : ((rarity == RarityType.Rare) ? Color.yellow : ((rarity == RarityType.Epic) ? new Color(0.90f, 0.34f, 0.00f) : ((rarity != RarityType.Unique) ? Color.cyan : new Color(0.95f, 0.00f, 1.00f)))));
 	}
 
 	public static void DisplayToolTip(string tooltip)

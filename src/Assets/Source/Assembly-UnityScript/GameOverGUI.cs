@@ -59,8 +59,7 @@ public class GameOverGUI : MonoBehaviour
 			SetupLinks();
 			return;
 		}
-		GameState stateFromManager = GameStateMachine.instance.getstate();
-		GameState gameState = stateFromManager;
+		GameState gameState = GameStateMachine.instance.getstate();
 		if (gameState != GameState.GameOver)
 		{
 			if (gameState == GameState.Running && _haveFlavorText)
@@ -145,13 +144,12 @@ public class GameOverGUI : MonoBehaviour
 	private string FlavorText(bool hardcore)
 	{
 		string text = "\n\n";
-		int num = UnityEngine.Random.Range(0, 5);
-		int num2 = num;
-		if (num2 <= 0)
+		int roll = UnityEngine.Random.Range(0, 5);
+		if (roll <= 0)
 		{
 			text = RuntimeServices.op_Addition(text, "It's game over man!\nGame over!");
 		}
-		else if (num2 == 1)
+		else if (roll == 1)
 		{
 			text = RuntimeServices.op_Addition(text, "Cyberwar.\nCyberwar never changes.");
 		}
