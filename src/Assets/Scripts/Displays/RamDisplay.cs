@@ -207,7 +207,7 @@ public class RamDisplay : MonoBehaviour {
 		int w = 500; //Full width of the box
 		int h = 40;	//overall height of box
 		
-		int x = 2 * spacer + 110 * UI_Scale;
+		int x = 2 * spacer + box_width;
 		int y = Screen.height - 4*spacer - 65 - h;
 		
 		_hackRect = new Rect(x,y,w,h);

@@ -338,7 +338,7 @@ public class Item
 		_levelRequirement = (int)Mathf.Round( 2*a/(1 + Mathf.Exp(-1*nudge*_itemLevel)) - a );
 		_levelRequirement = Mathf.Max(0, _levelRequirement);
 		
-		if( (int)_rarity >= 4 )
+		if( _rarity >= RarityType.Unique )
 			_levelRequirement = Mathf.Max(5, _levelRequirement);
 	}
 	
