@@ -81,17 +81,17 @@ public class FloatingTextManager : MonoBehaviour
 
 	private void SpawnText(FloatingTextStorage text)
 	{
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(FloatingTextPrefab, text.position, Quaternion.identity);
-		gameObject.transform.parent = GameObject.Find("Temporary Objects").transform;
-		gameObject.guiText.text = text.text;
-		gameObject.guiText.color = text.color;
+		GameObject textObject = (GameObject)UnityEngine.Object.Instantiate(FloatingTextPrefab, text.position, Quaternion.identity);
+		textObject.transform.parent = GameObject.Find("Temporary Objects").transform;
+		textObject.guiText.text = text.text;
+		textObject.guiText.color = text.color;
 		if (text.fontSize != 0)
 		{
-			gameObject.guiText.fontSize = text.fontSize;
+			textObject.guiText.fontSize = text.fontSize;
 		}
 		if (text.duration != 0)
 		{
-			FloatingText floatingText = (FloatingText)gameObject.GetComponent(typeof(FloatingText));
+			FloatingText floatingText = (FloatingText)textObject.GetComponent(typeof(FloatingText));
 			floatingText.duration = text.duration;
 			floatingText.scroll = text.scrollSpeed;
 		}
@@ -99,8 +99,8 @@ public class FloatingTextManager : MonoBehaviour
 
 	public virtual void SpawnBigText(string text, Vector2 location)
 	{
-		FloatingTextStorage text2 = new FloatingTextStorage(text, new Vector3(location.x, location.y, 0.00f), DefaultColor, DefaultTextSize * 2);
-		SpawnText(text2);
+		FloatingTextStorage bigText = new FloatingTextStorage(text, new Vector3(location.x, location.y, 0.00f), DefaultColor, DefaultTextSize * 2);
+		SpawnText(bigText);
 	}
 
 	public virtual void SpawnNotificationText(string text)
@@ -117,8 +117,8 @@ public class FloatingTextManager : MonoBehaviour
 	{
 		float x = Mathf.Clamp(location.x, 0.00f, 0.95f);
 		float y = Mathf.Clamp(location.y, 0.01f, 0.95f);
-		FloatingTextStorage value = new FloatingTextStorage(displayString, new Vector3(x, y, 0.00f), color, 2.50f, 0.075f);
-		FloatingTexts.Add(value);
+		FloatingTextStorage queuedText = new FloatingTextStorage(displayString, new Vector3(x, y, 0.00f), color, 2.50f, 0.075f);
+		FloatingTexts.Add(queuedText);
 	}
 
 	public virtual void spawnFloatingText(float points, Vector3 location)

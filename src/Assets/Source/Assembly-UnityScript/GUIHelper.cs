@@ -73,10 +73,10 @@ public static class GUIHelper
 		{
 			return;
 		}
-		int num = 45;
+		int iconSize = 45;
 		GUI.depth = 0;
 		GUI.backgroundColor = TintByRarity(item);
-		Rect position = ClampToScreen(new Rect(Input.mousePosition.x - num * 0.50f, Screen.height - Input.mousePosition.y - num * 0.50f, num, num));
+		Rect position = ClampToScreen(new Rect(Input.mousePosition.x - iconSize * 0.50f, Screen.height - Input.mousePosition.y - iconSize * 0.50f, iconSize, iconSize));
 		GUILayout.BeginArea(position);
 		GUILayout.Box(item.getIcon());
 		GUILayout.EndArea();

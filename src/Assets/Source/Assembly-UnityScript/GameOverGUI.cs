@@ -69,10 +69,10 @@ public class GameOverGUI : MonoBehaviour
 			}
 			return;
 		}
-		bool @bool = PlayerPrefsX.GetBool("Hardcore", false);
+		bool hardcore = PlayerPrefsX.GetBool("Hardcore", false);
 		if (!_haveFlavorText)
 		{
-			_flavorText = FlavorText(@bool);
+			_flavorText = FlavorText(hardcore);
 			_haveFlavorText = true;
 		}
 		GUISkin solidSkin = PrefabContainer.instance.getSolidSkin();
@@ -82,19 +82,19 @@ public class GameOverGUI : MonoBehaviour
 		}
 		GUI.backgroundColor = Color.red;
 		GUI.Box(new Rect(0, 0, Screen.width, Screen.height), string.Empty);
-		int num = Screen.width / 2 - box_width / 2;
-		int num2 = Screen.height / 2 - box_height / 2;
+		int left = Screen.width / 2 - box_width / 2;
+		int top = Screen.height / 2 - box_height / 2;
 		if (AreYouSureYouWantToMenu)
 		{
-			GUI.Box(new Rect(num, num2, box_width, box_height), "Return to Main Menu?");
-			if (GUI.Button(new Rect(num + spacer, num2 + spacer * 3, button_width, button_height), "Yes"))
+			GUI.Box(new Rect(left, top, box_width, box_height), "Return to Main Menu?");
+			if (GUI.Button(new Rect(left + spacer, top + spacer * 3, button_width, button_height), "Yes"))
 			{
 				PlayerSaveManager.instance.SaveGame();
 				PhotonNetwork.Disconnect();
 				Screen.lockCursor = false;
 				Application.LoadLevel("MainMenu");
 			}
-			if (GUI.Button(new Rect(num + spacer, num2 + spacer * 3 + button_height, button_width, button_height), "No"))
+			if (GUI.Button(new Rect(left + spacer, top + spacer * 3 + button_height, button_width, button_height), "No"))
 			{
 				AreYouSureYouWantToMenu = false;
 			}
@@ -102,28 +102,28 @@ public class GameOverGUI : MonoBehaviour
 		}
 		if (AreYouSureYouWantToQuit)
 		{
-			GUI.Box(new Rect(num, num2, box_width, box_height), "Quit Game?");
-			if (GUI.Button(new Rect(num + spacer, num2 + spacer * 3, button_width, button_height), "Yes"))
+			GUI.Box(new Rect(left, top, box_width, box_height), "Quit Game?");
+			if (GUI.Button(new Rect(left + spacer, top + spacer * 3, button_width, button_height), "Yes"))
 			{
 				PlayerSaveManager.instance.SaveGame();
 				PhotonNetwork.Disconnect();
 				Application.Quit();
 			}
-			if (GUI.Button(new Rect(num + spacer, num2 + spacer * 3 + button_height, button_width, button_height), "No"))
+			if (GUI.Button(new Rect(left + spacer, top + spacer * 3 + button_height, button_width, button_height), "No"))
 			{
 				AreYouSureYouWantToQuit = false;
 			}
 			return;
 		}
-		GUI.Box(new Rect(num, num2, box_width, box_height), "You have died.");
-		if (@bool)
+		GUI.Box(new Rect(left, top, box_width, box_height), "You have died.");
+		if (hardcore)
 		{
-			GUI.Label(new Rect(num + 25, num2 + 30, box_width, box_height), "Your cyberbrain has fried.");
+			GUI.Label(new Rect(left + 25, top + 30, box_width, box_height), "Your cyberbrain has fried.");
 		}
 		else
 		{
-			GUI.Label(new Rect(num + 25, num2 + 30, box_width, box_height), RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Level: ", inventory.GetLevel()), ", DPS: "), inventory.GetDPS()), _flavorText), "\nYou lost "), inventory.GetCreditsLost()), " bitcreds."));
-			if (GUI.Button(new Rect(num + spacer, num2 + spacer * 3 + 2 * button_height, button_width, button_height), "Continue"))
+			GUI.Label(new Rect(left + 25, top + 30, box_width, box_height), RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Level: ", inventory.GetLevel()), ", DPS: "), inventory.GetDPS()), _flavorText), "\nYou lost "), inventory.GetCreditsLost()), " bitcreds."));
+			if (GUI.Button(new Rect(left + spacer, top + spacer * 3 + 2 * button_height, button_width, button_height), "Continue"))
 			{
 				PlayerSaveManager.instance.SaveGame();
 				Transform player = GameStateMachine.instance.GetPlayer();
@@ -131,11 +131,11 @@ public class GameOverGUI : MonoBehaviour
 				GameStateMachine.instance.setstate_running();
 			}
 		}
-		if (GUI.Button(new Rect(num + spacer, num2 + spacer * 3 + 3 * button_height, button_width, button_height), "Main Menu"))
+		if (GUI.Button(new Rect(left + spacer, top + spacer * 3 + 3 * button_height, button_width, button_height), "Main Menu"))
 		{
 			AreYouSureYouWantToMenu = true;
 		}
-		if (GUI.Button(new Rect(num + spacer, num2 + spacer * 3 + 4 * button_height, button_width, button_height), "Quit"))
+		if (GUI.Button(new Rect(left + spacer, top + spacer * 3 + 4 * button_height, button_width, button_height), "Quit"))
 		{
 			AreYouSureYouWantToQuit = true;
 		}

@@ -95,8 +95,8 @@ public class HintGUI : Photon.MonoBehaviour
 
 	public virtual void NewHint(string hint)
 	{
-		Hint value = new Hint(hint);
-		_hints.Add(value);
+		Hint newHint = new Hint(hint);
+		_hints.Add(newHint);
 		if (_displayHints)
 		{
 			SoundManager.Play(HintSound);
@@ -128,21 +128,21 @@ public class HintGUI : Photon.MonoBehaviour
 		}
 		for (int j = 0; j < _hints.length; j++)
 		{
-			object obj2 = _hints[j];
-			if (!(obj2 is Hint))
+			object obj = _hints[j];
+			if (!(obj is Hint))
 			{
-				obj2 = RuntimeServices.Coerce(obj2, typeof(Hint));
+				obj = RuntimeServices.Coerce(obj, typeof(Hint));
 			}
-			Hint hint2 = (Hint)obj2;
+			Hint hint = (Hint)obj;
 			Rect position = GUIHelper.ClampToScreen(new Rect(Screen.width - box_width - spacer, spacer * (j + 1) + box_height * j, box_width, box_height));
 			GUI.skin.box.wordWrap = true;
 			GUI.skin.label.alignment = TextAnchor.MiddleCenter;
-			GUI.Box(position, hint2.text);
+			GUI.Box(position, hint.text);
 			GUI.skin.label.alignment = TextAnchor.UpperLeft;
-			Rect position2 = new Rect(position.x + box_width - 20, position.y, 20, 20);
-			if (GameStateMachine.instance.getstate() != GameState.Running && GUI.Button(position2, "x"))
+			Rect closeRect = new Rect(position.x + box_width - 20, position.y, 20, 20);
+			if (GameStateMachine.instance.getstate() != GameState.Running && GUI.Button(closeRect, "x"))
 			{
-				_hints.Remove(hint2);
+				_hints.Remove(hint);
 				j--;
 				SoundManager.Play(PrefabContainer.instance.getInventoryMoveSound());
 			}
