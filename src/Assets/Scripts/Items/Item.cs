@@ -426,9 +426,9 @@ public class Item
 	
 	protected virtual bool isCrit() {
 		var percentage = inventory.GetCritChance(this) / 100;
-        var damageScale = Random.value;
+        var roll = Random.value;
 
-        return damageScale <= percentage ? true : false;
+        return roll <= percentage ? true : false;
 	}
 	
 	public virtual void ButtonUp() {} // We release the button that activated this item

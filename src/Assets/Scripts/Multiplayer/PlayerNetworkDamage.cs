@@ -24,9 +24,9 @@ public class PlayerNetworkDamage : MonoBehaviour
     [RPC]
     public virtual void TakeDamage(int playerViewID, float packetDamage, int packetOriginator)
     {
-        var thiscam = PhotonViewHelper.GetTransform(playerViewID);
-        if (thiscam)
-            ((InventoryControl) thiscam.GetComponent(typeof (InventoryControl))).TakeDamageNetwork(packetDamage,
+        var player = PhotonViewHelper.GetTransform(playerViewID);
+        if (player)
+            ((InventoryControl) player.GetComponent(typeof (InventoryControl))).TakeDamageNetwork(packetDamage,
                                                                                                    packetOriginator);
     }
 }

@@ -30,9 +30,9 @@ public class ShieldManager : Photon.MonoBehaviour
             if (Time.time >= _nextRegenTime)
             {
                 _nextRegenTime = Time.time + _regenInterval;
-                float temp = _currentShield;
+                float previousShield = _currentShield;
                 _currentShield = Mathf.Min(_maxShield, _currentShield + _regenAmount);
-                if (temp != _currentShield)
+                if (previousShield != _currentShield)
                     photonView.RPC("SetShieldValues", PhotonTargets.Others, new object[]{_currentShield, _maxShield});
             }
         }

@@ -73,19 +73,19 @@ public class Disc : Weapon {
 	}
 	
 	protected override void FireProjectile(){
-		Vector3 recticlePosition = Camera.main.transform.position + Camera.main.transform.forward * (getRangeFinal());
+		Vector3 reticlePosition = Camera.main.transform.position + Camera.main.transform.forward * (getRangeFinal());
 		RaycastHit hit;
 		LayerMask layerMask = ~((1<<LayerMask.NameToLayer("Sensors"))|(1<<LayerMask.NameToLayer("EnemySensors"))|(1<<LayerMask.NameToLayer("Projectiles")));
 		if(Physics.Raycast(Camera.main.transform.position, Camera.main.transform.forward, out hit, getRangeFinal()-1, layerMask)){
-			recticlePosition = hit.point + 1 * Camera.main.transform.forward;
+			reticlePosition = hit.point + 1 * Camera.main.transform.forward;
 		}
 		
 		var location = Player.Find("Head/Main Camera/WeaponSlot").transform;
 		GameObject disc = SpawnManager.NetworkSpawn(getPrefab(), location.position, Camera.main.transform.rotation);
-		disc.transform.LookAt(recticlePosition);
+		disc.transform.LookAt(reticlePosition);
 		disc.transform.parent = GameObject.Find("Temporary Objects").transform;
 		_discInFlight = disc;
-		disc.SendMessage("setTarget", recticlePosition, SendMessageOptions.DontRequireReceiver);
+		disc.SendMessage("setTarget", reticlePosition, SendMessageOptions.DontRequireReceiver);
 		disc.SendMessage("setOriginator", location, SendMessageOptions.DontRequireReceiver);
 		disc.SendMessage("setUp", Camera.main.transform.up, SendMessageOptions.DontRequireReceiver);
 		disc.SendMessage("setRamConsumed", getRamConsumed()/getProjectileCount(), SendMessageOptions.DontRequireReceiver);
@@ -384,10 +384,10 @@ public class Shotgun : Weapon {
 		this.DetermineValue();
 	}
 	public override float getAccuracy(){
-		float ones = _accuracy + inventory.GetAffixTotal(Affix.Accuracy, this);
-		ones = (int)ones;
-		ones = Mathf.Clamp(ones, 0, 90);
-		return ones;
+		float accuracy = _accuracy + inventory.GetAffixTotal(Affix.Accuracy, this);
+		accuracy = (int)accuracy;
+		accuracy = Mathf.Clamp(accuracy, 0, 90);
+		return accuracy;
 	}
 	
 	protected override String getWeaponType() { return "Shotgun"; }

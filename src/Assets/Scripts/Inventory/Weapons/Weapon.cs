@@ -87,12 +87,12 @@ public class Weapon : Item {
 	// final
 	public virtual float getMinDamageFinal() {
 		float flatAmount = 0;
-		float percalAmount = 0;
+		float percentAmount = 0;
 		if (inventory) {
 			flatAmount = inventory.GetAffixTotal(Affix.WeaponDamageFlat, this) / getProjectileCount();
-			percalAmount = inventory.GetAffixTotal(Affix.WeaponDamagePercentage, this) * 0.01f;
+			percentAmount = inventory.GetAffixTotal(Affix.WeaponDamagePercentage, this) * 0.01f;
 		}
-		var minDamage = (getMinDamage() + flatAmount * getDamageScale())*(1+percalAmount);
+		var minDamage = (getMinDamage() + flatAmount * getDamageScale())*(1+percentAmount);
 		return minDamage;
 	}
 
@@ -104,12 +104,12 @@ public class Weapon : Item {
 	// final
 	public virtual float getMaxDamageFinal() {
 		float flatAmount = 0;
-		float percalAmount = 0;
+		float percentAmount = 0;
 		if (inventory) {
 			flatAmount = inventory.GetAffixTotal(Affix.WeaponDamageFlat, this) / getProjectileCount();
-			percalAmount = inventory.GetAffixTotal(Affix.WeaponDamagePercentage, this) * 0.01f;
+			percentAmount = inventory.GetAffixTotal(Affix.WeaponDamagePercentage, this) * 0.01f;
 		}
-		var maxDamage = (getMaxDamage() + flatAmount * getDamageScale())*(1+percalAmount);
+		var maxDamage = (getMaxDamage() + flatAmount * getDamageScale())*(1+percentAmount);
 		return maxDamage;
 	}
 	
