@@ -22,12 +22,12 @@ public class TextItem : Item {
 	}
 
 	public override String ToolTip(){
-		var ST = _name;
-		ST += "\n----------\n";
-		ST += _text;
-		ST += "\n----------\n";
-		ST += String.Concat("Sell Value: ", _value, " bitcreds");
-		return ST;
+		var toolTip = _name;
+		toolTip += "\n----------\n";
+		toolTip += _text;
+		toolTip += "\n----------\n";
+		toolTip += String.Concat("Sell Value: ", _value, " bitcreds");
+		return toolTip;
 	}
 
 	public override void Main(){}

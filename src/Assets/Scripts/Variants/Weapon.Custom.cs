@@ -46,8 +46,8 @@ public class Disc : Weapon {
 		_affixes = new Hashtable(payload.affixes.Count);
 		foreach (DictionaryEntry entry in payload.affixes) _affixes[entry.Key] = entry.Value;
 		_cooldown = 0.5f;
-		var cooldownTemp = 1 / payload.speedRatio;
-		_cooldown *= cooldownTemp;
+		var cooldownRatio = 1 / payload.speedRatio;
+		_cooldown *= cooldownRatio;
 		this.DetermineValue();
 	}
 	
@@ -189,23 +189,23 @@ public class Lasgun : Weapon {
 	
 		// Sets text to be shown when hovering over item with the mouse.
 	public override String ToolTip(){
-		var ST = _name;
-		ST += "\n";
-		ST += _rarity;
-		ST += " ";
-		ST += getWeaponType();
-		ST += " <color=red>[Weapon]</color>";
-		ST += "\n----------\n";
-		ST += ("DPS: " + getDPS() + "\n"); 
-		ST += ("Damage Per Tick: " + getMinDamage() + " - " + getMaxDamage() + "\n"); 
-		ST += ("Accuracy: " + _accuracy + "\n"); 
-		ST += ("Cooldown: " + getCooldown() + ", Range: " + getRange() + "\n"); 
-		ST += ("RAM Per Second: " + _ramConsumed + "\n");
-		ST += GetSpecialPropertiesTooltip();
-		ST += GetAffixTooltip();
-		ST += GetFlavorText();
-		ST += GetValueTooltip();
-		return ST;
+		var toolTip = _name;
+		toolTip += "\n";
+		toolTip += _rarity;
+		toolTip += " ";
+		toolTip += getWeaponType();
+		toolTip += " <color=red>[Weapon]</color>";
+		toolTip += "\n----------\n";
+		toolTip += ("DPS: " + getDPS() + "\n"); 
+		toolTip += ("Damage Per Tick: " + getMinDamage() + " - " + getMaxDamage() + "\n"); 
+		toolTip += ("Accuracy: " + _accuracy + "\n"); 
+		toolTip += ("Cooldown: " + getCooldown() + ", Range: " + getRange() + "\n"); 
+		toolTip += ("RAM Per Second: " + _ramConsumed + "\n");
+		toolTip += GetSpecialPropertiesTooltip();
+		toolTip += GetAffixTooltip();
+		toolTip += GetFlavorText();
+		toolTip += GetValueTooltip();
+		return toolTip;
 	}
 	
 	public override void TryAbility(){
@@ -290,29 +290,29 @@ public class Mine : Weapon {
 		_weaponSound = payload.soundIndex;
 		_affixes = new Hashtable(payload.affixes.Count);
 		foreach (DictionaryEntry entry in payload.affixes) _affixes[entry.Key] = entry.Value;
-		var cooldownTemp = 1 / payload.speedRatio;
-		_cooldown *= cooldownTemp;
+		var cooldownRatio = 1 / payload.speedRatio;
+		_cooldown *= cooldownRatio;
 		this.DetermineValue();
 	}
 	
 	
 	// Sets text to be shown when hovering over item with the mouse.
 	public override String ToolTip(){
-		var ST = _name;
-		ST += "\n";
-		ST += _rarity;
-		ST += " Explosive <color=magenta>Mine</color>\n";
-		ST += "----------\n";
-		ST += ("DPS: " + getDPS() + "\n"); 
-		ST += ("Damage: " + getMinDamage() + " - " + getMaxDamage() + "\n");
-		ST += ("Cooldown: " + getCooldown() + "\n");
-		ST += GetRAMToolTip();
-		ST += GetSpecialPropertiesTooltip();
-		if(_currentMines.Count > 1) ST += "<color=red>Can't Unequip: Mines out!</color>\n";
-		ST += GetAffixTooltip();
-		ST += "What was that clicking sound?\n";
-		ST += GetValueTooltip();
-		return ST;
+		var toolTip = _name;
+		toolTip += "\n";
+		toolTip += _rarity;
+		toolTip += " Explosive <color=magenta>Mine</color>\n";
+		toolTip += "----------\n";
+		toolTip += ("DPS: " + getDPS() + "\n"); 
+		toolTip += ("Damage: " + getMinDamage() + " - " + getMaxDamage() + "\n");
+		toolTip += ("Cooldown: " + getCooldown() + "\n");
+		toolTip += GetRAMToolTip();
+		toolTip += GetSpecialPropertiesTooltip();
+		if(_currentMines.Count > 1) toolTip += "<color=red>Can't Unequip: Mines out!</color>\n";
+		toolTip += GetAffixTooltip();
+		toolTip += "What was that clicking sound?\n";
+		toolTip += GetValueTooltip();
+		return toolTip;
 	}
 	
 	public override void TryAbility(){
