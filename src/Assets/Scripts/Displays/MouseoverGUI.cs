@@ -199,8 +199,8 @@ public class MouseoverGUI : MonoBehaviour {
 			maxShield = shield.getMaxShield();
 		}
 		
-		float healthBarWidth = ( float.Parse(currentHealth.ToString()) / ( float.Parse(maxHealth.ToString()) + (float.Parse(maxShield.ToString()))));
-		float shieldBarWidth = (float.Parse(currentShield.ToString()) / ( float.Parse(maxHealth.ToString()) + (float.Parse(maxShield.ToString())) ));
+		float healthBarWidth = ( (float)currentHealth / ( (float)maxHealth + maxShield));
+		float shieldBarWidth = ((float)currentShield / ( (float)maxHealth + maxShield ));
 		
 		string friendly = string.Empty; 
 		if(isFriendly) friendly = friendly + " (Friendly)";
@@ -256,8 +256,8 @@ public class MouseoverGUI : MonoBehaviour {
 		int currentShield = 0;
 		int maxShield = 0;
 		
-		float healthBarWidth = ( float.Parse(currentHealth.ToString()) / (float.Parse(maxHealth.ToString()) + (float.Parse(maxShield.ToString()))));
-		float shieldBarWidth = ( float.Parse(currentShield.ToString()) / (float.Parse(maxHealth.ToString()) + (float.Parse(maxShield.ToString())) ));
+		float healthBarWidth = ( (float)currentHealth / ((float)maxHealth + maxShield));
+		float shieldBarWidth = ( (float)currentShield / ((float)maxHealth + maxShield ));
 
 		//Control the GUI manuually to remove the health bar
 		GUI.color = boxColor;

@@ -132,7 +132,7 @@ public class RamDisplay : MonoBehaviour {
 		int top_of_box = screen_height + 2 * spacer;
 		int cur = inventory.GetHealth();
 		int max = inventory.GetMaxHealth();
-		float percent = Mathf.Clamp((float.Parse(cur.ToString()) / float.Parse(max.ToString())), 0, 1);
+		float percent = Mathf.Clamp(((float)cur / max), 0, 1);
 		if(cur > 0) percent = Mathf.Max(0.01f, percent);
 		GUI.Box (new Rect(hack_bar_left_bound, screen_height, box_width, box_height), "Health: " + cur + " / " + max);
 		GUI.DrawTextureWithTexCoords(new Rect(left_of_box, top_of_box, bar_width * percent, bar_height), HealthBarTexture, new Rect(left_of_box, top_of_box, percent, 1 ));
@@ -179,7 +179,7 @@ public class RamDisplay : MonoBehaviour {
 		if(_demo && inventory.GetLevel() >= 4) labelText = "Level is capped to 4! Please consider purchasing the game.";
 		GUI.Label(new Rect(xx + spacer*0.5f, xy, bw-spacer*0.5f, 30), labelText);
 		
-		float percent = float.Parse(cur.ToString()) / float.Parse(max.ToString());
+		float percent = (float)cur / max;
 		GUI.DrawTextureWithTexCoords(new Rect(bx, by, ww * percent, wh), PrefabContainer.instance.getIcon(0), new Rect(bx, by, percent*20, 1 ));
 	}
 	
