@@ -72,10 +72,9 @@ public class Lasbreaker : Icebreaker
 	
 	public override float getDPS() {
 		// Duration + change in effect from level
-		float sum = 0.5f + _effect * (_itemLevel*1.15f) * 0.5f ;
+		float ret = 0.5f + _effect * (_itemLevel*1.15f) * 0.5f ;
 		
 		// Round to 2 decimal places
-		float ret = sum;
 		ret = Mathf.Round( ret*100 )/100;
 		
 		return ret;
