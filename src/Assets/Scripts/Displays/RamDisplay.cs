@@ -189,12 +189,12 @@ public class RamDisplay : MonoBehaviour {
 		int freePoints = inventory.GetTalentPoints();
 		if(freePoints<=0) return;
 		
-		int xx = 80;
-		int xy = 80;
-		float bx = Screen.width - (spacer * 0.5f) - xx;
-		int by = Screen.height - xy - spacer;
-		GUI.Box(new Rect(bx, by, xx, xy), "Level Up!\nPress T");
-		if(GUI.Button(new Rect(bx+5, by+40, 70, 30), freePoints.ToString())) {
+		int width = 80;
+		int height = 80;
+		float left = Screen.width - (spacer * 0.5f) - width;
+		int top = Screen.height - height - spacer;
+		GUI.Box(new Rect(left, top, width, height), "Level Up!\nPress T");
+		if(GUI.Button(new Rect(left+5, top+40, 70, 30), freePoints.ToString())) {
 			GameStateMachine.instance.setstate_leveling();
 		}
 	}

@@ -74,29 +74,29 @@ public class AchievementsGUI : MonoBehaviour {
 	}
 	
 	public virtual void AchievementsWindow(){		
-		List<Achievement> _achievements = AchievementManager.instance.Achievements;
+		List<Achievement> achievements = AchievementManager.instance.Achievements;
 		string[] names = AchievementManager.instance.AchievementNames;
 		string[] descriptions = AchievementManager.instance.AchievementDescriptions;
 		Texture2D[] icons = AchievementManager.instance.AchievementIcons;
 		
-		if (_achievements.Count == 0){
+		if (achievements.Count == 0){
 			Debug.Log("Error! No Achievements found!");
 			return;
 		}
 		
 		_achievementScroll = GUILayout.BeginScrollView(_achievementScroll, GUILayout.Width(485), GUILayout.Height(400));
-		for (var i = 0; i < _achievements.Count; i++){
-			Achievement achi = _achievements[i]; //cuz C# hates me
-			AchievementIndex index = achi.index;
+		for (var i = 0; i < achievements.Count; i++){
+			Achievement achievement = achievements[i]; //cuz C# hates me
+			AchievementIndex index = achievement.index;
 			string text = string.Empty;
 			
-			if (!achi.achieved && AchievementManager.IsHidden(index)){
+			if (!achievement.achieved && AchievementManager.IsHidden(index)){
 					//we don't want to show discrete achievements that haven't been unlocked
 					//we need to use 'continue' because we're in a for, not foreach 
 					continue;
 			}
 			
-			if (achi.achieved)
+			if (achievement.achieved)
 				text += "<color=lime>Unlocked</color> - ";
 			else
 				text += "<color=magenta>Locked</color> - ";
