@@ -50,7 +50,7 @@ public class StarField : MonoBehaviour
 
 	public virtual void SetupParticleArray_Cube()
 	{
-		int indIndex = 0;
+		int particleIndex = 0;
 		
 		for(int i = -10; i < 10; i++)
 		{
@@ -58,12 +58,12 @@ public class StarField : MonoBehaviour
 			{
 				for(int k = -10; k < 10; k++)
 				{
-					_particleArray[indIndex].position = new Vector3(_gapScale * (i + _prevPosition.x) + 0.5f, 
+					_particleArray[particleIndex].position = new Vector3(_gapScale * (i + _prevPosition.x) + 0.5f, 
 					                                                _gapScale * j,
 					                                                _gapScale * (k + _prevPosition.z) + 0.5f);
-					_particleArray[indIndex].color = Color.white;
-					_particleArray[indIndex].size = 1;
-					indIndex++;
+					_particleArray[particleIndex].color = Color.white;
+					_particleArray[particleIndex].size = 1;
+					particleIndex++;
 				}
 			}
 		}
@@ -71,7 +71,7 @@ public class StarField : MonoBehaviour
 	
 	public virtual void SetupParticleArray_SiliconLattice()
 	{
-		int indIndex = 0;
+		int particleIndex = 0;
 		
 		for(int i = -10; i < 10; i++)
 		{
@@ -82,14 +82,14 @@ public class StarField : MonoBehaviour
 					if(i % 2 != j % 2 || 
 					   j % 2 != k % 2 || 
 					   (i + j + k) % 4 != 0 && (i + j + k) % 4 != 1)
-					   _particleArray[indIndex].lifetime = -1;
+					   _particleArray[particleIndex].lifetime = -1;
 
-					_particleArray[indIndex].position = new Vector3(_gapScale * (i + _prevPosition.x) + 0.5f, 
+					_particleArray[particleIndex].position = new Vector3(_gapScale * (i + _prevPosition.x) + 0.5f, 
 					                                                _gapScale * j,
 					                                                _gapScale * (k + _prevPosition.z) + 0.5f);
-					_particleArray[indIndex].color = Color.white;
-					_particleArray[indIndex].size = 1;
-					indIndex++;
+					_particleArray[particleIndex].color = Color.white;
+					_particleArray[particleIndex].size = 1;
+					particleIndex++;
 				}
 			}
 		}
