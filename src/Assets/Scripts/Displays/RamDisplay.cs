@@ -42,7 +42,7 @@ public class RamDisplay : MonoBehaviour {
 	}
 	
 	public virtual void Awake () {
-		instance = (RamDisplay)FindObjectOfType(typeof(RamDisplay)) as RamDisplay;
+		instance = (RamDisplay)FindObjectOfType(typeof(RamDisplay));
 		if(instance == null) 
 			Debug.Log("Could not locate a RamDisplay object. \n" +
 				"You must have exactly one RamDisplay in the scene.");
@@ -132,7 +132,7 @@ public class RamDisplay : MonoBehaviour {
 		int top_of_box = screen_height + 2 * spacer;
 		int cur = inventory.GetHealth();
 		int max = inventory.GetMaxHealth();
-		float percent = Mathf.Clamp((float.Parse(cur.ToString()) / float.Parse(max.ToString())), 0, 1);
+		float percent = Mathf.Clamp(((float)cur / max), 0, 1);
 		if(cur > 0) percent = Mathf.Max(0.01f, percent);
 		GUI.Box (new Rect(hack_bar_left_bound, screen_height, box_width, box_height), "Health: " + cur + " / " + max);
 		GUI.DrawTextureWithTexCoords(new Rect(left_of_box, top_of_box, bar_width * percent, bar_height), HealthBarTexture, new Rect(left_of_box, top_of_box, percent, 1 ));
@@ -179,7 +179,7 @@ public class RamDisplay : MonoBehaviour {
 		if(_demo && inventory.GetLevel() >= 4) labelText = "Level is capped to 4! Please consider purchasing the game.";
 		GUI.Label(new Rect(xx + spacer*0.5f, xy, bw-spacer*0.5f, 30), labelText);
 		
-		float percent = float.Parse(cur.ToString()) / float.Parse(max.ToString());
+		float percent = (float)cur / max;
 		GUI.DrawTextureWithTexCoords(new Rect(bx, by, ww * percent, wh), PrefabContainer.instance.getIcon(0), new Rect(bx, by, percent*20, 1 ));
 	}
 	
@@ -189,12 +189,12 @@ public class RamDisplay : MonoBehaviour {
 		int freePoints = inventory.GetTalentPoints();
 		if(freePoints<=0) return;
 		
-		int xx = 80;
-		int xy = 80;
-		float bx = Screen.width - (spacer * 0.5f) - xx;
-		int by = Screen.height - xy - spacer;
-		GUI.Box(new Rect(bx, by, xx, xy), "Level Up!\nPress T");
-		if(GUI.Button(new Rect(bx+5, by+40, 70, 30), freePoints.ToString())) {
+		int width = 80;
+		int height = 80;
+		float left = Screen.width - (spacer * 0.5f) - width;
+		int top = Screen.height - height - spacer;
+		GUI.Box(new Rect(left, top, width, height), "Level Up!\nPress T");
+		if(GUI.Button(new Rect(left+5, top+40, 70, 30), freePoints.ToString())) {
 			GameStateMachine.instance.setstate_leveling();
 		}
 	}
@@ -207,7 +207,7 @@ public class RamDisplay : MonoBehaviour {
 		int w = 500; //Full width of the box
 		int h = 40;	//overall height of box
 		
-		int x = 2 * spacer + 110 * UI_Scale;
+		int x = 2 * spacer + box_width;
 		int y = Screen.height - 4*spacer - 65 - h;
 		
 		_hackRect = new Rect(x,y,w,h);
@@ -217,7 +217,7 @@ public class RamDisplay : MonoBehaviour {
 		int ww = w - spacer*2;
 		int wh = 15;
 		
-		float percent = Mathf.Clamp(((float)link.GetTimeElapsed() / (float)link.GetHackLength()), 0, 1);
+		float percent = Mathf.Clamp((link.GetTimeElapsed() / link.GetHackLength()), 0, 1);
 		float raw_seconds = link.GetTimeRemaining();
 		float seconds = Mathf.Floor(raw_seconds / 60);
 		float ms_seconds = Mathf.Floor(raw_seconds % 60);

@@ -34,7 +34,7 @@ public class FPSGUI : MonoBehaviour
 		box_width = 110 * UI_Scale;
 		box_height = 40 * UI_Scale;
 		spacer = 10 * UI_Scale;
-		bar_width = box_width - 2.50f * (float)spacer;
+		bar_width = box_width - 2.50f * spacer;
 		bar_height = 15 * UI_Scale;
 		updateInterval = 0.5f;
 		_fpsText = string.Empty;
@@ -77,9 +77,7 @@ public class FPSGUI : MonoBehaviour
 
 	public virtual void DisplayFPS()
 	{
-		int num = spacer;
-		int num2 = spacer;
-		GUI.Box(new Rect(num2, num, box_width, spacer + 5), _fpsText);
+		GUI.Box(new Rect(spacer, spacer, box_width, spacer + 5), _fpsText);
 	}
 
 	public virtual void UpdateFPS()
